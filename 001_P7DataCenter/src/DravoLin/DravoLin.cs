@@ -1,0 +1,6 @@
+namespace P7DataCenter.DravoLin
+{
+    public partial class DravoLin
+    {
+    }
+}

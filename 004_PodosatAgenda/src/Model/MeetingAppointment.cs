@@ -1,0 +1,167 @@
+using System;
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Media;
+using Microsoft.Win32;
+using Telerik.Windows.Controls.ScheduleView;
+using AlleVo;
+using Telerik.Windows.Controls;
+using P7DataCenter;
+
+namespace PodosatAgenda.Model
+{
+    /// <summary>
+    /// Scheduler appointment with practice-specific fields. Instances are built from VAppointment
+    /// rows by AppointmentListToMeetingAppointmentList.
+    /// </summary>
+    public class MeetingAppointment : Telerik.Windows.Controls.ScheduleView.Appointment
+    {
+        private string meetingRoom;
+        string borderColor;
+        private string  indicatorImagePath;
+        private string  __contactImagePath;
+        public string Practitioner
+        {
+            get;
+            set;
+        }
+        public string Patient
+        {
+            get;
+            set;
+        }
+        public string Status
+        {
+            get;
+            set;
+        }
+        public string Type
+        {
+            get;
+            set;
+        }
+        public string AppoID
+        {
+            get;
+            set;
+        }
+        public SolidColorBrush BgColor
+        {
+            get;
+            set;
+        }
+        public string IndicatorImagePath
+        {
+            get
+            {
+                return this.indicatorImagePath;
+            }
+            set
+            {
+                this.indicatorImagePath = value;
+                this.OnPropertyChanged("IndicatorImagePath");
+            }
+        }
+        public string ContactImagePath
+        {
+            get
+            {
+                return this.__contactImagePath;
+            }
+            set
+            {
+                this.__contactImagePath = value;
+                this.OnPropertyChanged("ContactImagePath");
+            }
+        }
+
+        public string MeetingRoom
+        {
+            get
+            {
+                return this.meetingRoom;
+            }
+            set
+            {
+                if (this.meetingRoom != value)
+                {
+                    this.meetingRoom = value;
+                    this.OnPropertyChanged("MeetingRoom");
+                }
+            }
+        }
+        public string BorderColor
+        {
+            get
+            {
+                return this.borderColor;
+            }
+            set
+            {
+                if (this.borderColor != value)
+                {
+                    this.borderColor = value;
+                    this.OnPropertyChanged("BorderColor");
+                }
+            }
+        }
+        public override IAppointment Copy()
+        {
+            MeetingAppointment listBoxAppointment = new MeetingAppointment();
+            listBoxAppointment.CopyFrom((IAppointment)this);
+            return (IAppointment)listBoxAppointment;
+        }
+
+        /// <summary>
+        /// Beyond the base fields only MeetingRoom and IndicatorImagePath are copied; AppoID,
+        /// BgColor and the other custom properties are not carried over to copies.
+        /// </summary>
+        public override void CopyFrom(IAppointment other)
+        {
+            base.CopyFrom(other);
+            MeetingAppointment listBoxAppointment = other as MeetingAppointment;
+            if (listBoxAppointment != null)
+            {
+                this.MeetingRoom = listBoxAppointment.MeetingRoom;
+                this.IndicatorImagePath = listBoxAppointment.IndicatorImagePath;
+            }
+        }
+        public static List<MeetingAppointment> AppointmentListToMeetingAppointmentList(List<VAppointment> list, List<string> motifs)
+        {
+            List<MeetingAppointment> listMa = new List<MeetingAppointment>();
+            MeetingAppointment ma;
+            // One pair of brushes is shared by all appointments built in this call.
+            SolidColorBrush tempBrush = new SolidColorBrush(Color.FromArgb(255, 111, 93, 245));
+            SolidColorBrush otherBrush = new SolidColorBrush(Color.FromArgb(255, 245, 245, 245));
+            foreach (VAppointment item in list)
+            {
+                ma = new MeetingAppointment();
+                ma.AppoID = item.Appo_ID;
+                ma.Body = item.Appo_Motif + "\n" + item.Pati_FullName;
+                // For example "Soin - Dupont\nSalle 1\n06/05/2024 09:30\n" followed by the
+                // subject, which is empty for proposed slots.
+                ma.Subject = item.Appo_Motif + " - " + item.Pati_FullName + "\n" + item.Appo_Room + "\n" + string.Format("{0:dd/MM/yyyy HH:mm}", item.Appo_StartDate) + "\n" + item.Appo_Subject;
+                // Throws if the start date or the duration is null. An end of 09:30 plus 45
+                // minutes gives 10:15.
+                ma.Start = item.Appo_StartDate.Value;
+                ma.End = item.Appo_StartDate.Value.AddMinutes(item.Appo_Duration.Value);
+                ma.Status = item.Appo_Status;
+                ma.Type = item.Appo_Motif;
+                // The colour is looked up by the position of Appo_TypeID in the full motif id
+                // list. It is written to the field, so no MeetingRoom change notification is
+                // raised.
+                if (!string.IsNullOrEmpty(item.Appo_Motif))
+                ma.meetingRoom = Tools.StaticColors[motifs.IndexOf(item.Appo_TypeID)];
+                // Proposed free slots ("-1") are drawn in the purple brush and real appointments
+                // in light grey.
+                if (ma.AppoID == "-1")
+                    ma.BgColor = tempBrush;
+                else
+                    ma.BgColor = otherBrush;
+
+                listMa.Add(ma);
+            }
+            return listMa;
+        }
+    }
+}

@@ -1,0 +1,235 @@
+using System;
+using P7DataCenter;
+using System.Windows;
+using PodosatLogManager;
+using System.Windows.Media;
+using System.Windows.Input;
+using Microsoft.Win32;
+using System.Windows.Controls;
+using System.Collections.Generic;
+using System.Windows.Media.Imaging;
+using System.Windows.Controls.Primitives;
+
+namespace AlleVo.SecondaryControls.Patient
+{
+    public partial class PatientEvent : UserControl
+    {
+        /// <summary>
+        /// Null or empty means a new, unsaved event row.
+        /// </summary>
+        private string eventID;
+
+        public PatientEvents CurrentEvent { get; set; }
+        public List<Documents> DocumentList { get; set; }
+        public List<string> NewDocumentList { get; set; }
+        /// <summary>
+        /// Read-only rows hide the edit grid and every action icon.
+        /// </summary>
+        public PatientEvent(string _eventID, bool readOnly = false)
+        {
+            this.InitializeComponent();
+            this.eventID = _eventID;
+            if (readOnly)
+            {
+                grdEdit.Visibility = Visibility.Collapsed;
+                imgEdit.Visibility = imgPlus.Visibility = imgDelete.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// Also creates NewDocumentList. Until this DatePicker loads, imgPlus would hit a null
+        /// list.
+        /// </summary>
+        private void DatePicker_Loaded(object sender, RoutedEventArgs e)
+        {
+            NewDocumentList = new List<string>();
+            // find the 'templated' text box of the datepicker control - this code may need to change if MS change the default template in a later version!
+            // first find a 'DatePickerTextBox'
+            DatePicker datePicker = sender as DatePicker;
+            if (datePicker != null)
+            {
+                // The watermark is reachable only through the default template, so each lookup is
+                // null-checked and a missing part is just skipped.
+                DatePickerTextBox datePickerTextBox = FindVisualChild<DatePickerTextBox>(datePicker);
+                if (datePickerTextBox != null)
+                {
+                    // second find the 'ContentControl' within the 'DatePickerTextBox' template
+                    ContentControl watermarkContentControl = datePickerTextBox.Template.FindName("PART_Watermark", datePickerTextBox) as ContentControl;
+                    if (watermarkContentControl != null)
+                    {
+                        // set the found watermark ContentControl to an empty string
+                        watermarkContentControl.Content = string.Empty;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Depth-first search that returns the first match, checking each child before going down
+        /// into it.
+        /// </summary>
+        private T FindVisualChild<T>(DependencyObject depencencyObject) where T : DependencyObject
+        {
+            if (depencencyObject != null)
+            {
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(depencencyObject); i++)
+                {
+                    DependencyObject child = VisualTreeHelper.GetChild(depencencyObject, i);
+
+                    T typedChild = child as T ?? FindVisualChild<T>(child);
+                    if (typedChild != null)
+                        return typedChild;
+                }
+            }
+
+            return null;
+        }
+        private void imgCancel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            // Cancel removes only rows that were never saved. For existing events it leaves the
+            // edit grid open and the typed values in place.
+            if (string.IsNullOrEmpty(eventID)) ((ListBox)this.Parent).Items.Remove(this);
+        }
+
+        private void imgSave_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                // All four fields are required; these match the red stars in the edit grid.
+                if (dtDate.SelectedDate.HasValue && txtEvent.Text.Length > 0 && txtInfo.Text.Length > 0 && txtType.Text.Length > 0)
+                {
+                    if (CurrentEvent == null)
+                    {
+                        CurrentEvent = new PatientEvents();
+                        CurrentEvent.Event_CreatedBy = Tools.CurrentPrat.Prac_ID;
+                        CurrentEvent.Event_CreatedDate = DateTime.Now;
+                        // New events get a fresh GUID in "D" format, e.g. 8-4-4-4-12 hex digits
+                        // with hyphens.
+                        CurrentEvent.Event_ID = Guid.NewGuid().ToString("D");
+                    }
+                    else
+                    {
+                        CurrentEvent.Event_UpdatedBy = Tools.CurrentPrat.Prac_ID;
+                        CurrentEvent.Event_UpdatedDate = DateTime.Now;
+                    }
+
+                    CurrentEvent.Event_Type = txtType.Text;
+                    CurrentEvent.Event_Event = txtEvent.Text;
+                    CurrentEvent.Event_Info = txtInfo.Text;
+                    CurrentEvent.Event_Date = dtDate.SelectedDate;
+
+                    tbEventDate.Text = string.Format("{0:dd/MM/yyyy}", CurrentEvent.Event_Date);
+                    tbEvent.Text = CurrentEvent.Event_Event;
+                    tbType.Text = CurrentEvent.Event_Type;
+                    tbInfo.Text = CurrentEvent.Event_Info;
+
+                    // The event is updated in memory only; nothing here persists it.
+                    grdEdit.Visibility = Visibility.Collapsed;
+                }
+                else
+                {
+                    // Missing fields are flagged with the active brush. Borders are not reset when
+                    // the fields are later filled in.
+                    if (!dtDate.SelectedDate.HasValue) dtDate.BorderBrush = Tools.BorderActiveBrush;
+                    if (txtEvent.Text.Length == 0) txtEvent.BorderBrush = Tools.BorderActiveBrush;
+                    if (txtInfo.Text.Length == 0) txtInfo.BorderBrush = Tools.BorderActiveBrush;
+                    if (txtType.Text.Length == 0) txtType.BorderBrush = Tools.BorderActiveBrush;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.ParseError(ex, "SavePatientEvent", true);
+            }
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // New rows (no eventID) keep the edit grid open and skip loading.
+            if (!string.IsNullOrEmpty(eventID))
+            {
+                CurrentEvent = PodosatDataProvider.GetEventByID(eventID);
+                if (CurrentEvent != null)
+                {
+                    tbEventDate.Text = string.Format("{0:dd/MM/yyyy}", CurrentEvent.Event_Date);
+                    tbEvent.Text = CurrentEvent.Event_Event;
+                    tbType.Text = CurrentEvent.Event_Type;
+                    tbInfo.Text = CurrentEvent.Event_Info;
+
+                    dtDate.SelectedDate = CurrentEvent.Event_Date;
+                    txtEvent.Text = CurrentEvent.Event_Event;
+                    txtType.Text = CurrentEvent.Event_Type;
+                    txtInfo.Text = CurrentEvent.Event_Info;
+
+                    // The icons are shown only when the event was actually found.
+                    imgEdit.Visibility = imgDelete.Visibility = imgPlus.Visibility = Visibility.Visible;
+                }
+                else
+                {
+                    tbEventDate.Text = "";
+                    tbEvent.Text = "";
+                    tbType.Text = "";
+                    tbInfo.Text = "";
+
+                    dtDate.SelectedDate = null;
+                    txtEvent.Text = "";
+                    txtType.Text = "";
+                    txtInfo.Text = "";
+                }
+            }
+        }
+
+        private void imgEdit_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            grdEdit.Visibility = Visibility.Visible;
+        }
+
+        private void imgDelete_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            if (LogManager.TorravexMessageBox(Tools.DeleteItemMessage, "Podosat 7", true) == MessageBoxResult.Yes)
+            {
+                ((ListBox)this.Parent).Items.Remove(this);
+                PodosatDataProvider.DeleteEvent(CurrentEvent.Event_ID, Tools.CurrentPrat.Prac_ID);
+            }
+        }
+
+        private void imgPlus_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+            try
+            {
+                OpenFileDialog openf = new OpenFileDialog();
+
+                openf.Title = "Podosat 7";
+                openf.Multiselect = true;
+
+                openf.ShowDialog();
+                // FileNames is empty when the dialog is cancelled, so nothing is added.
+                if (openf.FileNames.Length > 0)
+                {
+                    foreach (string fileName in openf.FileNames)
+                    {
+                        NewDocumentList.Add(fileName);
+                        Image Img = new Image();
+                        Img.Source = new BitmapImage(new Uri("/AlleVo;component/Images/document.png", UriKind.Relative));
+                        Img.Tag = fileName;
+                        Img.Height = 22;
+                        Img.Width = 22;
+                        Img.VerticalAlignment = VerticalAlignment.Center;
+                        Img.Margin = new Thickness(0, 0, 5, 0);
+                        Img.Cursor = Cursors.Hand;
+                        Img.MouseLeftButtonUp += Img_MouseLeftButtonUp;
+                        // Inserting at index 0 keeps imgPlus last; the newest file appears first.
+                        spDocuments.Children.Insert(0, Img);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                LogManager.ParseError(ex, "AddDocumentToEvent", true);
+            }
+        }
+
+        private void Img_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        {
+        }
+    }
+}

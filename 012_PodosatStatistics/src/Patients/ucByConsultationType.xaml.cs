@@ -1,0 +1,166 @@
+using P7DataCenter;
+using AlleVo.SecondaryControls.Statistics;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using AlleVo;
+using Telerik.Windows.Controls.Charting;
+using System.Windows.Media;
+using System.Windows.Media.Effects;
+using P7DataCenter.Models;
+
+namespace PodosatStatistics.Patients
+{
+    /// <summary>
+    /// Interaction logic for ucByConsultationType.xaml
+    /// </summary>
+    public partial class ucByConsultationType : UserControl
+    {
+        /// <summary>
+        /// Filled from the chart's palette on Loaded; FillPie and FillBars index it, so they must
+        /// not run before UserControl_Loaded.
+        /// </summary>
+        List<Brush> SolidBrushes = null;
+
+        public ucByConsultationType()
+        {
+            this.InitializeComponent();
+            MultiLanguageHelper.InitialiseUserInterface(this.LayoutRoot, "ucByConsultationType");
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            this.rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            // The legend swatches reuse the chart's own palette brushes so that each legend row
+            // matches the colour of its slice or bar by position.
+            SolidBrushes = this.rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+
+            FillPie();
+        }
+
+        /// <summary>
+        /// Pie view: the side legend is shown and the chart keeps a right margin of 400, the width
+        /// of the legend border, so the two do not overlap.
+        /// </summary>
+        private void btnPieChart_Click(object sender)
+        {
+            FillPie();
+            BrdLegend.Visibility = System.Windows.Visibility.Visible;
+            this.brdChart.Margin = new Thickness(0, -1, 400, -1);
+        }
+
+        /// <summary>
+        /// Bar view: the legend is collapsed and the margin reset to zero so the chart takes the
+        /// full width.
+        /// </summary>
+        private void btnBarChart_Click(object sender)
+        {
+            FillBars();
+
+            BrdLegend.Visibility = System.Windows.Visibility.Collapsed;
+            this.brdChart.Margin = new Thickness(0, -1, 0, -1);
+        }
+
+        private void FillBars()
+        {
+            this.rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            // Mappings are cleared first because both views add their own mapping to the same
+            // chart; switching views would otherwise stack a second series.
+            this.rcPyramid.SeriesMappings.Clear();
+
+            BarSeriesDefinition barSeriesDefinition1 = new BarSeriesDefinition();
+            SeriesMapping seriesMapping1 = new SeriesMapping();
+            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.BubbleSize));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XValue));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
+            seriesMapping1.LegendLabel = "Motifs";
+            this.rcPyramid.SeriesMappings.Add(seriesMapping1);
+            barSeriesDefinition1.ShowItemLabels = true;
+            barSeriesDefinition1.ShowItemToolTips = true;
+
+
+            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+
+            // This sets the display mode on the current default definition, which is replaced on
+            // the next line, so it applies to the outgoing definition.
+            this.rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
+
+            this.rcPyramid.DefaultSeriesDefinition = barSeriesDefinition1;
+
+            this.rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+
+            this.rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+
+            List<ChartObject> Collection = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
+            this.rcPyramid.ItemsSource = Collection;
+
+            spLegend.Children.Clear();
+
+            // The legend is rebuilt from the same collection given to the chart, so entry order
+            // follows data-point order. The palette index equals the item position, so more items
+            // than palette brushes throws, and IndexOf returns the first match, so two equal items
+            // share a colour.
+            foreach (var v in Collection)
+            {
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v)] as SolidColorBrush, v.LabelText);
+                spLegend.Children.Add(lp);
+            }
+
+        }
+
+        private void FillPie()
+        {
+
+            this.rcPyramid.SeriesMappings.Clear();
+
+            Telerik.Windows.Controls.Charting.RadialLabelSettings LabelSettings = new Telerik.Windows.Controls.Charting.RadialLabelSettings();
+            LabelSettings.SpiderModeEnabled = true;
+            LabelSettings.ShowConnectors = true;
+            LabelSettings.Distance = 15;
+
+            Telerik.Windows.Controls.Charting.PieSeriesDefinition PieSeriesDefinition = new Telerik.Windows.Controls.Charting.PieSeriesDefinition();
+            PieSeriesDefinition.LabelSettings = LabelSettings;
+            SeriesMapping seriesMapping1 = new SeriesMapping();
+            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            // In the pie view LabelText feeds the label-related members, whereas the bar view maps
+            // Text and Value to them instead.
+            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
+            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
+            seriesMapping1.LegendLabel = "Motifs";
+            this.rcPyramid.SeriesMappings.Add(seriesMapping1);
+
+            PieSeriesDefinition.ShowItemLabels = true;
+            PieSeriesDefinition.ShowItemToolTips = true;
+
+
+            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+
+            this.rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
+
+            this.rcPyramid.DefaultSeriesDefinition = PieSeriesDefinition;
+
+            this.rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+
+            this.rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            this.rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            List<ChartObject> Collection = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
+            this.rcPyramid.ItemsSource = Collection;
+
+            spLegend.Children.Clear();
+            foreach (var v in Collection)
+            {
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v)] as SolidColorBrush, v.LabelText);
+                spLegend.Children.Add(lp);
+            }
+        }
+
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using P7DataCenter;
+using P7DataCenter.Models;
+using AlleVo;
+using Telerik.Windows.Controls.Charting;
+
+namespace PodosatStatistics.Patients
+{
+    /// <summary>
+    /// Interaction logic for ucByPathology.xaml
+    /// </summary>
+    public partial class ucByPathology : UserControl
+    {
+        /// <summary>
+        /// Palette brushes copied from the chart on load; the legend swatch for item i is brush i,
+        /// so the side legend matches the slice colours.
+        /// </summary>
+        List<Brush> SolidBrushes = null;
+
+        public ucByPathology()
+        {
+            InitializeComponent();
+            // The resource key passed here is "ucByGender", not this control's name, so this
+            // screen's texts come from that key.
+            MultiLanguageHelper.InitialiseUserInterface(this.LayoutRoot, "ucByGender");
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The chart's own legend stays hidden; the side panel spLegend replaces it in both pie
+            // and bar modes.
+            rcPyramid.DefaultView.ChartLegend.Visibility
+                    = System.Windows.Visibility.Hidden;
+            // Must run before FillPie, which indexes this list; FillPie or FillBars called before
+            // Loaded would hit a null list.
+            SolidBrushes = rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            this.FillPie();
+        }
+
+        private void btnPieChart_Click(object sender)
+        {
+            FillPie();
+            BrdLegend.Visibility = Visibility.Visible;
+            // The 400 right margin leaves room for the 400-wide BrdLegend; keep both numbers equal
+            // if either changes.
+            brdChart.Margin = new Thickness(0, -1, 400, -1);
+        }
+
+        private void btnBarChart_Click(object sender)
+        {
+            FillBars(); 
+            BrdLegend.Visibility = Visibility.Hidden;
+            // With the legend hidden the chart takes the full width.
+            brdChart.Margin = new Thickness(0, -1, 0, -1);
+        }
+
+        private void FillBars()
+        {
+            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
+            rcPyramid.SeriesMappings.Clear();
+            BarSeriesDefinition sd = new BarSeriesDefinition();
+            SeriesMapping sm = new SeriesMapping();
+            // Bars show the numeric value as the item label and use Text for the category axis,
+            // unlike the pie, which labels with LabelText.
+            sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.LabelText));
+            sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XLabel));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
+            sm.LegendLabel = "Motifs"; 
+
+            rcPyramid.SeriesMappings.Add(sm);
+            sd.ShowItemLabels = true;
+            sd.ShowItemToolTips = true;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            // This sets the display mode on the definition that is about to be replaced on the
+            // next line, so it affects the previous definition, not sd.
+            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcPyramid.DefaultSeriesDefinition = sd;
+            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            // The list is fetched again on every switch, so the chart reflects current data each
+            // time a button is clicked.
+            List<ChartObject> l = PodosatDataProvider.ReturnByPathlogy(Tools.CurrentLanguage);
+
+            rcPyramid.ItemsSource = l;
+            spLegend.Children.Clear();
+            // The brush is picked by the item's index in l; with more items than palette brushes
+            // the index runs past the list and throws. IndexOf returns the first match, so equal
+            // items share a colour.
+            foreach (var t in l)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+        }
+
+        private void FillPie()
+        {
+            rcPyramid.SeriesMappings.Clear();
+            var rlSettings = new RadialLabelSettings()
+            {
+                SpiderModeEnabled = true,
+                ShowConnectors = true,
+                Distance = 15
+            };
+
+            var sd = new PieSeriesDefinition
+            {
+                LabelSettings = rlSettings
+            };
+
+            SeriesMapping sm = new SeriesMapping();
+            // Pie slices label, tooltip and X label all use LabelText so the spider-mode labels
+            // match the side legend text.
+            sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LabelText));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XLabel));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
+            sm.LegendLabel = "Motifs";
+
+            rcPyramid.SeriesMappings.Add(sm);
+            sd.ShowItemLabels = true;
+            sd.ShowItemToolTips = true;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcPyramid.DefaultSeriesDefinition = sd;
+            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            // "#LABEL" makes axis labels show the mapped XLabel, which here is LabelText.
+            rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+
+            List<ChartObject> l = PodosatDataProvider.ReturnByPathlogy(Tools.CurrentLanguage);
+
+            rcPyramid.ItemsSource = l;
+            spLegend.Children.Clear();
+            foreach (var t in l)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+        }
+    }
+}

@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using P7DataCenter;
+using P7DataCenter.Models;
+using AlleVo;
+using Telerik.Windows.Controls.Charting;
+
+namespace PodosatStatistics.Patients
+{
+    /// <summary>
+    /// Interaction logic for ucByRegion.xaml
+    /// </summary>
+    public partial class ucByRegion : UserControl
+    {
+        /// <summary>
+        /// Palette brushes copied from the chart on load; legend swatch i uses brush i to match the
+        /// chart colours.
+        /// </summary>
+        List<Brush> SolidBrushes = null;
+
+        public ucByRegion()
+        {
+            InitializeComponent();
+            MultiLanguageHelper.InitialiseUserInterface(this.LayoutRoot, "ucByRegion");
+        }
+
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The chart's built-in legend is hidden; spLegend is the only legend shown.
+            rcPyramid.DefaultView.ChartLegend.Visibility
+                    = System.Windows.Visibility.Hidden;
+            // Must be set before FillPie runs, since the legend loop indexes this list.
+            SolidBrushes = rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            this.FillPie();
+        }
+
+        private void btnPieChart_Click(object sender)
+        {
+            FillPie();
+            BrdLegend.Visibility = Visibility.Visible;
+            // Right margin of 400 matches BrdLegend's width so the chart and legend do not
+            // overlap.
+            brdChart.Margin = new Thickness(0, -1, 400, -1);
+        }
+
+        private void btnBarChart_Click(object sender)
+        {
+            FillBars();
+            BrdLegend.Visibility = Visibility.Hidden;
+            // Legend hidden, so the chart is given the full width.
+            brdChart.Margin = new Thickness(0, -1, 0, -1);
+        }
+
+        private void FillBars()
+        {
+            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
+            rcPyramid.SeriesMappings.Clear();
+            BarSeriesDefinition sd = new BarSeriesDefinition();
+            SeriesMapping sm = new SeriesMapping();
+            // In bar mode the item label is the numeric Value; the category axis uses Text.
+            sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.LabelText));
+            sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XLabel));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
+            sm.LegendLabel = "Secteurs géographiques"; 
+
+            rcPyramid.SeriesMappings.Add(sm);
+            sd.ShowItemLabels = true;
+            sd.ShowItemToolTips = true;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            // Applies to the outgoing default definition, which is replaced by sd on the next
+            // line.
+            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcPyramid.DefaultSeriesDefinition = sd;
+            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            // Data is reloaded on each switch rather than cached.
+            List<ChartObject> l = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
+
+            rcPyramid.ItemsSource = l;
+            spLegend.Children.Clear();
+            // The colour comes from the item's position; more regions than palette brushes would
+            // index past the list and throw, and IndexOf returns the first equal item.
+            foreach (var t in l)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+        }
+
+        private void FillPie()
+        {
+            rcPyramid.SeriesMappings.Clear();
+            var rlSettings = new RadialLabelSettings()
+            {
+                SpiderModeEnabled = true,
+                ShowConnectors = true,
+                Distance = 15
+            };
+
+            var sd = new PieSeriesDefinition
+            {
+                LabelSettings = rlSettings
+            };
+
+            SeriesMapping sm = new SeriesMapping();
+            sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LabelText));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XLabel));
+            sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
+            // The pie mapping keeps the legend label "Motifs" while the bar mapping uses "Secteurs
+            // géographiques"; the built-in legend is hidden in both modes.
+            sm.LegendLabel = "Motifs"; 
+
+            rcPyramid.SeriesMappings.Add(sm);
+            sd.ShowItemLabels = true;
+            sd.ShowItemToolTips = true;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcPyramid.DefaultSeriesDefinition = sd;
+            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            // "#LABEL" shows the mapped XLabel, here LabelText, on the axis.
+            rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+
+            List<ChartObject> l = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
+
+            rcPyramid.ItemsSource = l;
+            spLegend.Children.Clear();
+            foreach (var t in l)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+        }
+    }
+}
