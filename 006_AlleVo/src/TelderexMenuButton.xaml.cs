@@ -100,7 +100,7 @@ namespace AlleVo
                 }
                 catch (Exception ex)
                 {
-                    TelderexLogManager.LogManager.ParseError(ex, "MenuButtonSelected", true);
+                    PodosatLogManager.LogManager.ParseError(ex, "MenuButtonSelected", true);
                 }
             }
         }

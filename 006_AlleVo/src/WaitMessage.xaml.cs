@@ -14,8 +14,8 @@ namespace AlleVo
         public WaitMessage(string messageCode)
         {
             InitializeComponent();
-            tbPleaseWait.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", "please-wait");
-            tbWaitMessage.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", messageCode);
+            tbPleaseWait.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", "please-wait");
+            tbWaitMessage.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", messageCode);
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

@@ -8,7 +8,7 @@ using TXTextControl;
 using AlleVo.SecondaryControls.Impressions;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using TelderexLogManager;
+using PodosatLogManager;
 using TXTextControl.DocumentServer;
 
 namespace SelsaTo

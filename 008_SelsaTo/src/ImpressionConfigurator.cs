@@ -28,7 +28,7 @@ namespace SelsaTo {
     private void LoadImages() {
       try {
 
-        tbExaminations.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Examen").ToUpper();
+        tbExaminations.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Examen").ToUpper();
 
         // This is the only folder keyed by ImpressionSelectedAppointment.Appo_ID. The later device
         // folders use the appointmentID field instead.
@@ -56,7 +56,7 @@ namespace SelsaTo {
         var visioFolder = Tools.PatientsRoot + Tools.ImpressionSelectedPatient.Pati_ID + "\\visioprint\\Images";
         var tbVisio = GetSectionTextBlock();
 
-        tbVisio.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Visio").ToUpper();
+        tbVisio.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Visio").ToUpper();
         // All later section headings copy their top, right and bottom margins from tbVisio.
         // tbVisio must therefore be created before them, and only the left margin of 47 is set
         // explicitly.
@@ -80,7 +80,7 @@ namespace SelsaTo {
 
         var tbPdsTouch = GetSectionTextBlock();
 
-        tbPdsTouch.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "TelderexTouch").ToUpper();
+        tbPdsTouch.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "TelderexTouch").ToUpper();
         tbPdsTouch.Margin = new Thickness(47, tbVisio.Margin.Top, tbVisio.Margin.Right, tbVisio.Margin.Bottom);
         spImages.Children.Add(tbPdsTouch);
 
@@ -111,14 +111,14 @@ namespace SelsaTo {
 
         }
         catch (Exception exc) {
-          TelderexLogManager.LogManager.ParseError(exc, "FillRightPTouchContent", true);
+          PodosatLogManager.LogManager.ParseError(exc, "FillRightPTouchContent", true);
         }
 
         #endregion Telderex touch
 
         var tbPiste = GetSectionTextBlock();
 
-        tbPiste.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "SixmaXL").ToUpper();
+        tbPiste.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "SixmaXL").ToUpper();
         tbPiste.Margin = new Thickness(47, tbVisio.Margin.Top, tbVisio.Margin.Right, tbVisio.Margin.Bottom);
         spImages.Children.Add(tbPiste);
 
@@ -141,7 +141,7 @@ namespace SelsaTo {
 
         var tbSigma = GetSectionTextBlock();
 
-        tbSigma.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Sigma").ToUpper();
+        tbSigma.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Sigma").ToUpper();
         tbSigma.Margin = new Thickness(47, tbVisio.Margin.Top, tbVisio.Margin.Right, tbVisio.Margin.Bottom);
         spImages.Children.Add(tbSigma);
 
@@ -161,7 +161,7 @@ namespace SelsaTo {
         }
 
         var tbOthers = GetSectionTextBlock();
-        tbOthers.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Others").ToUpper();
+        tbOthers.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "Others").ToUpper();
         tbOthers.Margin = new Thickness(47, tbVisio.Margin.Top, tbVisio.Margin.Right, tbVisio.Margin.Bottom);
         spImages.Children.Add(tbOthers);
 
@@ -171,7 +171,7 @@ namespace SelsaTo {
 
         var tbFreeStep = GetSectionTextBlock();
 
-        tbFreeStep.Text = TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "FreeStep").ToUpper();
+        tbFreeStep.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "FreeStep").ToUpper();
         tbFreeStep.Margin = new Thickness(47, tbVisio.Margin.Top, tbVisio.Margin.Right, tbVisio.Margin.Bottom);
         spImages.Children.Add(tbFreeStep);
 
@@ -214,7 +214,7 @@ namespace SelsaTo {
         }
       }
       catch (Exception exc) {
-        TelderexLogManager.LogManager.ParseError(exc, "LoadImpressionImages", true);
+        PodosatLogManager.LogManager.ParseError(exc, "LoadImpressionImages", true);
       }
     }
 
@@ -266,7 +266,7 @@ namespace SelsaTo {
 
       }
       catch (Exception exc) {
-        TelderexLogManager.LogManager.ParseError(exc, "FillRightOtherFilesContent", true);
+        PodosatLogManager.LogManager.ParseError(exc, "FillRightOtherFilesContent", true);
       }
 
 

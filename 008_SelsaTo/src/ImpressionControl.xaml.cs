@@ -16,7 +16,7 @@ using SelsaTo.Core;
 
 using AlleVo.SecondaryControls.Impressions;
 using System.IO;
-using TelderexLogManager;
+using PodosatLogManager;
 using Image = TXTextControl.Image;
 namespace SelsaTo
 {
@@ -95,13 +95,13 @@ namespace SelsaTo
                 ArayImgMerged = new List<Image>();
                 m_fileHandler.Open(pth, false, false);
                 //Récupérer les info du patient
-                Patient patient = TelderexDataProvider.GetPatientByID(AlleVo.Tools.ImpressionSelectedPatient.Pati_ID);
+                Patient patient = PodosatDataProvider.GetPatientByID(AlleVo.Tools.ImpressionSelectedPatient.Pati_ID);
                 // The patient's own prescriber and the appointment's practitioner are loaded
                 // separately, so fields can refer to either.
-                Practitioner ophtalmoPat = TelderexDataProvider.GetPractitionerByID(patient.Pati_PrescriberID);
-                Practitioner ophtalmoRdv = TelderexDataProvider.GetPractitionerByID(AlleVo.Tools.ImpressionSelectedAppointment.Appo_PracticionnerID);
-                VPrescriber medecinTraitant = TelderexDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "prescriber");
-                VPrescriber sentBy = TelderexDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "sentby");
+                Practitioner ophtalmoPat = PodosatDataProvider.GetPractitionerByID(patient.Pati_PrescriberID);
+                Practitioner ophtalmoRdv = PodosatDataProvider.GetPractitionerByID(AlleVo.Tools.ImpressionSelectedAppointment.Appo_PracticionnerID);
+                VPrescriber medecinTraitant = PodosatDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "prescriber");
+                VPrescriber sentBy = PodosatDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "sentby");
                 foreach (ApplicationField item in m_textControl.ApplicationFields)
                 {
                     if (item.Parameters != null && item.Parameters.Count() > 0 && item.Parameters[0] == "DateOfTheDay")
@@ -115,8 +115,8 @@ namespace SelsaTo
                         // "INTER_12" gives the questionnaire id "12". Only the text between the
                         // first and second underscore is used.
                         string idinter = item.Parameters[0].Split('_')[1];
-                        InterrogatoryHeader inter = TelderexDataProvider.GetInterrogatoryHeaderByID(idinter);
-                        Interrogatory interbypatient = TelderexDataProvider.GetInterrogatory(appointmentID, idinter);
+                        InterrogatoryHeader inter = PodosatDataProvider.GetInterrogatoryHeaderByID(idinter);
+                        Interrogatory interbypatient = PodosatDataProvider.GetInterrogatory(appointmentID, idinter);
                         // The field is emptied when either the question or this appointment's
                         // answer is missing, so no placeholder text is printed.
                         if (inter != null && interbypatient != null)

@@ -5,7 +5,7 @@ using P7DataCenter;
 using P7DataCenter.CustomClasses;
 using P7DataCenter.Filters;
 using AlleVo;
-using TelderexLogManager;
+using PodosatLogManager;
 using Telerik.Windows.Controls;
 
 namespace NorbeTro
@@ -42,9 +42,9 @@ namespace NorbeTro
                 MultiLanguageHelper.FillCombobox(cmbSalle, "Appo_Room", "none", true);
                 MultiLanguageHelper.FillCombobox(cmbStatus, "Appo_Status", "new", true);
                 // Practitioners are limited to the agency of the logged-in practitioner.
-                cmbPractitioner.ItemsSource = TelderexDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
+                cmbPractitioner.ItemsSource = PodosatDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
                 cmbPractitioner.SelectedIndex = 0;
-                cmbMotif.ItemsSource = TelderexDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
+                cmbMotif.ItemsSource = PodosatDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
                 cmbMotif.SelectedIndex = 0;
             }
             catch (Exception ex)
@@ -79,10 +79,10 @@ namespace NorbeTro
                 ClearScreen();
                 if (grdAppointments.SelectedItem!=null)
                 {
-                    CurrentAppointment = TelderexDataProvider.GetAppointmentByID((grdAppointments.SelectedItem as AppointmentVM).Appo_ID);
+                    CurrentAppointment = PodosatDataProvider.GetAppointmentByID((grdAppointments.SelectedItem as AppointmentVM).Appo_ID);
                     // Tools.CurrentAppointment is set here so the consultation screen can work on
                     // the row picked in this grid.
-                    Tools.CurrentAppointment = TelderexDataProvider.GetVAppointmentByID(CurrentAppointment.Appo_ID);
+                    Tools.CurrentAppointment = PodosatDataProvider.GetVAppointmentByID(CurrentAppointment.Appo_ID);
                     dtAppointmentDate.SelectedDate = CurrentAppointment.Appo_StartDate;
                     rtiTime.SelectedValue = CurrentAppointment.Appo_StartDate;
                     txtComment.Text = CurrentAppointment.Appo_Subject;
@@ -136,7 +136,7 @@ namespace NorbeTro
             try
             {
                 AppointmentFilter filter = new AppointmentFilter() { PatientId = patientID, Language = Tools.CurrentLanguage };
-                grdAppointments.ItemsSource = TelderexDataProvider.GetAppointments(filter);
+                grdAppointments.ItemsSource = PodosatDataProvider.GetAppointments(filter);
             }
             catch (Exception ex)
             {
@@ -205,12 +205,12 @@ namespace NorbeTro
                         CurrentAppointment.Appo_Status = null;
 
                     //save
-                    string status=TelderexDataProvider.SaveAppointment(CurrentAppointment,Tools.CurrentLanguage);
+                    string status=PodosatDataProvider.SaveAppointment(CurrentAppointment,Tools.CurrentLanguage);
                     if(status=="success")
                     {
                         //reload data
-                        CurrentAppointment = TelderexDataProvider.GetAppointmentByID(CurrentAppointment.Appo_ID);
-                        Tools.CurrentAppointment = TelderexDataProvider.GetVAppointmentByID(CurrentAppointment.Appo_ID);
+                        CurrentAppointment = PodosatDataProvider.GetAppointmentByID(CurrentAppointment.Appo_ID);
+                        Tools.CurrentAppointment = PodosatDataProvider.GetVAppointmentByID(CurrentAppointment.Appo_ID);
                         return status;
                     }
                     else
@@ -227,7 +227,7 @@ namespace NorbeTro
                     // All four required fields are highlighted together, whichever of them is
                     // missing.
                     dtAppointmentDate.BorderBrush = brdTime.BorderBrush = cmbMotif.BorderBrush = cmbPractitioner.BorderBrush = Tools.BorderActiveBrush;
-                    return TelderexDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage,"message","empty-fields");
+                    return PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage,"message","empty-fields");
                 }
             }
             catch (Exception ex)

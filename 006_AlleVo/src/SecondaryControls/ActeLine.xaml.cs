@@ -91,7 +91,7 @@ namespace AlleVo.SecondaryControls
 
                 // The object and labels are updated before this call, so if it throws they already
                 // hold the new values and the editor stays open.
-                TelderexDataProvider.UpdateActe(CurrentActe);
+                PodosatDataProvider.UpdateActe(CurrentActe);
 
 
                 imgEdit.Visibility = System.Windows.Visibility.Visible;

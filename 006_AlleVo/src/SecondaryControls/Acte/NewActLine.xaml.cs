@@ -43,7 +43,7 @@ namespace AlleVo.SecondaryControls.Acte
                 newAct.Acte_Description = txtDisplay.Text;
                 newAct.Acte_TTC = Convert.ToDecimal(rnuPrice.Value);
 
-                TelderexDataProvider.InsertActe(newAct);
+                PodosatDataProvider.InsertActe(newAct);
 
                 // Listeners are told only after the insert returns, and the row stays in place
                 // after saving.
