@@ -59,7 +59,7 @@ namespace Podosat7_UIUX.Controls
                 grdContainer.Children.Add(home);
             }
             // Impressions
-            else if ((sender as PodosatHorizontalMenu).ActiveMenu == "print")
+            else if ((sender as PodosatHorizontalMenu).ActiveMenu == "printing")
             {
                 grdContainer.Children.Clear();
                 grdContainer.Children.Add(new ImpressionsContainer());
