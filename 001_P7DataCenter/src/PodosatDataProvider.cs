@@ -1656,6 +1656,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                                     status.Status = "busy";
                                     status.Practitioner = prac.Prac_FullName;
                                     status.StatusText = GetCaptionByFamilyAndCode(language, "display", "busy-until") + " " + string.Format("{0:HH:mm}", item.Appo_StartDate.Value.AddMinutes(item.Appo_Duration.Value)) + " " + (type == null ? "" : " • " + GetCaptionByFamilyAndCode(language, "display", "consultation-type") + " " + type.Apty_Label) + (!string.IsNullOrEmpty(room) ? " • " + GetCaptionByFamilyAndCode(language, "display", "room") + " " + room : "");
+                                    break;
                                 }
                                 else
                                 {
