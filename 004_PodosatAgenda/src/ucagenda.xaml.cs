@@ -50,6 +50,7 @@ namespace PodosatAgenda
             // Defaults are set before the SelectionChanged handlers are attached, so filling the
             // combos does not trigger LoadAppointments before the control has loaded.
             this.cmbViewType.SelectedIndex = 1;
+            schAgenda.ActiveViewDefinitionIndex = this.cmbViewType.SelectedIndex;
             this.cmbViewType.SelectionChanged += CmbViewType_SelectionChanged;
             this.cmbByRoom.SelectionChanged += CmbRoom_SelectionChanged;
             this.cmbByPractitioner.SelectionChanged += CmbPractitioner_SelectionChanged;

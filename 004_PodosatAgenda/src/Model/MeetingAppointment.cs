@@ -148,9 +148,9 @@ namespace PodosatAgenda.Model
                 ma.Status = item.Appo_Status;
                 ma.Type = item.Appo_Motif;
                 // The colour is looked up by the position of Appo_TypeID in the full motif id
-                // list. It is written to the field, so no MeetingRoom change notification is
-                // raised.
-                if (!string.IsNullOrEmpty(item.Appo_Motif))
+                // list; a type not in that list (deleted motif) gets none. It is written to the
+                // field, so no MeetingRoom change notification is raised.
+                if (!string.IsNullOrEmpty(item.Appo_Motif) && motifs.Contains(item.Appo_TypeID))
                 ma.meetingRoom = Tools.StaticColors[motifs.IndexOf(item.Appo_TypeID)];
                 // Proposed free slots ("-1") are drawn in the purple brush and real appointments
                 // in light grey.
