@@ -53,7 +53,7 @@ namespace NorbeTro
             MultiLanguageHelper.FillCombobox(cmbProfession, "Pati_Profession", "", true);
             MultiLanguageHelper.FillCombobox(cmbSport1, "Pati_Sport", "", true);
             MultiLanguageHelper.FillCombobox(cmbSport2, "Pati_Sport", "", true);
-            MultiLanguageHelper.FillCombobox(cmbCountry, "Country", Tools.CurrentPrat.Prac_Country, true);
+            MultiLanguageHelper.FillCombobox(cmbCountry, "country", Tools.CurrentPrat.Prac_Country, true);
 
             List<P7DataCenter.CustomClasses.CustomItem> practitioners = PodosatDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
             cmbPractitioner.ItemsSource = practitioners;
@@ -123,16 +123,17 @@ namespace NorbeTro
             if (!string.IsNullOrEmpty(CurrentPatient.Pati_PracticionerID))
                 cmbPractitioner.SelectedValue = CurrentPatient.Pati_PracticionerID;
 
-            // Nullable measures are left at the control's default when absent. Convert.ToInt32
-            // rounds decimals, so 42.5 becomes 42 (banker's rounding).
+            // Nullable measures are left at the control's default when absent; height and weight
+            // also fill the anamnesis tab. Convert.ToInt32 rounds decimals, so 42.5 becomes 42
+            // (banker's rounding).
             if (CurrentPatient.Pati_FootSize != null)
                 nuShoeSize.Value = Convert.ToInt32(CurrentPatient.Pati_FootSize);
 
             if (CurrentPatient.Pati_Height != null)
-                nuHeight.Value = Convert.ToInt32(CurrentPatient.Pati_Height);
+                nuHeight.Value = nuHeight1.Value = Convert.ToInt32(CurrentPatient.Pati_Height);
 
             if (CurrentPatient.Pati_Weight != null)
-                nuWeight.Value = Convert.ToInt32(CurrentPatient.Pati_Weight);
+                nuWeight.Value = nuWeight1.Value = Convert.ToInt32(CurrentPatient.Pati_Weight);
 
             txtAddress.Text = CurrentPatient.Pati_Address;
             txtPostCode.Text = CurrentPatient.Pati_PostCode;
@@ -211,6 +212,7 @@ namespace NorbeTro
             txtContre.Text = CurrentPatient.Pati_Contrindications;
             txtMemoAnamnesis.Text = CurrentPatient.Pati_AnamnesisMemo;
 
+            // Selecting the prescriber raises cmbPrescriptor_SelectionChanged, which shows its card.
             if (!string.IsNullOrEmpty(CurrentPatient.Pati_PrescriberID))
             {
                 foreach (P7DataCenter.CustomClasses.CustomItem item in cmbPrescriber.Items)
@@ -255,14 +257,6 @@ namespace NorbeTro
             foreach (PatientEvents item in events)
             {                
                 lbxEvents.Items.Add(new PatientEvent(item.Event_ID, true));
-            }
-
-            if (!string.IsNullOrEmpty(CurrentPatient.Pati_PrescriberID))
-            {
-                // The prescriber view is added directly here. Selecting cmbPrescriber above also
-                // raises cmbPrescriptor_SelectionChanged, which clears this container and adds its
-                // own view.
-                grdPrescriptorContainer.Children.Add(new PrescriberView(CurrentPatient.Pati_PrescriberID, ""));
             }
 
             spOthersMembers.Children.Clear();
@@ -465,12 +459,17 @@ namespace NorbeTro
         private void btnSaveScreen_Click(object sender, RoutedEventArgs e)
         {
             SavePatient(false);
+        }
+
+        private void btnSaveAndGo_Click(object sender, RoutedEventArgs e)
+        {
+            SavePatient(true);
         }               
 
         /// <summary>
         /// First name, last name and birth date are required. If one is missing, nothing is written
-        /// and the first tab is shown with the empty fields highlighted. startConsultation is not
-        /// read in this method.
+        /// and the first tab is shown with the empty fields highlighted. With startConsultation a
+        /// successful save goes on to the consultation screen of the saved patient.
         /// </summary>
         private void SavePatient(bool startConsultation)
         {
@@ -601,6 +600,8 @@ namespace NorbeTro
                 {
                     LogManager.TorravexMessageBox(SaveResult, "Podosat 7", true);
                 }
+                if (startConsultation && SaveResult.StartsWith("success"))
+                    (Tools.MainWindow as PatientsMain).Navigate("consultation");
                 
             }
             else
@@ -744,7 +745,7 @@ namespace NorbeTro
             ComboBox cb = (sender as wndContentManager).CurrentCombobox;
             // The box is refilled from the edited family, and its previous selection is reselected
             // by value.
-            MultiLanguageHelper.FillCombobox(cb, (sender as wndContentManager).CurrentFamily, cb.SelectedValue.ToString(), true);
+            MultiLanguageHelper.FillCombobox(cb, (sender as wndContentManager).CurrentFamily, cb.SelectedValue?.ToString(), true);
         }
 
         private void editSport1_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

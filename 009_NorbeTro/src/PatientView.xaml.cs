@@ -135,8 +135,9 @@ namespace NorbeTro
                 foreach (PatientEvents patEvent in listEvents)
                     lbxEvents.Items.Add(new PatientEvent(patEvent.Event_ID, true));
 
-                // A prescriber view is added only when an ID is present, so the container stays
-                // untouched for patients without one.
+                // A prescriber view is added only when an ID is present; the previous patient's
+                // card is removed first.
+                grdPrescriptorContainer.Children.Clear();
                 if (!string.IsNullOrEmpty(CurrentPatient.Pati_PrescriberID))
                 {
                     grdPrescriptorContainer.Children.Add(new PrescriberView(CurrentPatient.Pati_PrescriberID, ""));

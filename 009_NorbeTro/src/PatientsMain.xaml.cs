@@ -8,7 +8,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static P7DataCenter.Enums;
 
 namespace NorbeTro
 {
@@ -33,12 +32,13 @@ namespace NorbeTro
             set
             {
                 this._activeMode = value;
-                // Edit mode moves brdOtherInfos into column 0 on top of the patient list (ZIndex
-                // 1) and disables the grid and search, so the selection cannot change while
-                // editing.
+                // Edit mode spreads brdOtherInfos over both columns, on top of the patient list
+                // (ZIndex 1), and disables the grid and search, so the selection cannot change
+                // while editing.
                 if (_activeMode == Mode.Edit)
                 {
                     Grid.SetColumn(brdOtherInfos, 0);
+                    Grid.SetColumnSpan(brdOtherInfos, 2);
                     grdPatients.IsEnabled = false;
                     brdSearch.Visibility = Visibility.Hidden;
                     if (Tools.CurrentPatient != null)
@@ -59,6 +59,7 @@ namespace NorbeTro
                 {
                     if (ActivePatientView != null) ActivePatientView.ShowConsultationButton();
                     Grid.SetColumn(brdOtherInfos, 1);
+                    Grid.SetColumnSpan(brdOtherInfos, 1);
                     grdPatients.IsEnabled = true;
                     imgCurrentPatient.Visibility = Visibility.Collapsed;
                     tbCurrentPatient.Text = "";
@@ -184,6 +185,9 @@ namespace NorbeTro
                     this.grdPatients.ScrollIntoView(this.grdPatients.SelectedItem);
                     this.grdPatients.UpdateLayout();
                     Tools.CurrentPatient = (this.grdPatients.SelectedItem as PatientVM);
+                    // An appointment picked for another patient must not follow into the consultation.
+                    if (Tools.CurrentAppointment != null && Tools.CurrentAppointment.Appo_PatientID != Tools.CurrentPatient.Pati_ID)
+                        Tools.CurrentAppointment = null;
                     if (ActivePatientView == null) ActivePatientView = new PatientView();
                     ActivePatientView.LoadPatient((this.grdPatients.SelectedItem as PatientVM).Pati_ID);
                     grdPatientTransactions.Children.Clear();
@@ -233,9 +237,8 @@ namespace NorbeTro
             try
             {
                 ActiveMode = Mode.List;
-                // Removes this control from grdPatientTransactions, which never holds it, so only
-                // a fresh PatientEdit is added alongside whatever is shown there.
-                grdPatientTransactions.Children.Remove(this);
+                // The patient view or a previous form makes way for a fresh PatientEdit.
+                grdPatientTransactions.Children.Clear();
                 grdPatientTransactions.Children.Add(new PatientEdit(null, -1));
             }
             catch (Exception ex) { PodosatLogManager.LogManager.ParseError(ex, "NewPatient", true); }

@@ -265,6 +265,15 @@ namespace NorbeTro
             btnCloneAppointment.Visibility = Visibility.Collapsed;
         }
 
+        /// <summary>
+        /// Keeps the fields of the selected appointment; the next save stores them as a new one.
+        /// </summary>
+        private void btnCloneAppointment_Click(object sender, RoutedEventArgs e)
+        {
+            CurrentAppointment = null;
+            btnCloneAppointment.Visibility = Visibility.Collapsed;
+        }
+
         private void btnSave_Click(object sender, RoutedEventArgs e)
         {
             string saveStatus=SaveAppointment();
