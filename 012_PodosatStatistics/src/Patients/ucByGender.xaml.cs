@@ -70,10 +70,8 @@ namespace PodosatStatistics.Patients
 
             this.rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
             List<ChartObject> Collection = null;
-            // Both branches call the percentage query, so the Percents argument does not change
-            // the data shown.
             if (Percents) Collection = P7DataCenter.PodosatDataProvider.ReturnGendersAsPercent(Tools.CurrentLanguage);
-            else Collection = P7DataCenter.PodosatDataProvider.ReturnGendersAsPercent(Tools.CurrentLanguage);
+            else Collection = P7DataCenter.PodosatDataProvider.ReturnGendersAsAmount(Tools.CurrentLanguage);
             this.rcChart.ItemsSource = Collection;
 
             spLegend.Children.Clear();

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
@@ -111,9 +112,9 @@ namespace AlleVo.SecondaryControls.Statistics
 			{
 				if (!On)
 				{
-					// Every child of the parent panel is treated as a StatisticsMenuButton. All of
-					// them are switched off first, so exactly one stays on.
-					foreach (StatisticsMenuButton child in (this.Parent as Panel).Children)
+					// Every StatisticsMenuButton of the parent panel is switched off first, so
+					// exactly one stays on; other children (a caption) are left alone.
+					foreach (StatisticsMenuButton child in (this.Parent as Panel).Children.OfType<StatisticsMenuButton>())
 					{
 						child.On = false;
 					}
