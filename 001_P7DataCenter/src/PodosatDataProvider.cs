@@ -1474,7 +1474,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     Appo_Status = model.Appo_Status,
                     Appo_CreatedBy = model.CreatedBy,
                     Appo_CreatedDate = DateTime.Now,
-                    Appo_AgencyID = model.Appo_AgenceID,
+                    Appo_AgencyID = model.Appo_AgencyID,
                     Appo_PracticionnerID = model.Appo_PractionerId,
                     Appo_Room = model.Appo_Room,
                 };
@@ -1497,7 +1497,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     appoint.Appo_Status = model.Appo_Status;
                     appoint.Appo_CreatedBy = model.CreatedBy;
                     appoint.Appo_CreatedDate = DateTime.Now;
-                    appoint.Appo_AgencyID = model.Appo_AgenceID;
+                    appoint.Appo_AgencyID = model.Appo_AgencyID;
                     appoint.Appo_PracticionnerID = model.Appo_PractionerId;
                     appoint.Appo_Room = model.Appo_Room;
                     context.SaveChanges();

@@ -196,7 +196,7 @@ namespace Podosat7_UIUX
                         MailHelper.SendMail(new MailModel(mail_address.Text.ToLower(), subject, content));
                         //msg d'info
                         var message = MultiLanguageHelper.GetCaption(Tools.CaptionList, "message", "password-reset-complete");
-                        UserMethods.MessageBoxShow(message, "Podosat 7", false);
+                        Podosat7_UIUX.CustomClasses.UserMethods.MessageBoxShow(message, "Podosat 7", false);
                     }
                 }
                 else

@@ -9,7 +9,6 @@ using System.Windows.Shapes;
 using System.Xml.Schema;
 
 using P7DataCenter;
-using P7DataCenter.Enumerations;
 
 using TXTextControl;
 using SelsaTo.Core;

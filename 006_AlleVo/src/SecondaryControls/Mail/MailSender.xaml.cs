@@ -1,6 +1,5 @@
 using P7DataCenter;
 using P7DataCenter.Helpers;
-using P7DataCenter.RewComplicated;
 using PodosatLogManager;
 using System;
 using System.Collections.Generic;
