@@ -14,11 +14,11 @@ namespace AlleVo.SecondaryControls
         public delegate void ValidatedEventHandler(object sender);
         public event ValidatedEventHandler Validated;
 
-        public Acte CurrentActe { get; set; }
+        public P7DataCenter.Acte CurrentActe { get; set; }
 
         #region Constructor
 
-        public ActeLine(Acte _acte)
+        public ActeLine(P7DataCenter.Acte _acte)
         {
             InitializeComponent();
             CurrentActe = _acte;

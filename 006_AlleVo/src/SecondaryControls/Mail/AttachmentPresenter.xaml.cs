@@ -9,7 +9,6 @@ using P7DataCenter;
 using AlleVo;
 using System.IO;
 using PodosatLogManager;
-using AlleVo.VControls;
 
 namespace AlleVo.SecondaryControls.Mail
 {

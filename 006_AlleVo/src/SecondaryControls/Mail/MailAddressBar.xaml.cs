@@ -4,6 +4,7 @@ using System.Text;
 using System.Windows;
 using System.Windows.Controls;
 using P7DataCenter;
+using P7DataCenter.CustomClasses;
 using P7DataCenter.Helpers;
 
 namespace AlleVo.SecondaryControls.Mail

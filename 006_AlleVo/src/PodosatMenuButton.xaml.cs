@@ -6,17 +6,17 @@ using System.Windows.Media;
 namespace AlleVo
 {
     /// <summary>
-    /// Logique d'interaction pour TelderexMenuButton.xaml
+    /// Logique d'interaction pour PodosatMenuButton.xaml
     /// </summary>
-    public partial class TelderexMenuButton : UserControl
+    public partial class PodosatMenuButton : UserControl
     {
         /// <summary>
         /// IsActive and Display are dependency properties, so they can be bound or styled from
         /// XAML.
         /// </summary>
-        public static readonly DependencyProperty IsActiveProperty = DependencyProperty.Register("IsActive", typeof(Boolean), typeof(TelderexMenuButton));
+        public static readonly DependencyProperty IsActiveProperty = DependencyProperty.Register("IsActive", typeof(Boolean), typeof(PodosatMenuButton));
 
-        public static readonly DependencyProperty DisplayProperty = DependencyProperty.Register("Display", typeof(string), typeof(TelderexMenuButton));
+        public static readonly DependencyProperty DisplayProperty = DependencyProperty.Register("Display", typeof(string), typeof(PodosatMenuButton));
 
         SolidColorBrush ActiveColor = new SolidColorBrush(Color.FromArgb(255, 111, 93, 245));
         SolidColorBrush InactiveColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
@@ -58,7 +58,7 @@ namespace AlleVo
             }
         }
 
-        public TelderexMenuButton()
+        public PodosatMenuButton()
         {
             InitializeComponent();
         }
@@ -87,9 +87,9 @@ namespace AlleVo
                     // is reset, and any exception in this block is logged rather than thrown.
                     foreach (var control in (this.Parent as Panel).Children)
                     {
-                        if (control is TelderexMenuButton)
+                        if (control is PodosatMenuButton)
                         {
-                            (control as TelderexMenuButton).IsActive = false;
+                            (control as PodosatMenuButton).IsActive = false;
                         }
                     }
                     // The loop above also cleared this button, so it is set active again before

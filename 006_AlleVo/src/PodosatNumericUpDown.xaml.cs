@@ -6,23 +6,23 @@ using System.Windows.Input;
 namespace AlleVo
 {
     /// <summary>
-    /// Logique d'interaction pour TelderexNumericUpDown.xaml
+    /// Logique d'interaction pour PodosatNumericUpDown.xaml
     /// </summary>
-    public partial class TelderexNumericUpDown : UserControl
+    public partial class PodosatNumericUpDown : UserControl
     {
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(int), typeof(TelderexNumericUpDown), new PropertyMetadata(100));
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(int), typeof(TelderexNumericUpDown), new PropertyMetadata(0));
+        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(int?), typeof(PodosatNumericUpDown), new PropertyMetadata(100));
+        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(int?), typeof(PodosatNumericUpDown), new PropertyMetadata(0));
         /// <summary>
         /// Value starts at 42.0 until a binding or a caller sets it.
         /// </summary>
-        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double), typeof(TelderexNumericUpDown), new PropertyMetadata(42.0));
-        public static readonly DependencyProperty IsIntegerProperty = DependencyProperty.Register("IsInteger", typeof(bool), typeof(TelderexNumericUpDown), new PropertyMetadata(false));
+        public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(double?), typeof(PodosatNumericUpDown), new PropertyMetadata(42.0));
+        public static readonly DependencyProperty IsIntegerProperty = DependencyProperty.Register("IsInteger", typeof(bool), typeof(PodosatNumericUpDown), new PropertyMetadata(false));
 
         public int? Maximum
         {
             get
             {
-                return (int)GetValue(MaximumProperty);
+                return (int?)GetValue(MaximumProperty);
             }
             set
             {
@@ -34,7 +34,7 @@ namespace AlleVo
         {
             get
             {
-                return (int)GetValue(MinimumProperty);
+                return (int?)GetValue(MinimumProperty);
             }
             set
             {
@@ -50,7 +50,7 @@ namespace AlleVo
         {
             get
             {
-                return (double)GetValue(ValueProperty);
+                return (double?)GetValue(ValueProperty);
             }
             set
             {
@@ -78,7 +78,7 @@ namespace AlleVo
         public delegate void ValueChangedEventHandler();
         public event ValueChangedEventHandler ValueChanged;
 
-        public TelderexNumericUpDown()
+        public PodosatNumericUpDown()
         {
             InitializeComponent();
         }

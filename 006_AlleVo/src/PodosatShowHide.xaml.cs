@@ -2,7 +2,7 @@ using System.Windows.Controls;
 
 namespace AlleVo
 {
-    public partial class TelderexShowHide : UserControl
+    public partial class PodosatShowHide : UserControl
     {
         private bool _on = false;
         public bool On
@@ -22,7 +22,7 @@ namespace AlleVo
             }
         }
 
-        public TelderexShowHide()
+        public PodosatShowHide()
         {
             InitializeComponent();
 

@@ -4,9 +4,9 @@ using System.Windows.Controls;
 namespace AlleVo
 {
     /// <summary>
-    /// Logique d'interaction pour TelderexRadioButton.xaml
+    /// Logique d'interaction pour PodosatRadioButton.xaml
     /// </summary>
-    public partial class TelderexRadioButton : UserControl
+    public partial class PodosatRadioButton : UserControl
     {
         bool _checked = false;
         /// <summary>
@@ -32,7 +32,7 @@ namespace AlleVo
             }
         }
 
-        public TelderexRadioButton()
+        public PodosatRadioButton()
         {
             InitializeComponent();
         }
@@ -55,8 +55,8 @@ namespace AlleVo
         {
             foreach (var control in (this.Parent as Panel).Children)
             {
-                if (control is TelderexRadioButton)
-                    (control as TelderexRadioButton).Checked = false;
+                if (control is PodosatRadioButton)
+                    (control as PodosatRadioButton).Checked = false;
             }
         }
 
