@@ -63,7 +63,8 @@ namespace AlleVo
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            
+            // The buttons take their labels from the "menu-button" captions.
+            MultiLanguageHelper.InitialiseUserInterface(LayoutRoot, "PodosatHorizontalMenu");
         }
 
         /// <summary>
