@@ -90,14 +90,44 @@ namespace SelsaTo
         {
             try
             {
+                m_fileHandler.Open(pth, false, false);
+                MergeData();
+            }
+            catch (Exception ex)
+            {
+
+                LogManager.ParseError(ex, "OpenModel", true);
+            }
+            finally
+            {
+                // The merged result is a letter, not the template, so the model flag is reset even
+                // when the merge failed.
+                isCurrentDocumentModel = false;
+                btnDeleteModel.Visibility = Visibility.Visible;
+                templateRoot = string.Empty;
+          
+                foreach (ImpressionMailPresenter wmp in this.spMails.Children)
+                {
+                    wmp.Inactivate();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Fills the fields of the open document with the selected patient's and appointment's
+        /// data, and swaps its placeholder pictures for the patient's own.
+        /// </summary>
+        private void MergeData()
+        {
+            try
+            {
                 ArayImgNotExist = new List<Image>();
                 ArayImgMerged = new List<Image>();
-                m_fileHandler.Open(pth, false, false);
                 //Récupérer les info du patient
                 Patient patient = PodosatDataProvider.GetPatientByID(AlleVo.Tools.ImpressionSelectedPatient.Pati_ID);
-                // The patient's own prescriber and the appointment's practitioner are loaded
+                // The patient's own practitioner and the appointment's practitioner are loaded
                 // separately, so fields can refer to either.
-                Practitioner ophtalmoPat = PodosatDataProvider.GetPractitionerByID(patient.Pati_PrescriberID);
+                Practitioner ophtalmoPat = PodosatDataProvider.GetPractitionerByID(patient.Pati_PracticionerID);
                 Practitioner ophtalmoRdv = PodosatDataProvider.GetPractitionerByID(AlleVo.Tools.ImpressionSelectedAppointment.Appo_PracticionnerID);
                 VPrescriber medecinTraitant = PodosatDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "prescriber");
                 VPrescriber sentBy = PodosatDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "sentby");
@@ -209,21 +239,7 @@ namespace SelsaTo
             }
             catch (Exception ex)
             {
-
-                LogManager.ParseError(ex, "OpenModel", true);
-            }
-            finally
-            {
-                // The merged result is a letter, not the template, so the model flag is reset even
-                // when the merge failed.
-                isCurrentDocumentModel = false;
-                btnDeleteModel.Visibility = Visibility.Visible;
-                templateRoot = string.Empty;
-          
-                foreach (ImpressionMailPresenter wmp in this.spMails.Children)
-                {
-                    wmp.Inactivate();
-                }
+                LogManager.ParseError(ex, "MergeData", true);
             }
         }
 
@@ -246,7 +262,7 @@ namespace SelsaTo
                     // When a height is given, each scale is the placeholder's displayed size over
                     // the new picture's size. A placeholder 3000 wide at 50 and a picture 6000
                     // wide give 3000 * 50 / 6000 = 25 for the horizontal value.
-                    InsertImg(System.IO.Path.GetDirectoryName(imagesExamen), System.IO.Path.GetFileName(imagesExamen), ImageSaveMode.FileReference, InsertionMode.InsertOrOverwrite, img.Location.X, img.Location.Y, img.HorizontalScaling, img.VerticalScaling, img.Size.Width, img.Size.Height);
+                    InsertImg(System.IO.Path.GetDirectoryName(imagesExamen), System.IO.Path.GetFileName(imagesExamen), ImageSaveMode.SaveAsFileReference, img.Location.X, img.Location.Y, img.HorizontalScaling, img.VerticalScaling, img.Size.Width, img.Size.Height);
                     // The placeholder is queued for deletion only when the insert returns. If it
                     // throws, the placeholder stays in the document. The Contains checks keep a
                     // placeholder from being queued twice.
@@ -260,7 +276,7 @@ namespace SelsaTo
 
         }
 
-        private void InsertImg(string path, string FileName, ImageSaveMode SaveMode = ImageSaveMode.FileReference, InsertionMode InsertMode = InsertionMode.InsertOrOverwrite,  double H = 0, double V = 0, double imgHScale=0,double imgVScale=0,double imgWidth=0,double imgHeight=0)
+        private void InsertImg(string path, string FileName, ImageSaveMode SaveMode = ImageSaveMode.SaveAsFileReference, double H = 0, double V = 0, double imgHScale=0,double imgVScale=0,double imgWidth=0,double imgHeight=0)
         {
 
 
