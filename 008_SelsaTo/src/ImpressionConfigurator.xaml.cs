@@ -235,6 +235,12 @@ namespace SelsaTo
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            // While the designer is shown, closing the program first asks about unsaved changes.
+            if (Tools.ParentWindow != null)
+            {
+                Tools.ParentWindow.Closing -= MainWindow_Closing;
+                Tools.ParentWindow.Closing += MainWindow_Closing;
+            }
             if (allLoaded == false)
             {
                 try
@@ -267,6 +273,12 @@ namespace SelsaTo
                     LogManager.ParseError(ExLoaded, "LoadImpressions", true);
                 }
             }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            if (Tools.ParentWindow != null)
+                Tools.ParentWindow.Closing -= MainWindow_Closing;
         }
 
         #region private methods
@@ -1052,6 +1064,7 @@ namespace SelsaTo
             }
 
             m_reportingTab_FinishGrp_Preview.IsEnabled = true;
+            m_ctgReportingPreview.Visibility = Visibility.Collapsed;
 
             ShowPreviousShownSidebars();
            
@@ -2979,7 +2992,7 @@ namespace SelsaTo
                 // A missing Visio folder is not an error; nothing is listed.
                 if (Directory.Exists(path))
                 {
-
+                    lstVisio.Items.Clear();
                     foreach (string item in Directory.GetFiles(path))
                     {
                         // Only .jpg files are taken, in any letter case. .jpeg files in the folder

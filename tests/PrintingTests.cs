@@ -1,0 +1,31 @@
+using SelsaTo.Core;
+using TXTextControl;
+using Xunit;
+
+namespace PodosatTests
+{
+    /// <summary>
+    /// Letter designer (008): the file extension chooses the format a letter is opened and saved in.
+    /// </summary>
+    public class PrintingTests
+    {
+        [Theory]
+        [InlineData(".docx", StreamType.WordprocessingML)]
+        [InlineData(".DOC", StreamType.MSWord)]
+        [InlineData(".htm", StreamType.HTMLFormat)]
+        [InlineData(".pdf", StreamType.AdobePDF)]
+        [InlineData(".txt", StreamType.PlainText)]
+        [InlineData(".xyz", StreamType.WordprocessingML)]
+        public void ExtensionChoosesTheFormat(string extension, StreamType expected)
+        {
+            Assert.Equal(expected, extension.ToTxStreamType());
+        }
+
+        [Fact]
+        public void FormatGivesItsExtensionAndFilter()
+        {
+            Assert.Equal(".rtf", StreamType.RichTextFormat.ToExtension());
+            Assert.Equal("Adobe PDF (*.pdf)|*.pdf", StreamType.AdobePDF.ToFilterString());
+        }
+    }
+}
