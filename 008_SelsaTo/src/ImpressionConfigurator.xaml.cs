@@ -2863,7 +2863,7 @@ namespace SelsaTo
         }
         /// <summary>
         /// Builds the icon and name row for a file list item. The icon is chosen by extension from
-        /// the Podosat7_Moduls assembly.
+        /// this assembly's images.
         /// </summary>
         private StackPanel GetListItemContent(string item, string captionFamily = "")
         {
@@ -2874,7 +2874,7 @@ namespace SelsaTo
             System.Windows.Controls.Image img = new System.Windows.Controls.Image();
             img.Source = new BitmapImage(
                 new System.Uri(
-                    "/Podosat7_Moduls;component/Images/" + ReturnExtention(item),
+                    "/SelsaTo;component/Images/" + ReturnExtention(item),
                     UriKind.Relative));
             img.Width = 24;
             img.Height = 24;
@@ -3071,8 +3071,8 @@ namespace SelsaTo
             sp.MaxWidth = 250;
             sp.Orientation = System.Windows.Controls.Orientation.Horizontal;
             System.Windows.Controls.Image img = new System.Windows.Controls.Image();
-            // Unlike GetListItemContent, the icons come from the SelsaTo assembly, so
-            // each icon name from ReturnExtention must exist there too.
+            // Like GetListItemContent, the icons come from the SelsaTo assembly, so
+            // each icon name from ReturnExtention must exist there.
             img.Source = new BitmapImage(
                 new System.Uri(
                     "/SelsaTo;component/Images/" + ReturnExtention(item),

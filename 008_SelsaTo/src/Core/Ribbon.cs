@@ -7,7 +7,7 @@ using System.Windows.Media.Imaging;
 namespace SelsaTo.Core
 {
     /// <summary>
-    /// Icons of the designer, looked up as src/Images/&lt;key&gt;_16.png (small) and _32.png (large) in
+    /// Icons of the designer, looked up as Images/&lt;key&gt;_16.png (small) and _32.png (large) in
     /// this assembly's resources, drawn for 96 dpi. A key without a picture gives null, and the item keeps its label only.
     /// </summary>
     public static class Images
@@ -20,7 +20,7 @@ namespace SelsaTo.Core
         {
             try
             {
-                return BitmapFrame.Create(new Uri("pack://application:,,,/SelsaTo;component/src/Images/" + key + "_" + size + ".png"));
+                return BitmapFrame.Create(new Uri("pack://application:,,,/SelsaTo;component/Images/" + key + "_" + size + ".png"));
             }
             catch (Exception)
             {
