@@ -90,8 +90,8 @@ namespace SelsaTo
         {
             try
             {
-                m_fileHandler.Open(pth, false, false);
-                MergeData();
+                if (m_fileHandler.Open(pth, false, false))
+                    MergeData();
             }
             catch (Exception ex)
             {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
+using PodosatLogManager;
 using TXTextControl;
 using TXTextControl.WPF;
 
@@ -114,6 +115,7 @@ namespace SelsaTo.Core
         /// <summary>
         /// Loads fileName, or a file the user picks when it is empty. readOnly opens it without
         /// edit rights; handleUnsavedChanges first asks what to do with the current changes.
+        /// A file that cannot be read is reported and false returned.
         /// </summary>
         public bool Open(string fileName, bool readOnly, bool handleUnsavedChanges)
         {
@@ -128,7 +130,15 @@ namespace SelsaTo.Core
                 fileName = dialog.FileName;
             }
 
-            m_textControl.Load(fileName, Path.GetExtension(fileName).ToTxStreamType());
+            try
+            {
+                m_textControl.Load(fileName, Path.GetExtension(fileName).ToTxStreamType());
+            }
+            catch (Exception ex)
+            {
+                ex.ParseError("OpenDocument", true);
+                return false;
+            }
             m_textControl.EditMode = readOnly ? EditMode.ReadOnly : EditMode.Edit;
             DocumentFileName = fileName;
             IsDocumentDirty = false;
