@@ -157,7 +157,7 @@ namespace Telerik.Windows.Controls
         public event EventHandler<ShowDialogEventArgs> ShowDialog;
         public event EventHandler VisibleRangeChanged;
 
-        public ObservableCollection<ViewDefinitionBase> ViewDefinitions { get; private set; }
+        public ObservableCollection<ViewDefinitionBase> ViewDefinitions { get; }
 
         public DateSpan VisibleRange { get; private set; }
 
