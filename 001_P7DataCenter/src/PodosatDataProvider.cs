@@ -424,7 +424,7 @@ namespace P7DataCenter
                         }
                         startDate = startDate.AddMinutes(1);
                         DateTime endLimit = startDate.AddMinutes(duration);
-                        bool occupied = occupations.Any(ro => (ro.StartDate >= startDate && ro.StartDate <= endLimit) || (ro.EndDate >= startDate && ro.EndDate <= endLimit));
+                        bool occupied = occupations.Any(ro => ro.StartDate <= endLimit && ro.EndDate >= startDate);
                         if (!occupied)
                         {
                             activeSlots.Add(startDate);
