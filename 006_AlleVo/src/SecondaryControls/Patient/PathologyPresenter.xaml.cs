@@ -80,13 +80,14 @@ namespace AlleVo.SecondaryControls.Patient
                 this.Height = 224;
                 brdOpenClose.Visibility = Visibility.Visible;
                 txtName.Visibility = Visibility.Visible;
+                txtName.Text = CurrentPathology.Path_Name;
                 ((WrapPanel)this.Parent).Height = ((WrapPanel)this.Parent).Height + 250;
             }
             else
             {
                 this.Height = 40;
-                // Changes are saved only when the panel is collapsed again. A colour change alone
-                // is never written until then.
+                // Changes (name and colour) are saved only when the panel is collapsed again.
+                PathologyName = txtName.Text;
                 PodosatDataProvider.UpdatePathology(CurrentPathology, Tools.CurrentPrat.Prac_ID);
                 brdOpenClose.Visibility = Visibility.Collapsed;
                 txtName.Visibility = Visibility.Collapsed;
@@ -103,7 +104,7 @@ namespace AlleVo.SecondaryControls.Patient
             CurrentPathology.Path_G = Convert.ToByte(cpColor.SelectedColor.G);
             CurrentPathology.Path_B = Convert.ToByte(cpColor.SelectedColor.B);
 
-            if (On) brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
+            if (On) tbPathology.Foreground = brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
         }
 
         private void tbPathology_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -163,7 +164,7 @@ namespace AlleVo.SecondaryControls.Patient
                         B = CurrentPathology.Path_B.Value
                     };
 
-                    if (On) brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
+                    if (On) tbPathology.Foreground = brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
                 }
                 else
                 {
