@@ -30,6 +30,9 @@ namespace PodosatHome
             tmrRefresh = new System.Timers.Timer(120000);
             tmrRefresh.Elapsed += TmrRefresh_Elapsed;
             tmrRefresh.Start();
+            // Stopped once Home leaves the screen (another module, log-off): a tick after log-off would
+            // read the practitioner that is no longer there.
+            Unloaded += (s, e) => tmrRefresh.Stop();
         }
 
         private void TmrRefresh_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
