@@ -388,7 +388,8 @@ namespace NorbeTro
         private void btnNewReminder_Click(object sender, RoutedEventArgs e)
         {
             grdNewReminder.Visibility = Visibility.Visible;
-            grdNewReminder.Children.Add(new PatientReminderEdit((string)null));
+            // The bottom margin keeps the Cancel/Validate buttons uncovered.
+            grdNewReminder.Children.Add(new PatientReminderEdit((string)null) { Margin = new Thickness(0, 0, 0, 45) });
         }
 
         private void btnValidate_Click(object sender, RoutedEventArgs e)
@@ -501,8 +502,8 @@ namespace NorbeTro
                 CurrentPatient.Pati_BirthDate = dtBirthDate.SelectedDate;
                 CurrentPatient.Pati_Gender = (cmbGender.SelectedItem as P7DataCenter.CustomClasses.CaptionVM).Code;
                 CurrentPatient.Pati_Title = (cmbTitle.SelectedItem as P7DataCenter.CustomClasses.CaptionVM).Code;
-                // Index 0 of the practitioner, prescriber and city lists is stored as null, not as
-                // that item's value.
+                // Index 0 of the practitioner and prescriber lists ("none") is stored as null; the
+                // city list has no such item.
                 if (cmbPractitioner.SelectedIndex > 0)
                     CurrentPatient.Pati_PracticionerID = (cmbPractitioner.SelectedItem as P7DataCenter.CustomClasses.CustomItem).Value;
                 else
@@ -526,7 +527,7 @@ namespace NorbeTro
 
                 CurrentPatient.Pati_Address = txtAddress.Text;
                 CurrentPatient.Pati_PostCode = txtPostCode.Text;
-                if (cmbCity.SelectedItem != null && cmbCity.SelectedIndex > 0)
+                if (cmbCity.SelectedItem != null)
                     CurrentPatient.Pati_CityID = (cmbCity.SelectedItem as P7DataCenter.CustomClasses.CustomItem).Value;
                 else
                     CurrentPatient.Pati_CityID = null;

@@ -273,9 +273,10 @@ namespace NorbeTro
         private void btnNewReminder_Click(object sender, RoutedEventArgs e)
         {
             grdNewReminder.Visibility = Visibility.Visible;
-            // A null argument is passed, and the editor is stacked on top of the button bar.
-            // Validate and cancel both read it back as the last child.
-            grdNewReminder.Children.Add(new PatientReminderEdit(null));
+            // A null argument is passed, and the editor is stacked above the button bar, which its
+            // bottom margin leaves uncovered. Validate and cancel both read it back as the last
+            // child.
+            grdNewReminder.Children.Add(new PatientReminderEdit(null) { Margin = new Thickness(0, 0, 0, 45) });
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using P7DataCenter;
 using System.Windows;
 using PodosatLogManager;
@@ -29,6 +30,9 @@ namespace AlleVo.SecondaryControls.Patient
         {
             this.InitializeComponent();
             this.eventID = _eventID;
+            // Loaded here, not on Loaded: a row on a tab never shown must still be saved back.
+            if (!string.IsNullOrEmpty(_eventID))
+                CurrentEvent = PodosatDataProvider.GetEventByID(_eventID);
             if (readOnly)
             {
                 grdEdit.Visibility = Visibility.Collapsed;
@@ -147,7 +151,6 @@ namespace AlleVo.SecondaryControls.Patient
             // New rows (no eventID) keep the edit grid open and skip loading.
             if (!string.IsNullOrEmpty(eventID))
             {
-                CurrentEvent = PodosatDataProvider.GetEventByID(eventID);
                 if (CurrentEvent != null)
                 {
                     tbEventDate.Text = string.Format("{0:dd/MM/yyyy}", CurrentEvent.Event_Date);
@@ -162,6 +165,9 @@ namespace AlleVo.SecondaryControls.Patient
 
                     // The icons are shown only when the event was actually found.
                     imgEdit.Visibility = imgDelete.Visibility = imgPlus.Visibility = Visibility.Visible;
+                    if (spDocuments.Children.Count == 1 && Directory.Exists(DocumentFolder))
+                        foreach (string fileName in Directory.GetFiles(DocumentFolder))
+                            AddDocumentImage(fileName);
                 }
                 else
                 {
@@ -202,23 +208,16 @@ namespace AlleVo.SecondaryControls.Patient
                 openf.Multiselect = true;
 
                 openf.ShowDialog();
-                // FileNames is empty when the dialog is cancelled, so nothing is added.
+                // FileNames is empty when the dialog is cancelled, so nothing is added. Each file is
+                // copied at once into the event's folder of the patient.
                 if (openf.FileNames.Length > 0)
                 {
+                    Directory.CreateDirectory(DocumentFolder);
                     foreach (string fileName in openf.FileNames)
                     {
                         NewDocumentList.Add(fileName);
-                        Image Img = new Image();
-                        Img.Source = new BitmapImage(new Uri("/AlleVo;component/Images/document.png", UriKind.Relative));
-                        Img.Tag = fileName;
-                        Img.Height = 22;
-                        Img.Width = 22;
-                        Img.VerticalAlignment = VerticalAlignment.Center;
-                        Img.Margin = new Thickness(0, 0, 5, 0);
-                        Img.Cursor = Cursors.Hand;
-                        Img.MouseLeftButtonUp += Img_MouseLeftButtonUp;
-                        // Inserting at index 0 keeps imgPlus last; the newest file appears first.
-                        spDocuments.Children.Insert(0, Img);
+                        File.Copy(fileName, Path.Combine(DocumentFolder, Path.GetFileName(fileName)), true);
+                        AddDocumentImage(Path.Combine(DocumentFolder, Path.GetFileName(fileName)));
                     }
                 }
             }
@@ -228,8 +227,39 @@ namespace AlleVo.SecondaryControls.Patient
             }
         }
 
+        /// <summary>
+        /// Documents of a stored event are kept as files under the patient's folder.
+        /// </summary>
+        private string DocumentFolder
+        {
+            get { return Tools.PatientsRoot + CurrentEvent.Event_PatientID + "\\Events\\" + CurrentEvent.Event_ID; }
+        }
+
+        private void AddDocumentImage(string fileName)
+        {
+            Image Img = new Image();
+            Img.Source = new BitmapImage(new Uri("/AlleVo;component/Images/document.png", UriKind.Relative));
+            Img.Tag = fileName;
+            Img.Height = 22;
+            Img.Width = 22;
+            Img.VerticalAlignment = VerticalAlignment.Center;
+            Img.Margin = new Thickness(0, 0, 5, 0);
+            Img.Cursor = Cursors.Hand;
+            Img.MouseLeftButtonUp += Img_MouseLeftButtonUp;
+            // Inserting at index 0 keeps imgPlus last; the newest file appears first.
+            spDocuments.Children.Insert(0, Img);
+        }
+
         private void Img_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
+            try
+            {
+                System.Diagnostics.Process.Start((sender as Image).Tag.ToString());
+            }
+            catch (Exception ex)
+            {
+                LogManager.ParseError(ex, "OpenEventDocument", true);
+            }
         }
     }
 }
