@@ -108,8 +108,8 @@ namespace AlleVo.SecondaryControls.Mail
             //Making MultiLanguage //
             MultiLanguageHelper.InitialiseUserInterface(Layoutroot, "MailEditor");
             // The combo's values are the caption codes "ssl-on" and "ssl-off", which the config
-            // load and save below rely on.
-            MultiLanguageHelper.FillCombobox(cmbSSL, "ssl_options", Tools.CurrentLanguage, true);
+            // load and save below rely on; "ssl-off" until a stored configuration says otherwise.
+            MultiLanguageHelper.FillCombobox(cmbSSL, "ssl_options", "ssl-off", false);
             //Filling Config Stuff //
             CurrentConfig = P7DataCenter.PodosatDataProvider.GetMailConfig();
             // With no stored configuration, the config panel is shown and Send is hidden until a
