@@ -745,8 +745,9 @@ namespace NorbeTro
         {
             ComboBox cb = (sender as wndContentManager).CurrentCombobox;
             // The box is refilled from the edited family, and its previous selection is reselected
-            // by value.
+            // by value, or "none" when that caption was deleted.
             MultiLanguageHelper.FillCombobox(cb, (sender as wndContentManager).CurrentFamily, cb.SelectedValue?.ToString(), true);
+            if (cb.SelectedIndex < 0) cb.SelectedIndex = 0;
         }
 
         private void editSport1_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
