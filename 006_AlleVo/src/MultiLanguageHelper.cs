@@ -141,6 +141,8 @@ namespace AlleVo
                             }
                             else if ((item as TabItem).Content is StackPanel)
                                 InitialiseUserInterface((item as TabItem).Content as StackPanel, Screen);
+                            else if ((item as TabItem).Content is Panel)
+                                InitialiseUserInterface((item as TabItem).Content as Panel, Screen);
 
                             // The tab header is set after its content, so a failure inside the
                             // content leaves the header untranslated.
@@ -160,6 +162,10 @@ namespace AlleVo
                     else if (ctrl is Canvas) 
                     {
                         InitialiseUserInterface(ctrl as Canvas, Screen);
+                    }
+                    else if (ctrl is Panel)
+                    {
+                        InitialiseUserInterface(ctrl as Panel, Screen);
                     }
                     else if (ctrl is Border)
                     {
