@@ -203,7 +203,13 @@ namespace SelsaTo.Core
 
         private bool Save(string fileName)
         {
-            m_textControl.Save(fileName, Path.GetExtension(fileName).ToTxStreamType());
+            return Save(fileName, Path.GetExtension(fileName).ToTxStreamType());
+        }
+
+        /// <summary>Writes the document to fileName, which becomes the document's file.</summary>
+        public bool Save(string fileName, StreamType streamType)
+        {
+            m_textControl.Save(fileName, streamType);
             DocumentFileName = fileName;
             IsDocumentDirty = false;
             AddRecentFile(fileName);
