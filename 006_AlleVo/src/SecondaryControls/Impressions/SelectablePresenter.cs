@@ -15,7 +15,7 @@ namespace AlleVo.SecondaryControls.Impressions
         public bool Active
         {
             get { return active; }
-            set
+            private set
             {
                 active = value;
                 Background = value ? Brushes.Lavender : Brushes.Transparent;
