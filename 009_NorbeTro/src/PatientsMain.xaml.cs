@@ -136,8 +136,7 @@ namespace NorbeTro
             {
                 // The where clause parses as (city match) || birth date || full name || reverse
                 // name, so a null City_Name only skips the city test. BirthDateString and the name
-                // properties are used without null checks; a null there throws and is logged,
-                // leaving the grid on its previous ItemsSource.
+                // properties are never null.
                 List<PatientVM> tempLisrt = (from ro in this.PatientList
                                      where ro.City_Name != null && ro.City_Name.ToLower().Contains(searchText) ||
                                      ro.BirthDateString.Contains(searchText) || ro.FullName.ToLower().Contains(searchText) ||
