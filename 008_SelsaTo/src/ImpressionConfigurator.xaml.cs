@@ -3526,7 +3526,7 @@ namespace SelsaTo
                 // confirmation.
                 if (saveFileDialog.ShowDialog() == true)
                 {
-                    m_textControl.Save(saveFileDialog.FileName, sType);
+                    m_fileHandler.Save(saveFileDialog.FileName, sType);
                     LoadPatientMails();
 
                     string FileName = System.IO.Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
