@@ -1,8 +1,9 @@
 using System.Collections;
-using System.IO;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Resources;
 using System.Text;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace PodosatTests
@@ -10,27 +11,38 @@ namespace PodosatTests
     public class AgendaTests
     {
         /// <summary>
-        /// The .ics export starts from a click on imgPrint, which an Image can only take once its
-        /// Source resolves: the compiled agenda names the icon and the assembly carries it.
+        /// Many jobs start from a click on an icon (the agenda's .ics export, delete/edit/save of the
+        /// shared controls, a payment's edit/delete). An image pack URI that names no embedded file
+        /// makes its screen fail to load: every one named by the compiled XAML must be embedded.
         /// </summary>
-        [Fact]
-        public void AgendaExportIconIsNamedAndEmbedded()
+        [Theory]
+        [InlineData("PodosatAgenda", "images/export.png")]
+        [InlineData("AlleVo", "images/delete.png")]
+        public void IconsNamedByTheScreensAreEmbedded(string assemblyName, string expected)
         {
-            Assembly agenda = Assembly.Load("PodosatAgenda");
-            var entries = new Hashtable();
-            using (var reader = new ResourceReader(agenda.GetManifestResourceStream("PodosatAgenda.g.resources")))
+            Assembly assembly = Assembly.Load(assemblyName);
+            var keys = new HashSet<string>();
+            var named = new HashSet<string>();
+            using (var reader = new ResourceReader(assembly.GetManifestResourceStream(assemblyName + ".g.resources")))
                 foreach (DictionaryEntry entry in reader)
-                    using (var stream = (Stream)entry.Value)
-                    using (var copy = new MemoryStream())
+                {
+                    string key = (string)entry.Key;
+                    keys.Add(key);
+                    if (!key.EndsWith(".baml"))
+                        continue;
+                    using (var stream = (System.IO.Stream)entry.Value)
+                    using (var copy = new System.IO.MemoryStream())
                     {
                         stream.CopyTo(copy);
-                        entries[entry.Key] = copy.ToArray();
+                        string baml = Encoding.UTF8.GetString(copy.ToArray());
+                        foreach (Match match in Regex.Matches(baml, "/" + assemblyName + ";component/([\\w/.-]+\\.png)"))
+                            named.Add(match.Groups[1].Value.ToLowerInvariant());
                     }
+                }
 
-            Assert.True(entries.ContainsKey("images/export.png"));
-            Assert.Equal(0x89, ((byte[])entries["images/export.png"])[0]);
-            string baml = Encoding.UTF8.GetString((byte[])entries["src/ucagenda.baml"]);
-            Assert.Contains("/PodosatAgenda;component/Images/export.png", baml);
+            Assert.Contains(expected, named);
+            foreach (string icon in named)
+                Assert.True(keys.Contains(icon), assemblyName + " names " + icon + " but does not embed it");
         }
     }
 }
