@@ -1202,7 +1202,7 @@ namespace P7DataCenter
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    string sql = string.Format(@"SELECT p.*, c.City_Name, ccCountry.Capt_FR AS Country, ccSport1.Capt_{0} AS Sport1, ccSport2.Capt_{0} AS Sport2, ccProfession.Capt_{0} AS Profession, ccGender.Capt_{0} AS Gender, ccTitle.Capt_{0} AS Title, prac.Prac_FullName AS Practitioner, pres.Pres_FullName AS Prescriber
+                    string sql = string.Format(@"SELECT p.*, c.City_Name, ccCountry.Capt_{0} AS Country, ccSport1.Capt_{0} AS Sport1, ccSport2.Capt_{0} AS Sport2, ccProfession.Capt_{0} AS Profession, ccGender.Capt_{0} AS Gender, ccTitle.Capt_{0} AS Title, prac.Prac_FullName AS Practitioner, pres.Pres_FullName AS Prescriber
 FROM Patient AS p 
 LEFT OUTER JOIN City AS c ON p.Pati_CityID = c.City_ID
 LEFT OUTER JOIN CustomCaption as ccCountry ON p.Pati_CountryCode = ccCountry.Capt_Code AND ccCountry.Capt_Family = 'country'
@@ -2955,7 +2955,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sb + ")" : " ") +
                 (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
-            string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date : DateTime.MinValue.Date, endDate.HasValue ? endDate.Value.Date : DateTime.MaxValue.Date);
+            string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(realSql).ToList();
             List<ChartObject> results = new List<ChartObject>();
             foreach (ChartItem item in res)
@@ -3008,7 +3008,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sb + ")" : " ") +
                 (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
-            string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date : DateTime.MinValue.Date, endDate.HasValue ? endDate.Value.Date : DateTime.MaxValue.Date);
+            string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(realSql).ToList();
             List<ChartObject> results = new List<ChartObject>();
             foreach (ChartItem item in res)
@@ -3069,12 +3069,12 @@ FROM ActeDetail
 INNER JOIN Acte ON Acte_ID = Acde_ActeID 
 INNER JOIN VAppointment ON Appo_ID = Acde_AppointmentID 
 LEFT OUTER JOIN CustomCaption AS ccP ON ccP.Capt_Code = Acde_PaymentMode AND ccP.Capt_Family = 'Acde_PaymentMode'
-WHERE Appo_ID IS NOT NULL " +
+WHERE Appo_ID IS NOT NULL AND Acde_Deleted IS NULL " +
                     (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                     (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
                     (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sb + ")" : " ") +
                     (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
-                    string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date : DateTime.MinValue.Date, endDate.HasValue ? endDate.Value.Date : DateTime.MaxValue.Date);
+                    string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
                     results = context.Database.SqlQuery<ActeListVM>(realSql).ToList();
                 }
             }

@@ -12,7 +12,7 @@ namespace PodosatLogManager
         /// <summary>
         /// Local folder of the application's own files (log, last language).
         /// </summary>
-        public static string Folder
+        private static string Folder
         {
             get
             {
