@@ -22,6 +22,8 @@ namespace Podosat7_UIUX
         public MainWindow()
         {
             InitializeComponent();
+            //fenêtre propriétaire des dialogues des modules
+            Tools.ParentWindow = this;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
