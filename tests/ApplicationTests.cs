@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
 using Podosat7_UIUX.CustomClasses;
 using Xunit;
 
@@ -5,10 +8,20 @@ namespace PodosatTests
 {
     public class ApplicationTests
     {
+        /// <summary>
+        /// The README's login (admin@podosat.local / podosat7) works on the seeded database: the login screen's hash
+        /// of the password is the one 02_seed.sql stores for the practitioner.
+        /// </summary>
         [Fact]
-        public void LoginPasswordHashIsUppercaseMd5Hex()
+        public void LoginHashOfTheReadmePasswordIsTheSeededPractitionersOne()
         {
-            Assert.Equal("5F4DCC3B5AA765D61D8327DEB882CF99", EncryptHelper.CalculateMD5Hash("password"));
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Podosat7.slnx")))
+                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+            string seed = File.ReadAllText(Path.Combine(dir, "001_P7DataCenter", "sql", "02_seed.sql"));
+            Match row = Regex.Match(seed, @"N'admin@podosat\.local',\s*N'admin@podosat\.local',\s*N'([0-9A-F]{32})'");
+            Assert.True(row.Success, "no seeded practitioner admin@podosat.local");
+            Assert.Equal(row.Groups[1].Value, EncryptHelper.CalculateMD5Hash("podosat7"));
         }
     }
 }

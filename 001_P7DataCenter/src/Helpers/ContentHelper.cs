@@ -118,7 +118,7 @@ namespace P7DataCenter.Helpers
 
         /// <summary>
         /// Projects the rows on CaptionVM with Display read from the Capt_ column of the language;
-        /// an unknown language falls back to French, the default one.
+        /// an unknown language, or an empty column of a known one, falls back to French, the default one.
         /// </summary>
         private static IQueryable<CaptionVM> InLanguage(IQueryable<CustomCaption> rows, string language)
         {
@@ -130,7 +130,8 @@ namespace P7DataCenter.Helpers
                 Expression.Bind(typeof(CaptionVM).GetProperty(member), Expression.Property(c, column));
             Expression<Func<CustomCaption, CaptionVM>> select = Expression.Lambda<Func<CustomCaption, CaptionVM>>(
                 Expression.MemberInit(Expression.New(typeof(CaptionVM)), bind("Family", "Capt_Family"), bind("Code", "Capt_Code"),
-                    bind("Order", "Capt_Order"), bind("Display", "Capt_" + lang)), c);
+                    bind("Order", "Capt_Order"), Expression.Bind(typeof(CaptionVM).GetProperty("Display"),
+                        Expression.Coalesce(Expression.Property(c, "Capt_" + lang), Expression.Property(c, "Capt_FR")))), c);
             return rows.Select(select);
         }
     }
