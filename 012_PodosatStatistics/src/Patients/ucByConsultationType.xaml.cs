@@ -102,12 +102,11 @@ namespace PodosatStatistics.Patients
             spLegend.Children.Clear();
 
             // The legend is rebuilt from the same collection given to the chart, so entry order
-            // follows data-point order. The palette index equals the item position, so more items
-            // than palette brushes throws, and IndexOf returns the first match, so two equal items
-            // share a colour.
+            // follows data-point order. The palette index is the item position round the palette,
+            // and IndexOf returns the first match, so two equal items share a colour.
             foreach (var v in Collection)
             {
-                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v)] as SolidColorBrush, v.LabelText);
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v) % SolidBrushes.Count] as SolidColorBrush, v.LabelText);
                 spLegend.Children.Add(lp);
             }
 
@@ -157,7 +156,7 @@ namespace PodosatStatistics.Patients
             spLegend.Children.Clear();
             foreach (var v in Collection)
             {
-                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v)] as SolidColorBrush, v.LabelText);
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v) % SolidBrushes.Count] as SolidColorBrush, v.LabelText);
                 spLegend.Children.Add(lp);
             }
         }

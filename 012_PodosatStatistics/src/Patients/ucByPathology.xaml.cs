@@ -91,11 +91,10 @@ namespace PodosatStatistics.Patients
 
             rcPyramid.ItemsSource = l;
             spLegend.Children.Clear();
-            // The brush is picked by the item's index in l; with more items than palette brushes
-            // the index runs past the list and throws. IndexOf returns the first match, so equal
-            // items share a colour.
+            // The brush is picked by the item's index in l, round the palette. IndexOf returns the
+            // first match, so equal items share a colour.
             foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
         }
 
         private void FillPie()
@@ -140,7 +139,7 @@ namespace PodosatStatistics.Patients
             rcPyramid.ItemsSource = l;
             spLegend.Children.Clear();
             foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
         }
     }
 }
