@@ -113,7 +113,7 @@ namespace Telerik.Windows.Controls.Charting
             Grid.SetIsSharedSizeScope(this, true);
         }
 
-        /// <summary>One cell per point: caption, bar (value against the largest one, or against the total for a pie) and label.</summary>
+        /// <summary>One cell per point: caption, bar (value against the largest one, or against the total for a pie) and, beside it, its label with room of its own.</summary>
         internal void Draw(List<DataSeries> series, SeriesDefinition definition)
         {
             Children.Clear();
@@ -132,17 +132,20 @@ namespace Telerik.Windows.Controls.Charting
                     if (vertical)
                     {
                         cell.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1 - share, GridUnitType.Star) });
+                        cell.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                         cell.RowDefinitions.Add(new RowDefinition { Height = new GridLength(share, GridUnitType.Star) });
                         cell.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
                         label.HorizontalAlignment = HorizontalAlignment.Center;
                         label.VerticalAlignment = VerticalAlignment.Bottom;
-                        Grid.SetRow(bar, 1);
-                        Grid.SetRow(caption, 2);
+                        Grid.SetRow(label, 1);
+                        Grid.SetRow(bar, 2);
+                        Grid.SetRow(caption, 3);
                     }
                     else
                     {
                         cell.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "Caption" });
                         cell.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(share, GridUnitType.Star) });
+                        cell.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "Label" });
                         cell.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1 - share, GridUnitType.Star) });
                         caption.HorizontalAlignment = HorizontalAlignment.Right;
                         Grid.SetColumn(bar, 1);
