@@ -85,10 +85,10 @@ namespace PodosatStatistics.Patients
 
             rcPyramid.ItemsSource = l;
             spLegend.Children.Clear();
-            // The colour comes from the item's position; more regions than palette brushes would
-            // index past the list and throw, and IndexOf returns the first equal item.
+            // The colour comes from the item's position round the palette, and IndexOf returns the
+            // first equal item.
             foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
         }
 
         private void FillPie()
@@ -133,7 +133,7 @@ namespace PodosatStatistics.Patients
             rcPyramid.ItemsSource = l;
             spLegend.Children.Clear();
             foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t)] as SolidColorBrush, t.LabelText));
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
         }
     }
 }
