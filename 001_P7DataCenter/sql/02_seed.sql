@@ -17,6 +17,68 @@ INSERT INTO dbo.AppointmentType (Apty_ID, Apty_Label, Apty_Duration) VALUES
 (CONVERT(nvarchar(50), NEWID()), N'Soins de pédicurie', 45),
 (CONVERT(nvarchar(50), NEWID()), N'Bilan podologique', 60);
 GO
+-- Choice lists of the seeded agency: cities for the patient's postcode lookup, prescribers, symptom
+-- headers with their phrases and prescription headers with their lines (consultation screen).
+-- The *_Deleted columns stay NULL: the lists read NULL as "not deleted".
+INSERT INTO dbo.City (City_ID, City_PostCode, City_Name) VALUES
+(N'00000000-0000-0000-0001-000000000001', N'75011', N'Paris'),
+(N'00000000-0000-0000-0001-000000000002', N'69001', N'Lyon'),
+(N'00000000-0000-0000-0001-000000000003', N'69100', N'Villeurbanne'),
+(N'00000000-0000-0000-0001-000000000004', N'13001', N'Marseille'),
+(N'00000000-0000-0000-0001-000000000005', N'31000', N'Toulouse'),
+(N'00000000-0000-0000-0001-000000000006', N'33000', N'Bordeaux'),
+(N'00000000-0000-0000-0001-000000000007', N'59000', N'Lille');
+INSERT INTO dbo.Prescriber (Pres_ID, Pres_Title, Pres_FirstName, Pres_LastName, Pres_FullName, Pres_Profession, Pres_Address1,
+    Pres_PostCode, Pres_CityID, Pres_PhoneNumber, Pres_CountryID, Pres_AgencyID, Pres_CreatedDate)
+SELECT id, N'dr', fn, ln, fn + N' ' + ln, prof, adr, cp, city, tel, N'FR', N'00000000-0000-0000-0000-000000000002', GETDATE() FROM (VALUES
+(N'00000000-0000-0000-0002-000000000001', N'Claire', N'Martin', N'Médecin généraliste', N'12 rue de la République',
+    N'69001', N'00000000-0000-0000-0001-000000000002', N'04 78 00 00 01'),
+(N'00000000-0000-0000-0002-000000000002', N'Paul', N'Bernard', N'Rhumatologue', N'5 avenue Jean Jaurès',
+    N'69100', N'00000000-0000-0000-0001-000000000003', N'04 72 00 00 02'),
+(N'00000000-0000-0000-0002-000000000003', N'Sophie', N'Lefèvre', N'Chirurgien orthopédiste', N'40 boulevard Voltaire',
+    N'75011', N'00000000-0000-0000-0001-000000000001', N'01 43 00 00 03')
+) AS v (id, fn, ln, prof, adr, cp, city, tel);
+INSERT INTO dbo.InterrogatoryHeader (Inhe_ID, Inhe_Code, Inhe_Text, Inhe_Order, Inhe_AgencyID, Inhe_CreatedDate)
+SELECT id, c, t, o, N'00000000-0000-0000-0000-000000000002', GETDATE() FROM (VALUES
+(N'00000000-0000-0000-0003-000000000001', N'motif', N'Motif de consultation', 1),
+(N'00000000-0000-0000-0003-000000000002', N'localisation', N'Localisation de la douleur', 2),
+(N'00000000-0000-0000-0003-000000000003', N'antecedents', N'Antécédents', 3)
+) AS v (id, c, t, o);
+INSERT INTO dbo.InterrogatoryChild (Inch_ID, Inch_HeaderID, Inch_Label, Inch_Order, Inch_CreatedDate)
+SELECT CONVERT(nvarchar(50), NEWID()), h, l, o, GETDATE() FROM (VALUES
+(N'00000000-0000-0000-0003-000000000001', N'Douleur au talon', 1),
+(N'00000000-0000-0000-0003-000000000001', N'Ongle incarné', 2),
+(N'00000000-0000-0000-0003-000000000001', N'Cors et durillons', 3),
+(N'00000000-0000-0000-0003-000000000001', N'Suivi du pied diabétique', 4),
+(N'00000000-0000-0000-0003-000000000002', N'Pied droit', 1),
+(N'00000000-0000-0000-0003-000000000002', N'Pied gauche', 2),
+(N'00000000-0000-0000-0003-000000000002', N'Avant-pied', 3),
+(N'00000000-0000-0000-0003-000000000002', N'Arrière-pied', 4),
+(N'00000000-0000-0000-0003-000000000002', N'Cheville', 5),
+(N'00000000-0000-0000-0003-000000000003', N'Diabète', 1),
+(N'00000000-0000-0000-0003-000000000003', N'Traitement anticoagulant', 2),
+(N'00000000-0000-0000-0003-000000000003', N'Entorse de cheville', 3),
+(N'00000000-0000-0000-0003-000000000003', N'Chirurgie du pied', 4)
+) AS v (h, l, o);
+INSERT INTO dbo.PrescriptionHeader (Prhe_ID, Prhe_Display, Prhe_Order, Prhe_AgencyID, Prhe_CreatedDate)
+SELECT id, d, o, N'00000000-0000-0000-0000-000000000002', GETDATE() FROM (VALUES
+(N'00000000-0000-0000-0004-000000000001', N'Orthèses plantaires', 1),
+(N'00000000-0000-0000-0004-000000000002', N'Soins locaux', 2),
+(N'00000000-0000-0000-0004-000000000003', N'Conseils de chaussage', 3)
+) AS v (id, d, o);
+INSERT INTO dbo.PrescriptionLine (Prli_ID, Prli_HeaderID, Prli_Display, Prli_Order)
+SELECT CONVERT(nvarchar(50), NEWID()), h, d, o FROM (VALUES
+(N'00000000-0000-0000-0004-000000000001', N'Semelles orthopédiques sur moulage', 1),
+(N'00000000-0000-0000-0004-000000000001', N'Semelles amortissantes', 2),
+(N'00000000-0000-0000-0004-000000000001', N'Talonnettes', 3),
+(N'00000000-0000-0000-0004-000000000002', N'Crème kératolytique à appliquer chaque soir', 1),
+(N'00000000-0000-0000-0004-000000000002', N'Bain de pieds tiède, bien sécher entre les orteils', 2),
+(N'00000000-0000-0000-0004-000000000002', N'Pansement protecteur en silicone', 3),
+(N'00000000-0000-0000-0004-000000000003', N'Chaussures larges à bout rond', 1),
+(N'00000000-0000-0000-0004-000000000003', N'Chaussures de sport adaptées à l''activité', 2),
+(N'00000000-0000-0000-0004-000000000003', N'Éviter les talons de plus de 4 cm', 3)
+) AS v (h, d, o);
+GO
 -- Captions read as data: the "none" entry, reminder modes, and the families that fill choice lists
 -- or whose codes the code stores and tests ("new", "cancelled", "F"/"M", "sentby", "ssl-on", "check"...).
 INSERT INTO dbo.CustomCaption (Capt_ID, Capt_Family, Capt_Code, Capt_Order, Capt_FR, Capt_EN)
