@@ -133,6 +133,8 @@ namespace NorbeTro
 
         public void LoadAppointments(string patientID)
         {
+            // The tab loaded for a patient starts with no appointment, so another patient's is never saved over.
+            CurrentAppointment = null;
             try
             {
                 AppointmentFilter filter = new AppointmentFilter() { PatientId = patientID, Language = Tools.CurrentLanguage };
