@@ -396,7 +396,7 @@ namespace P7DataCenter
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     List<VAppointment> existingSlots = context.VAppointment
-                        .Where(ro => ro.Appo_StartDate > startDate
+                        .Where(ro => DbFunctions.AddMinutes(ro.Appo_StartDate, ro.Appo_Duration) > startDate
                         && ro.Appo_StartDate < end &&
                         (practitionerID.Length > 0 ? ro.Appo_PracticionnerID == practitionerID : ro.Appo_PracticionnerID != null)
                         && (roomID.Length > 0 ? ro.RoomID == roomID : true))
@@ -1429,6 +1429,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     else
                     {
                         online.Appo_Duration = currentAppointment.Appo_Duration;
+                        online.Appo_PatientID = currentAppointment.Appo_PatientID;
                         online.Appo_PracticionnerID = currentAppointment.Appo_PracticionnerID;
                         online.Appo_Room = currentAppointment.Appo_Room;
                         online.Appo_StartDate = currentAppointment.Appo_StartDate;
