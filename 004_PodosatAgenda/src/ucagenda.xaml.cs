@@ -320,9 +320,8 @@ namespace PodosatAgenda
                     using (StreamWriter stream = File.CreateText(saveFileDialog.FileName))
                     {
                         AppointmentCalendarExporter exporter = new AppointmentCalendarExporter();
-                        // Exports what the scheduler currently holds, including proposed "-1"
-                        // slots if any are shown.
-                        IEnumerable<MeetingAppointment> meetingAppointment = this.schAgenda.AppointmentsSource.OfType<MeetingAppointment>();
+                        // Exports the appointments the scheduler holds, without the proposed "-1" slots.
+                        IEnumerable<MeetingAppointment> meetingAppointment = this.schAgenda.AppointmentsSource.OfType<MeetingAppointment>().Where(ro => ro.AppoID != "-1");
                         exporter.Export(meetingAppointment, stream);
                     }
                 }
