@@ -189,13 +189,18 @@ namespace Podosat7_UIUX
                         var content = MultiLanguageHelper.GetCaption(Tools.CaptionList, "mail-content", "password-reminder")
                                 .Replace("XXXXXXXXX", randomPassword);
 
-                        //met à jour et envoi du mail
+                        var subject = MultiLanguageHelper.GetCaption(Tools.CaptionList, "mail-content", "password-reset-subject");
+
+                        //envoi du mail : s'il n'est pas parti, le mot de passe reste inchangé
+                        if (MailHelper.SendMail(new MailModel(mail_address.Text.ToLower(), subject, content)) != "ok")
+                        {
+                            LogManager.ShowErrorMessage();
+                            return;
+                        }
+                        //met à jour le mot de passe
                         PodosatDataProvider.UpdateClientPassword(mail_address.Text.ToLower(),
                             EncryptHelper.CalculateMD5Hash(randomPassword));
 
-                        var subject = MultiLanguageHelper.GetCaption(Tools.CaptionList, "mail-content", "password-reset-subject");
-
-                        MailHelper.SendMail(new MailModel(mail_address.Text.ToLower(), subject, content));
                         //msg d'info
                         var message = MultiLanguageHelper.GetCaption(Tools.CaptionList, "message", "password-reset-complete");
                         Podosat7_UIUX.CustomClasses.UserMethods.MessageBoxShow(message, "Podosat 7", false);
