@@ -240,7 +240,7 @@ namespace AlleVo.SecondaryControls.Mail
 
         private void Modelpresenter_Unloaded(object sender, RoutedEventArgs e)
         {
-            if (grdModels.Children.Count == 0)
+            if (spModels.Children.Count == 0)
                 grdModels.Visibility = Visibility.Hidden;
             }
 
@@ -382,6 +382,7 @@ namespace AlleVo.SecondaryControls.Mail
                 _siz += (item as AttachmentPresenter).FileSize;
                 _unit = (item as AttachmentPresenter).UnitOfMeasure;
             }
+            tbAttachments.Text = string.Format("{0:N2}", _siz) + " " + _unit;
         }
         #endregion
 
