@@ -2538,6 +2538,9 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
+                    // The line carries the method of the appointment's payment, when one is already saved.
+                    detail.Acde_PaymentMode = ctx.Payments.Where(ro => ro.Paym_AppointmentID == detail.Acde_AppointmentID)
+                        .OrderByDescending(ro => ro.Paym_Date).Select(ro => ro.Paym_Method).FirstOrDefault();
                     ctx.ActeDetail.Add(detail);
                     ctx.SaveChanges();
 
@@ -2628,6 +2631,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
                     ctx.Payments.Add(payment);
+                    SetActePaymentMode(ctx, payment.Paym_AppointmentID, payment.Paym_Method);
                     ctx.SaveChanges();
                     return payment;
                 }
@@ -2651,6 +2655,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     p.Paym_Method = payment.Paym_Method;
                     p.Paym_Status = payment.Paym_Status;
                     p.Paym_CheckNumber = payment.Paym_CheckNumber;
+                    SetActePaymentMode(context, p.Paym_AppointmentID, p.Paym_Method);
                     context.SaveChanges();
                 }
             }
@@ -2658,6 +2663,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 ex.ParseError("UpdatePayment", true);
             }
+        }
+
+        /// <summary>
+        /// The appointment's act lines take the method of its payment: the receipt statistics read it on the lines.
+        /// </summary>
+        private static void SetActePaymentMode(Podosat7Entities context, string appointmentID, string method)
+        {
+            foreach (ActeDetail ad in context.ActeDetail.Where(ro => ro.Acde_AppointmentID == appointmentID))
+                ad.Acde_PaymentMode = method;
         }
         #endregion
 
