@@ -77,17 +77,24 @@ namespace PodosatBackupRestoreManager
         /// </summary>
         public static string Backup(BackupParameters prm)
         {
-            string name = Path.Combine(Path.GetFullPath(prm.Location), "Podosat7_Backup_" + DateTime.Now.ToString("yyyyMMdd_HHmmss"));
+            string prefix = Path.Combine(Path.GetFullPath(prm.Location), "Podosat7_Backup_");
+            string name = prefix + DateTime.Now.ToString("yyyyMMdd_HHmmss");
             SqlConnectionStringBuilder csb = new SqlConnectionStringBuilder(prm.ConnectionString);
             // The server writes the .bak itself, so the destination must be reachable from the server.
             Execute(csb, "BACKUP DATABASE @db TO DISK = @file WITH INIT", name + ".bak");
             try
             {
+                // The backups of the destination (this one's .zip and .bak among them) are left out when it lies in the data folder.
                 using (ZipArchive zip = ZipFile.Open(name + ".zip", ZipArchiveMode.Create))
                 {
-                    ZipFolder(zip, prm.DataFolder);
+                    ZipFolder(zip, prm.DataFolder, prefix);
                     zip.CreateEntryFromFile(name + ".bak", DatabaseEntry + csb.InitialCatalog + ".bak");
                 }
+            }
+            catch
+            {
+                File.Delete(name + ".zip");
+                throw;
             }
             finally
             {
@@ -124,13 +131,14 @@ namespace PodosatBackupRestoreManager
             }
         }
 
-        public static void ZipFolder(ZipArchive zip, string folder)
+        public static void ZipFolder(ZipArchive zip, string folder, string leftOut)
         {
             if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
                 return;
             string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             foreach (string file in Directory.GetFiles(root, "*", SearchOption.AllDirectories))
-                zip.CreateEntryFromFile(file, FilesEntry + file.Substring(root.Length).Replace(Path.DirectorySeparatorChar, '/'));
+                if (!file.StartsWith(leftOut, StringComparison.OrdinalIgnoreCase))
+                    zip.CreateEntryFromFile(file, FilesEntry + file.Substring(root.Length).Replace(Path.DirectorySeparatorChar, '/'));
         }
 
         public static void UnzipFolder(ZipArchive zip, string folder)
