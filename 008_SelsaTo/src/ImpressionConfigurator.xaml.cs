@@ -2540,7 +2540,7 @@ namespace SelsaTo
                         return "";
 
                     case "PROFESSION":
-                        return Tools.ImpressionSelectedPatient.Pati_Profession;
+                        return Tools.ImpressionSelectedPatient.Profession;
                     case "MOTIF_DU_RAPPEL":
                         return pat.Pati_RemindNote;
                     case "REMARQUE":
@@ -2567,7 +2567,7 @@ namespace SelsaTo
                         if (pracOfPatient != null)
                             return PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage,
                                 pracOfPatient.Prac_Title,
-                                "Pres_Title");
+                                "Prac_Title");
                         return "";
                     case "NOM_DU_PRATICIEN":
                         if (pracOfPatient != null)
