@@ -1215,7 +1215,7 @@ namespace SelsaTo
         private void MergeIntoCurrentDocCallback(object state)
         {
             Dispatcher.BeginInvoke(new Action(ShowMergeWaitDialog));
-            Dispatcher.BeginInvoke(new Action(MergeData));
+            Dispatcher.BeginInvoke(new Action(MergeIntoLetter));
             Dispatcher.BeginInvoke(new Action(CloseMergeWaitDialog));
         }
 

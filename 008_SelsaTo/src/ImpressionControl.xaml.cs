@@ -91,7 +91,7 @@ namespace SelsaTo
             try
             {
                 if (m_fileHandler.Open(pth, false, false))
-                    MergeData();
+                    MergeIntoLetter();
             }
             catch (Exception ex)
             {
@@ -111,6 +111,17 @@ namespace SelsaTo
                     wmp.Inactivate();
                 }
             }
+        }
+
+        /// <summary>
+        /// Merges the open document into a letter: it keeps no file name, so Save asks where, and
+        /// it is no longer the template.
+        /// </summary>
+        private void MergeIntoLetter()
+        {
+            MergeData();
+            m_fileHandler.DocumentFileName = null;
+            isCurrentDocumentModel = false;
         }
 
         /// <summary>

@@ -74,10 +74,11 @@ namespace SelsaTo.Core
 
         public bool CanSave { get { return m_textControl.EditMode == EditMode.Edit; } }
 
+        /// <summary>The file the document is saved to; none (null) makes Save ask where.</summary>
         public string DocumentFileName
         {
             get { return m_documentFileName; }
-            private set
+            set
             {
                 m_documentFileName = value;
                 DocumentFileNameChanged?.Invoke(this, new DocumentFileNameChangedEventArgs());
