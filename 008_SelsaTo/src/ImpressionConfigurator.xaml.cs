@@ -1369,8 +1369,11 @@ namespace SelsaTo
 
         private void MergePrint(System.Drawing.Printing.PrintDocument printDoc)
         {
-               
+            // The merged copy is printed, as SaveMerged writes it; the open document is put back.
+            m_textControl.Save(out byte[] template, BinaryStreamType.InternalUnicodeFormat);
+            MergeData();
             m_textControl.Save(out byte[] data, BinaryStreamType.InternalUnicodeFormat);
+            m_textControl.Load(template, BinaryStreamType.InternalUnicodeFormat);
                
             using (var serverTextControl = new ServerTextControl())
             {

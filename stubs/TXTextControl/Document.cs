@@ -217,27 +217,48 @@ namespace TXTextControl
     }
 
     /// <summary>
-    /// A document without a window: it loads what a TextControl saved and prints its text.
+    /// A document without a window: it loads what a TextControl saved and prints its text, then its
+    /// pictures under it, as the TextControl prints them.
     /// </summary>
     public class ServerTextControl : IDisposable
     {
-        private string m_text = "";
+        private DocumentData m_data = new DocumentData();
 
-        public void Create() { m_text = ""; }
+        public void Create() { m_data = new DocumentData(); }
 
-        public void Load(byte[] data, BinaryStreamType binaryStreamType) { m_text = DocumentData.Read(data).Text; }
+        public void Load(byte[] data, BinaryStreamType binaryStreamType) { m_data = DocumentData.Read(data); }
 
         public void Print(System.Drawing.Printing.PrintDocument printDocument)
         {
-            string rest = m_text;
+            string rest = m_data.Text;
+            var pictures = new Queue<Image>(m_data.Images.Where(i => File.Exists(i.FileName)));
+            var format = System.Drawing.StringFormat.GenericTypographic;
             using (var font = new System.Drawing.Font("Calibri", 11))
             {
                 printDocument.PrintPage += (s, e) =>
                 {
-                    e.Graphics.MeasureString(rest, font, e.MarginBounds.Size, System.Drawing.StringFormat.GenericTypographic, out int chars, out int lines);
-                    e.Graphics.DrawString(rest.Substring(0, chars), font, System.Drawing.Brushes.Black, e.MarginBounds, System.Drawing.StringFormat.GenericTypographic);
-                    rest = rest.Substring(chars);
-                    e.HasMorePages = rest.Length > 0 && chars > 0;
+                    var area = e.MarginBounds;
+                    e.Graphics.MeasureString(rest, font, area.Size, format, out int chars, out int lines);
+                    string page = rest.Substring(0, chars);
+                    e.Graphics.DrawString(page, font, System.Drawing.Brushes.Black, area, format);
+                    // Text that no longer fits a page is dropped, so printing ends.
+                    rest = chars > 0 ? rest.Substring(chars) : "";
+                    int top = page.Length == 0 ? area.Top : area.Top + (int)Math.Ceiling(e.Graphics.MeasureString(page, font, area.Width, format).Height);
+                    // Once the text is done, the pictures follow at their scaled size (pixels at 96 dpi,
+                    // narrowed to the page), as many as a page holds and at least one.
+                    while (rest.Length == 0 && pictures.Count > 0)
+                    {
+                        using (var bitmap = System.Drawing.Image.FromFile(pictures.Peek().FileName))
+                        {
+                            int w = bitmap.Width * pictures.Peek().HorizontalScaling / 96, h = bitmap.Height * pictures.Peek().VerticalScaling / 96;
+                            if (w > area.Width) { h = h * area.Width / w; w = area.Width; }
+                            if (top + h > area.Bottom && top > area.Top) break;
+                            e.Graphics.DrawImage(bitmap, area.Left, top, w, h);
+                            top += h;
+                        }
+                        pictures.Dequeue();
+                    }
+                    e.HasMorePages = rest.Length > 0 || pictures.Count > 0;
                 };
                 printDocument.Print();
             }
