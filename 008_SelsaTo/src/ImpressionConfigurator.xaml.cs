@@ -1682,6 +1682,18 @@ namespace SelsaTo
         {
         }
 
+        /// <summary>
+        /// The editor's right-click menu is built on opening: the entries of the selected field, then
+        /// those of the selected frame. With neither, no menu opens.
+        /// </summary>
+        private void TextControl_ContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            m_textControl.ContextMenu.Items.Clear();
+            AddFieldContextMenuItems(m_textControl.ContextMenu);
+            AddFrameContextMenuItems(m_textControl.ContextMenu);
+            e.Handled = m_textControl.ContextMenu.Items.Count == 0;
+        }
+
         #endregion Event handlers
 
         #region Images
