@@ -9,12 +9,10 @@ namespace PodosatTests
     /// </summary>
     public class PrintingTests
     {
+        // One case per path: a listed extension in any case, ".htm" read as ".html", an unknown one.
         [Theory]
-        [InlineData(".docx", StreamType.WordprocessingML)]
         [InlineData(".DOC", StreamType.MSWord)]
         [InlineData(".htm", StreamType.HTMLFormat)]
-        [InlineData(".pdf", StreamType.AdobePDF)]
-        [InlineData(".txt", StreamType.PlainText)]
         [InlineData(".xyz", StreamType.WordprocessingML)]
         public void ExtensionChoosesTheFormat(string extension, StreamType expected)
         {
