@@ -1215,7 +1215,7 @@ namespace SelsaTo
         private void MergeIntoCurrentDocCallback(object state)
         {
             Dispatcher.BeginInvoke(new Action(ShowMergeWaitDialog));
-            Dispatcher.BeginInvoke(new Action(MergeData));
+            Dispatcher.BeginInvoke(new Action(MergeIntoLetter));
             Dispatcher.BeginInvoke(new Action(CloseMergeWaitDialog));
         }
 
@@ -1369,8 +1369,11 @@ namespace SelsaTo
 
         private void MergePrint(System.Drawing.Printing.PrintDocument printDoc)
         {
-               
+            // The merged copy is printed, as SaveMerged writes it; the open document is put back.
+            m_textControl.Save(out byte[] template, BinaryStreamType.InternalUnicodeFormat);
+            MergeData();
             m_textControl.Save(out byte[] data, BinaryStreamType.InternalUnicodeFormat);
+            m_textControl.Load(template, BinaryStreamType.InternalUnicodeFormat);
                
             using (var serverTextControl = new ServerTextControl())
             {
@@ -1677,6 +1680,18 @@ namespace SelsaTo
 
         private void SetFrameName_Click(object sender, RoutedEventArgs e)
         {
+        }
+
+        /// <summary>
+        /// The editor's right-click menu is built on opening: the entries of the selected field, then
+        /// those of the selected frame. With neither, no menu opens.
+        /// </summary>
+        private void TextControl_ContextMenuOpening(object sender, ContextMenuEventArgs e)
+        {
+            m_textControl.ContextMenu.Items.Clear();
+            AddFieldContextMenuItems(m_textControl.ContextMenu);
+            AddFrameContextMenuItems(m_textControl.ContextMenu);
+            e.Handled = m_textControl.ContextMenu.Items.Count == 0;
         }
 
         #endregion Event handlers
@@ -2540,7 +2555,7 @@ namespace SelsaTo
                         return "";
 
                     case "PROFESSION":
-                        return Tools.ImpressionSelectedPatient.Pati_Profession;
+                        return Tools.ImpressionSelectedPatient.Profession;
                     case "MOTIF_DU_RAPPEL":
                         return pat.Pati_RemindNote;
                     case "REMARQUE":
@@ -2567,7 +2582,7 @@ namespace SelsaTo
                         if (pracOfPatient != null)
                             return PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage,
                                 pracOfPatient.Prac_Title,
-                                "Pres_Title");
+                                "Prac_Title");
                         return "";
                     case "NOM_DU_PRATICIEN":
                         if (pracOfPatient != null)
