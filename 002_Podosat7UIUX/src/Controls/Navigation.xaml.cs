@@ -116,6 +116,8 @@ namespace Podosat7_UIUX.Controls
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            MultiLanguageHelper.InitialiseUserInterface(Layoutroot, "Navigation");
+
             //Home
             grdContainer.Children.Clear();
             ucHome home = new ucHome();
