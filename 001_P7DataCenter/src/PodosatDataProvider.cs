@@ -2614,6 +2614,10 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     Payments p = context.Payments.Where(ro => ro.Paym_ID == Paym_ID).FirstOrDefault();
                     context.Payments.Remove(p);
                     context.SaveChanges();
+                    // The act lines take back the method of the latest remaining payment, or none.
+                    SetActePaymentMode(context, p.Paym_AppointmentID, context.Payments.Where(ro => ro.Paym_AppointmentID == p.Paym_AppointmentID)
+                        .OrderByDescending(ro => ro.Paym_Date).Select(ro => ro.Paym_Method).FirstOrDefault());
+                    context.SaveChanges();
                     return true;
                 }
             }
