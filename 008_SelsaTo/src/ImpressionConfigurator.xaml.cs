@@ -1680,6 +1680,16 @@ namespace SelsaTo
 
         private void SetFrameName_Click(object sender, RoutedEventArgs e)
         {
+            FrameBase f = m_textControl.Frames.GetItem();
+            if (f == null)
+                return;
+            var dialog = new UserPromptDialog(Core.Resources.CONTEXTMENU_FRAME_NAME, Core.Resources.CONTEXTMENU_FRAME_NAME, f.Name)
+            {
+                FlowDirection = this.FlowDirection,
+                Owner = Tools.ParentWindow
+            };
+            if (dialog.ShowDialog() == true)
+                f.Name = dialog.Value;
         }
 
         /// <summary>
