@@ -1693,6 +1693,22 @@ namespace SelsaTo
         }
 
         /// <summary>
+        /// A file dropped on the editor: a picture is inserted where it is dropped, any other file is opened.
+        /// </summary>
+        private void TextControl_Drop(object sender, System.Windows.DragEventArgs e)
+        {
+            string[] files = e.Data.GetData(System.Windows.DataFormats.FileDrop) as string[];
+            if (files == null || files.Length == 0)
+                return;
+            m_dragDropHandler.FileName = files[0];
+            if (IsImageExtention(files[0]))
+                InsertDroppedImage(e);
+            else
+                OpenDroppedDocument();
+            e.Handled = true;
+        }
+
+        /// <summary>
         /// The editor's right-click menu is built on opening: the entries of the selected field, then
         /// those of the selected frame. With neither, no menu opens.
         /// </summary>
