@@ -764,13 +764,32 @@ namespace NorbeTro
             cm.ShowDialog();
         }
 
+        // Height and weight are entered on two tabs: each pair copies a changed value to the other,
+        // so the saved nuHeight/nuWeight and the BMI from nuHeight1/nuWeight1 stay the same. The
+        // *1 fields are checked as in CalculateIMC: InitializeComponent creates them after these.
+        private void nuHeight_ValueChanged()
+        {
+            if (nuHeight1 != null && nuHeight1.Value != nuHeight.Value)
+                nuHeight1.Value = nuHeight.Value;
+        }
+
+        private void nuWeight_ValueChanged()
+        {
+            if (nuWeight1 != null && nuWeight1.Value != nuWeight.Value)
+                nuWeight1.Value = nuWeight.Value;
+        }
+
         private void nuHeight1_ValueChanged()
         {
+            if (nuHeight.Value != nuHeight1.Value)
+                nuHeight.Value = nuHeight1.Value;
             CalculateIMC();
         }
 
         private void nuWeight1_ValueChanged()
         {
+            if (nuWeight.Value != nuWeight1.Value)
+                nuWeight.Value = nuWeight1.Value;
             CalculateIMC();
             
         }
