@@ -233,6 +233,7 @@ namespace PodosatStatistics
         }
         private void FillPie()
         {
+            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Visible;
             // The mappings are rebuilt on every call because the bar and pie views reuse the same
             // chart with different mappings.
             rcPyramid.SeriesMappings.Clear();
@@ -294,8 +295,7 @@ namespace PodosatStatistics
         }
         private void FillBars()
         {
-            // The bar view hides the legend. FillPie never makes it visible again, so the legend
-            // stays collapsed after switching back to the pie.
+            // The bar view hides the legend; FillPie shows it again.
             rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
             rcPyramid.SeriesMappings.Clear();
 
