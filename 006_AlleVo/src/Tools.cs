@@ -26,7 +26,7 @@ namespace AlleVo
         public static Practitioner CurrentPrat;
 
         /// <summary>
-        /// Static initialisers below read this value once, so the two message captions stay in
+        /// Static initialisers below read this value once, so the unexpected-error caption stays in
         /// French even after the language changes.
         /// </summary>
         public static string CurrentLanguage = "FR";
@@ -48,10 +48,9 @@ namespace AlleVo
         public static SolidColorBrush BorderActiveBrush = new SolidColorBrush(System.Windows.Media.Color.FromArgb(255, 117, 100, 224));
 
         /// <summary>
-        /// Loaded from the data provider when Tools is first touched, so a database failure at that
-        /// point surfaces as a TypeInitializationException.
+        /// Looked up from the data provider in the current language each time it is read.
         /// </summary>
-        public static string DeleteItemMessage = PodosatDataProvider.GetCaptionByFamilyAndCode(CurrentLanguage,"message", "wanttodelete");
+        public static string DeleteItemMessage { get { return PodosatDataProvider.GetCaptionByFamilyAndCode(CurrentLanguage,"message", "wanttodelete"); } }
 
         public static object UnExpectedErrorMessage = PodosatDataProvider.GetCaptionByFamilyAndCode(CurrentLanguage, "message", "unexpected-error");
 
