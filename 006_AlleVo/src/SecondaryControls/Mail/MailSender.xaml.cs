@@ -211,6 +211,8 @@ namespace AlleVo.SecondaryControls.Mail
         {
             (Parent as Grid).Visibility = Visibility.Hidden;
             (Parent as Grid).Children.Remove(this);
+            if (Tag is Window)
+                (Tag as Window).Close();
         }
         #region MailModels
         private void btnModels_Click(object sender, RoutedEventArgs e)
