@@ -45,6 +45,7 @@ namespace AlleVo.SecondaryControls.Patient
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            MultiLanguageHelper.InitialiseUserInterface(Layoutroot, "PatientReminderView");
             cmbPractitioner.ItemsSource = PodosatDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
             cmbPractitioner.SelectedIndex = 0;
 
