@@ -84,6 +84,8 @@ namespace AlleVo
                 {
                     if (btn.Tag.ToString() == txtNavigate.Text)
                     {
+                        ResetMenu();
+                        btn.IsActive = true;
                         btn_Click(btn);
                         break;
                     }
