@@ -66,9 +66,7 @@ namespace AlleVo.SecondaryControls.Mail
             try
             {
                 FileInfo info = new FileInfo(FilePath);
-                // info.Length / 1000 is integer division on a long, so the fraction is lost before
-                // conversion: 1999 bytes gives 1.
-                FileSize = Convert.ToDouble(info.Length / 1000);
+                FileSize = Convert.ToDouble(info.Length) / 1000;
                  // Any failure reading the file leaves FileSize at 0 and tbName empty, and is
                  // swallowed.
                  tbName.Text = System.IO.Path.GetFileName(FilePath) + " (" + FileSizeStr + ")";
