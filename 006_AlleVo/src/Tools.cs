@@ -90,16 +90,14 @@ namespace AlleVo
                     return new System.Globalization.CultureInfo("it-IT");
                 case "pl":
                     return new System.Globalization.CultureInfo("pl-PL");
-                // These culture names are passed to CultureInfo exactly as written; a name the
-                // system does not recognise throws CultureNotFoundException.
                 case "ch":
-                    return new System.Globalization.CultureInfo("ch-CH");
+                    return new System.Globalization.CultureInfo("zh-CN");
                 case "tr":
                     return new System.Globalization.CultureInfo("tr-TR");
                 case "ja":
-                    return new System.Globalization.CultureInfo("ja-JA");
+                    return new System.Globalization.CultureInfo("ja-JP");
                 case "cs":
-                    return new System.Globalization.CultureInfo("cs-CS");
+                    return new System.Globalization.CultureInfo("cs-CZ");
                 case "nl":
                     return new System.Globalization.CultureInfo("nl-NL");
                 default:
