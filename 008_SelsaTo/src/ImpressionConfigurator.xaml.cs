@@ -2094,7 +2094,7 @@ namespace SelsaTo
         }
         private void miPodoscopyDesignTouch_Click(object sender, RoutedEventArgs e)
         {
-            InsertImg(Tools.WordTemplatesRoot + "images\\IPadImages\\EX_PODOSCOPIQUE\\Podoscopique.jpg",
+            InsertImg(Tools.WordTemplatesRoot + "images\\IPadImages\\EX_PODOSCOPIQUE\\Design.jpg",
               ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
         }
         #endregion
