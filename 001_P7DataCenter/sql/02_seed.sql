@@ -520,6 +520,8 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'captions', N'STATUSBAR_PAGE', 0, N'Page', N'Page'),
 (N'captions', N'STATUSBAR_COLUMN', 0, N'Colonne', N'Column'),
 (N'captions', N'STATUSBAR_SECTION', 0, N'Section', N'Section'),
+(N'captions', N'TXITEM_Field_Properties', 0, N'Propriétés du champ', N'Field properties'),
+(N'captions', N'TXITEM_Field_Delete', 0, N'Supprimer le champ', N'Delete field'),
 -- Password reset mail (002 MainWindow; XXXXXXXXX is replaced by the new password)
 (N'mail-content', N'password-reset-subject', 0, N'Podosat 7 : votre nouveau mot de passe', N'Podosat 7: your new password'),
 (N'mail-content', N'password-reminder', 0, N'Bonjour, votre nouveau mot de passe Podosat 7 est : XXXXXXXXX', N'Hello, your new Podosat 7 password is: XXXXXXXXX'),
