@@ -874,7 +874,8 @@ namespace SelsaTo
 
         private void FileNewHandler(object sender, ExecutedRoutedEventArgs e)
         {
-            m_fileHandler.New();
+            if (m_fileHandler.New())
+                isCurrentDocumentModel = false;
             e.Handled = true;
         }
 
@@ -3252,7 +3253,8 @@ namespace SelsaTo
 
         private void btnNewModel_Click(object sender, RoutedEventArgs e)
         {
-            m_fileHandler.New();
+            if (m_fileHandler.New())
+                isCurrentDocumentModel = false;
             // Marks the click handled so it does not bubble to parent controls.
             e.Handled = true;
             // Points templateRoot back at the shared template folder for the new document.
