@@ -907,6 +907,8 @@ namespace SelsaTo
             {
                 extension = System.IO.Path.GetExtension(of.FileName);
             }
+            else
+                return;
 
             m_bInSaveAsHandler = true;
 
