@@ -1646,6 +1646,11 @@ namespace SelsaTo
             m_textControl.Redo();
         }
 
+        private void UndoHandler(object sender, ExecutedRoutedEventArgs e)
+        {
+            m_textControl.Undo();
+        }
+
         private void Ribbon_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (m_ctgReportingPreview.Visibility == Visibility.Visible && m_ribbon.SelectedItem != m_previewTab)
