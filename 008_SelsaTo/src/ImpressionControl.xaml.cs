@@ -445,7 +445,7 @@ namespace SelsaTo
                 case "FreeStep":
                     filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\FreeStep\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
 
-                     return filepath ;
+                     return filepath + GetLastFile(filepath, System.IO.Path.GetFileNameWithoutExtension(s));
 
                 default: return "";
             }
