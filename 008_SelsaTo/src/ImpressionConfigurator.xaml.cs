@@ -874,7 +874,8 @@ namespace SelsaTo
 
         private void FileNewHandler(object sender, ExecutedRoutedEventArgs e)
         {
-            m_fileHandler.New();
+            if (m_fileHandler.New())
+                isCurrentDocumentModel = false;
             e.Handled = true;
         }
 
@@ -906,6 +907,8 @@ namespace SelsaTo
             {
                 extension = System.IO.Path.GetExtension(of.FileName);
             }
+            else
+                return;
 
             m_bInSaveAsHandler = true;
 
@@ -1643,6 +1646,11 @@ namespace SelsaTo
             m_textControl.Redo();
         }
 
+        private void UndoHandler(object sender, ExecutedRoutedEventArgs e)
+        {
+            m_textControl.Undo();
+        }
+
         private void Ribbon_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             if (m_ctgReportingPreview.Visibility == Visibility.Visible && m_ribbon.SelectedItem != m_previewTab)
@@ -2094,7 +2102,7 @@ namespace SelsaTo
         }
         private void miPodoscopyDesignTouch_Click(object sender, RoutedEventArgs e)
         {
-            InsertImg(Tools.WordTemplatesRoot + "images\\IPadImages\\EX_PODOSCOPIQUE\\Podoscopique.jpg",
+            InsertImg(Tools.WordTemplatesRoot + "images\\IPadImages\\EX_PODOSCOPIQUE\\Design.jpg",
               ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
         }
         #endregion
@@ -3252,7 +3260,8 @@ namespace SelsaTo
 
         private void btnNewModel_Click(object sender, RoutedEventArgs e)
         {
-            m_fileHandler.New();
+            if (m_fileHandler.New())
+                isCurrentDocumentModel = false;
             // Marks the click handled so it does not bubble to parent controls.
             e.Handled = true;
             // Points templateRoot back at the shared template folder for the new document.
