@@ -121,9 +121,9 @@ namespace P7DataCenter
             {
                 try
                 {
-                    res = context.SessionTrace.OrderByDescending(ro => ro.Sess_Date)
-                           .Select(ro => ro.Sess_UserName)
-                           .Distinct()
+                    res = context.SessionTrace.GroupBy(ro => ro.Sess_UserName)
+                           .OrderByDescending(g => g.Max(ro => ro.Sess_Date))
+                           .Select(g => g.Key)
                            .ToList();
                 }
                 catch (Exception ex)
@@ -2126,7 +2126,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    List<Appointment> res = context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).OrderBy(ro => ro.ro.Appo_StartDate).Select(ro => ro.ro).Distinct().ToList();
+                    List<Appointment> res = context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
                     return res;
                 }
             }
