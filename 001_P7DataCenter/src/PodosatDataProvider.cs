@@ -2686,7 +2686,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Reminder rem = context.Reminder.Where(ro => ro.Remi_AppointmentID == appo_ID).FirstOrDefault();
+                    Reminder rem = context.Reminder.Where(ro => ro.Remi_Deleted == null && ro.Remi_AppointmentID == appo_ID).FirstOrDefault();
                     return rem;
                 }
             }
