@@ -85,7 +85,7 @@ namespace PodosatAgenda
                 motifs.Remove(motifs[0]);
                 foreach (CustomItem item in motifs)
                 {
-                    MotifPresenter mp = new MotifPresenter(item.Value, item.Display, Tools.StaticColors[motifIDs.IndexOf(item.Value)]);
+                    MotifPresenter mp = new MotifPresenter(item.Value, item.Display, Tools.StaticColors[motifIDs.IndexOf(item.Value) % Tools.StaticColors.Count]);
                     mp.Click += Mp_Click;
                     this.wpMotifs.Children.Add(mp);
                 }

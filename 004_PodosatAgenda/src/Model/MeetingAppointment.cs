@@ -151,7 +151,7 @@ namespace PodosatAgenda.Model
                 // list; a type not in that list (deleted motif) gets none. It is written to the
                 // field, so no MeetingRoom change notification is raised.
                 if (!string.IsNullOrEmpty(item.Appo_Motif) && motifs.Contains(item.Appo_TypeID))
-                ma.meetingRoom = Tools.StaticColors[motifs.IndexOf(item.Appo_TypeID)];
+                ma.meetingRoom = Tools.StaticColors[motifs.IndexOf(item.Appo_TypeID) % Tools.StaticColors.Count];
                 // Proposed free slots ("-1") are drawn in the purple brush and real appointments
                 // in light grey.
                 if (ma.AppoID == "-1")
