@@ -61,6 +61,14 @@ namespace Telerik.Windows.Controls.ScheduleView
         }
     }
 
+    /// <summary>What an appointment item's content template binds to, as in Telerik: the subject, and the appointment itself for its own properties.</summary>
+    public class AppointmentItemProxy
+    {
+        public AppointmentItemProxy(IAppointment appointment) { Appointment = appointment; }
+        public IAppointment Appointment { get; private set; }
+        public string Subject { get { return Appointment.Subject; } }
+    }
+
     /// <summary>A range of time, End excluded.</summary>
     public class DateSpan
     {
@@ -159,6 +167,9 @@ namespace Telerik.Windows.Controls
 
         public ObservableCollection<ViewDefinitionBase> ViewDefinitions { get; }
 
+        /// <summary>When set, shows each appointment's content (its DataContext is an AppointmentItemProxy) instead of the plain subject.</summary>
+        public DataTemplate AppointmentItemContentTemplate { get; set; }
+
         public DateSpan VisibleRange { get; private set; }
 
         public int ActiveViewDefinitionIndex
@@ -235,7 +246,10 @@ namespace Telerik.Windows.Controls
             {
                 IAppointment current = appointment;
                 Border item = new Border { Background = Brushes.LightSteelBlue, Margin = new Thickness(1), Padding = new Thickness(2), ToolTip = current.Body, Cursor = Cursors.Hand };
-                item.Child = new TextBlock { Text = current.Subject, TextWrapping = TextWrapping.Wrap };
+                if (AppointmentItemContentTemplate != null)
+                    item.Child = new ContentPresenter { Content = new AppointmentItemProxy(current), ContentTemplate = AppointmentItemContentTemplate };
+                else
+                    item.Child = new TextBlock { Text = current.Subject, TextWrapping = TextWrapping.Wrap };
                 item.MouseLeftButtonDown += (s, e) =>
                 {
                     if (e.ClickCount != 2) return;
