@@ -305,11 +305,18 @@ namespace PodosatRecette
         {
             if (LogManager.TorravexMessageBox(Tools.DeleteItemMessage, "Podosat 7", true) == MessageBoxResult.Yes)
             {
-                // The row is removed only when the delete succeeds. totalPayment and the amount
-                // cap are not recomputed here.
+                // The list and the amount cap are rebuilt only when the delete succeeds. A deleted
+                // payment that was being edited also clears the form, so it is not updated later.
                 if (PodosatDataProvider.DeletePayment((sender as PaymentLine).CurrentPayment.Paym_ID))
                 {
-                    ((Panel)(sender as PaymentLine).Parent).Children.Remove(sender as PaymentLine);
+                    if (CurrentPayment != null && CurrentPayment.Paym_ID == (sender as PaymentLine).CurrentPayment.Paym_ID)
+                    {
+                        rbCash.Checked = rbCb.Checked = rbCheck.Checked = rbTransfer.Checked = false;
+                        txtCheckNumber.Text = "";
+                        nuAmount.Value = 0;
+                        CurrentPayment = null;
+                    }
+                    FillPayments();
                 }
             }
         }
