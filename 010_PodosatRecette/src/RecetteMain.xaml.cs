@@ -109,10 +109,8 @@ namespace PodosatRecette
             // rounds ties to even, so 44.50 becomes 44 and 45.50 becomes 46.
             Decimal? somme = acts.Sum(ro => ro.Acde_TTC * ro.Acde_Quantity);
             txtTotal.Text = String.Format("{0:N2}", somme) + " €";
-            // On load this cap is replaced by FillPayments, which runs afterwards. After an act is
-            // added or deleted, only this method runs, so the cap is the full total without
-            // payments deducted.
-            this.nuAmount.Maximum = Convert.ToInt32(somme);
+            // FillPayments sets the cap to what is still due, payments already made deducted.
+            FillPayments();
         }
 
         private void Adl_Deleted(object sender)
