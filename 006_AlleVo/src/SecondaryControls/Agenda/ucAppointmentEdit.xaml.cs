@@ -80,7 +80,7 @@ namespace AlleVo.SecondaryControls.Agenda
 
         /// <summary>
         /// RefreshNeeded is raised only when the save reports "success"; any other result string,
-        /// including "empty-fields" and "error", is shown to the user instead.
+        /// "empty-fields" or "error", shows its message caption (unexpected-error for "error") instead.
         /// </summary>
         private void btnSaveScreen_Click(object sender, RoutedEventArgs e)
         {
@@ -91,7 +91,7 @@ namespace AlleVo.SecondaryControls.Agenda
             }
             else
             {
-                LogManager.TorravexMessageBox(result, "Podosat 7", false);
+                LogManager.TorravexMessageBox(PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", result == "error" ? "unexpected-error" : result), "Podosat 7", false);
             }
         }
 
