@@ -270,6 +270,7 @@ namespace AlleVo.SecondaryControls.Agenda
                 // required; room, status, duration and comment are optional.
                 if (dtAppointmentDate.SelectedDate.HasValue && rtiTime.SelectedValue.HasValue && cmbMotif.SelectedIndex > 0 && cmbPractitioner.SelectedIndex > 0 && cmbPatient.SelectedItem != null)
                 {
+                    bool isNew = CurrentAppointment == null;
                     if (CurrentAppointment == null)
                     {
                         CurrentAppointment = new Appointment();
@@ -310,9 +311,11 @@ namespace AlleVo.SecondaryControls.Agenda
                     }
                     else
                     {
-                        // After a failed save the appointment is cleared, so the next save creates
-                        // a new record with a new ID and new creation fields.
-                        CurrentAppointment = null;                        
+                        // After a failed save a new appointment is cleared, so the next save creates
+                        // a new record with a new ID and new creation fields; an existing one is kept
+                        // so the next save updates it instead of inserting a duplicate.
+                        if (isNew)
+                            CurrentAppointment = null;                        
                         return result;
                     }
                 }
