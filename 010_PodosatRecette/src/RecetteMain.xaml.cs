@@ -109,10 +109,8 @@ namespace PodosatRecette
             // rounds ties to even, so 44.50 becomes 44 and 45.50 becomes 46.
             Decimal? somme = acts.Sum(ro => ro.Acde_TTC * ro.Acde_Quantity);
             txtTotal.Text = String.Format("{0:N2}", somme) + " €";
-            // On load this cap is replaced by FillPayments, which runs afterwards. After an act is
-            // added or deleted, only this method runs, so the cap is the full total without
-            // payments deducted.
-            this.nuAmount.Maximum = Convert.ToInt32(somme);
+            // FillPayments sets the cap to what is still due, payments already made deducted.
+            FillPayments();
         }
 
         private void Adl_Deleted(object sender)
@@ -305,11 +303,18 @@ namespace PodosatRecette
         {
             if (LogManager.TorravexMessageBox(Tools.DeleteItemMessage, "Podosat 7", true) == MessageBoxResult.Yes)
             {
-                // The row is removed only when the delete succeeds. totalPayment and the amount
-                // cap are not recomputed here.
+                // The list and the amount cap are rebuilt only when the delete succeeds. A deleted
+                // payment that was being edited also clears the form, so it is not updated later.
                 if (PodosatDataProvider.DeletePayment((sender as PaymentLine).CurrentPayment.Paym_ID))
                 {
-                    ((Panel)(sender as PaymentLine).Parent).Children.Remove(sender as PaymentLine);
+                    if (CurrentPayment != null && CurrentPayment.Paym_ID == (sender as PaymentLine).CurrentPayment.Paym_ID)
+                    {
+                        rbCash.Checked = rbCb.Checked = rbCheck.Checked = rbTransfer.Checked = false;
+                        txtCheckNumber.Text = "";
+                        nuAmount.Value = 0;
+                        CurrentPayment = null;
+                    }
+                    FillPayments();
                 }
             }
         }

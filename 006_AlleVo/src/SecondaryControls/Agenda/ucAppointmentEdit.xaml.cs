@@ -80,7 +80,7 @@ namespace AlleVo.SecondaryControls.Agenda
 
         /// <summary>
         /// RefreshNeeded is raised only when the save reports "success"; any other result string,
-        /// including "empty-fields" and "error", is shown to the user instead.
+        /// "empty-fields" or "error", shows its message caption (unexpected-error for "error") instead.
         /// </summary>
         private void btnSaveScreen_Click(object sender, RoutedEventArgs e)
         {
@@ -91,7 +91,7 @@ namespace AlleVo.SecondaryControls.Agenda
             }
             else
             {
-                LogManager.TorravexMessageBox(result, "Podosat 7", false);
+                LogManager.TorravexMessageBox(PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", result == "error" ? "unexpected-error" : result), "Podosat 7", false);
             }
         }
 
@@ -270,6 +270,7 @@ namespace AlleVo.SecondaryControls.Agenda
                 // required; room, status, duration and comment are optional.
                 if (dtAppointmentDate.SelectedDate.HasValue && rtiTime.SelectedValue.HasValue && cmbMotif.SelectedIndex > 0 && cmbPractitioner.SelectedIndex > 0 && cmbPatient.SelectedItem != null)
                 {
+                    bool isNew = CurrentAppointment == null;
                     if (CurrentAppointment == null)
                     {
                         CurrentAppointment = new Appointment();
@@ -310,9 +311,11 @@ namespace AlleVo.SecondaryControls.Agenda
                     }
                     else
                     {
-                        // After a failed save the appointment is cleared, so the next save creates
-                        // a new record with a new ID and new creation fields.
-                        CurrentAppointment = null;                        
+                        // After a failed save a new appointment is cleared, so the next save creates
+                        // a new record with a new ID and new creation fields; an existing one is kept
+                        // so the next save updates it instead of inserting a duplicate.
+                        if (isNew)
+                            CurrentAppointment = null;                        
                         return result;
                     }
                 }
