@@ -3653,11 +3653,17 @@ namespace SelsaTo
         {
             spFields.Children.Clear();
             foreach (string name in DynamicFieldNames.Split(' '))
-            {
-                var button = new Button { Content = name, Margin = new Thickness(10, 1, 10, 1), HorizontalContentAlignment = HorizontalAlignment.Left };
-                button.Click += (sender, e) => m_textControl.ApplicationFields.Add(new ApplicationField("MERGEFIELD", "<<" + name + ">>", name));
-                spFields.Children.Add(button);
-            }
+                AddFieldButton(name, name);
+            // The agency's symptom questions: MergeData fills an INTER_<id> field with the question and this appointment's answer.
+            foreach (InterrogatoryHeader header in PodosatDataProvider.GetInterrogatoryFields(Tools.CurrentPrat.Prac_AgencyID))
+                AddFieldButton(header.Inhe_Text, "INTER_" + header.Inhe_ID);
+        }
+
+        private void AddFieldButton(string text, string name)
+        {
+            var button = new Button { Content = text, Margin = new Thickness(10, 1, 10, 1), HorizontalContentAlignment = HorizontalAlignment.Left };
+            button.Click += (sender, e) => m_textControl.ApplicationFields.Add(new ApplicationField("MERGEFIELD", "<<" + text + ">>", name));
+            spFields.Children.Add(button);
         }
 
         private void ShowPreviousShownSidebars()
