@@ -82,9 +82,8 @@ namespace PodosatRecette
         {
             AlleVo.MultiLanguageHelper.InitialiseUserInterface(Layoutroot, "RecetteMain");
             LoadActes();
-            // Must run before FillPayments so that FillPayments sets the final nuAmount cap.
+            // Also lists the payments and sets the nuAmount cap (FillPayments).
             LoadActeDetails();
-            FillPayments();
             CurrentReminder = PodosatDataProvider.getReminderOfAppointment(Tools.CurrentAppointment.Appo_ID);
             if (CurrentReminder != null)
             {
