@@ -2539,8 +2539,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
                     // The line carries the method of the appointment's payment, when one is already saved.
-                    detail.Acde_PaymentMode = ctx.Payments.Where(ro => ro.Paym_AppointmentID == detail.Acde_AppointmentID)
-                        .OrderByDescending(ro => ro.Paym_Date).Select(ro => ro.Paym_Method).FirstOrDefault();
+                    detail.Acde_PaymentMode = LatestPaymentMethod(ctx, detail.Acde_AppointmentID);
                     ctx.ActeDetail.Add(detail);
                     ctx.SaveChanges();
 
@@ -2615,8 +2614,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     context.Payments.Remove(p);
                     context.SaveChanges();
                     // The act lines take back the method of the latest remaining payment, or none.
-                    SetActePaymentMode(context, p.Paym_AppointmentID, context.Payments.Where(ro => ro.Paym_AppointmentID == p.Paym_AppointmentID)
-                        .OrderByDescending(ro => ro.Paym_Date).Select(ro => ro.Paym_Method).FirstOrDefault());
+                    SetActePaymentMode(context, p.Paym_AppointmentID, LatestPaymentMethod(context, p.Paym_AppointmentID));
                     context.SaveChanges();
                     return true;
                 }
@@ -2676,6 +2674,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         {
             foreach (ActeDetail ad in context.ActeDetail.Where(ro => ro.Acde_AppointmentID == appointmentID))
                 ad.Acde_PaymentMode = method;
+        }
+
+        /// <summary>The method of the appointment's latest payment, or none (null) when it has no payment.</summary>
+        private static string LatestPaymentMethod(Podosat7Entities context, string appointmentID)
+        {
+            return context.Payments.Where(ro => ro.Paym_AppointmentID == appointmentID)
+                .OrderByDescending(ro => ro.Paym_Date).Select(ro => ro.Paym_Method).FirstOrDefault();
         }
         #endregion
 
