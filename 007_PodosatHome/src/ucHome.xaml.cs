@@ -31,8 +31,9 @@ namespace PodosatHome
             tmrRefresh.Elapsed += TmrRefresh_Elapsed;
             tmrRefresh.Start();
             // Stopped once Home leaves the screen (another module, log-off): a tick after log-off would
-            // read the practitioner that is no longer there.
+            // read the practitioner that is no longer there. Started again if Home comes back.
             Unloaded += (s, e) => tmrRefresh.Stop();
+            Loaded += (s, e) => tmrRefresh.Start();
         }
 
         private void TmrRefresh_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
@@ -44,8 +45,15 @@ namespace PodosatHome
                 {
                     // Only availability and following appointments are refreshed on the timer.
                     // Reminders, notes and the day counts keep their values from Loaded.
-                    InitAvalability();
-                    InitAppointments();
+                    try
+                    {
+                        InitAvalability();
+                        InitAppointments();
+                    }
+                    catch (Exception ex)
+                    {
+                        LogManager.ParseError(ex, "HomeRefresh", false);
+                    }
                 }));
         }
 
