@@ -102,8 +102,8 @@ namespace PodosatStatistics.Patients
             spLegend.Children.Clear();
 
             // The legend is rebuilt from the same collection given to the chart, so entry order
-            // follows data-point order. The palette index is the item position round the palette,
-            // and IndexOf returns the first match, so two equal items share a colour.
+            // follows data-point order. The palette index is the item position round the palette
+            // (ChartObject keeps reference equality, so IndexOf finds each item's own position).
             foreach (var v in Collection)
             {
                 LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v) % SolidBrushes.Count] as SolidColorBrush, v.LabelText);

@@ -27,7 +27,7 @@ namespace PodosatStatistics.Patients
             InitializeComponent();
             // The resource key passed here is "ucByGender", not this control's name, so this
             // screen's texts come from that key.
-            MultiLanguageHelper.InitialiseUserInterface(this.LayoutRoot, "ucByGender");
+            MultiLanguageHelper.InitialiseUserInterface(this.LayoutRoot, "ucByPathology");
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
