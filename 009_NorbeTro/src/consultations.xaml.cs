@@ -177,6 +177,7 @@ namespace NorbeTro
                 {
                     // A null CurrentAppointment means a new record: the id, creator, creation date
                     // and patient are set only here, and an edit never changes them.
+                    bool isNew = CurrentAppointment == null;
                     if (CurrentAppointment == null)
                     {
                         //new
@@ -217,10 +218,10 @@ namespace NorbeTro
                     }
                     else
                     {
-                        // After a failed save CurrentAppointment is set to null, so pressing save
-                        // again inserts a new record with a new id instead of updating the one
-                        // being edited.
-                        CurrentAppointment = null;
+                        // After a failed save a new appointment is cleared, so pressing save again
+                        // inserts it with a new id; an edited one is kept, so the next save updates it.
+                        if (isNew)
+                            CurrentAppointment = null;
                         return status;
                     }
                 }
