@@ -433,7 +433,8 @@ namespace NorbeTro
         {
             if (grdMain.ActualWidth > 50)
                 grdPathologies.Width = grdEvents.Width = grdMain.ActualWidth - 50;
-            wpPathologies.Width = grdMain.ActualWidth - 100;
+            if (grdMain.ActualWidth > 100)
+                wpPathologies.Width = grdMain.ActualWidth - 100;
         }
 
         private void cmbPrescriptor_SelectionChanged(object sender, SelectionChangedEventArgs e)
