@@ -79,6 +79,8 @@ namespace NorbeTro
             LoadPatients();
             // Inserted at index 0 so grdMailEditor, which follows it, is drawn on top.
             grdAppointment.Children.Insert(0, CurrentConsultationPage);
+            // Loaded runs again after a detach: subscribed once, so Unloaded never clears a null list.
+            this.Unloaded -= PatientsMain_Unloaded;
             this.Unloaded += PatientsMain_Unloaded;
         }
         public Consultations CurrentConsultationPage { get; set; }
