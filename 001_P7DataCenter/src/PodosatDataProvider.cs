@@ -2709,7 +2709,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             try
             {
                 List<KeyValuePair<int, int>> res = new List<KeyValuePair<int, int>>();
-                string sql = "SELECT COUNT(*) AS Quantity, DATEDIFF(year, Pati_BirthDate, GETDATE()) AS Display FROM Patient WHERE Pati_BirthDate IS NOT NULL AND Pati_BirthDate < GETDATE() GROUP BY DATEDIFF(year, Pati_BirthDate, GETDATE()) ORDER BY Display";
+                string sql = "SELECT COUNT(*) AS Quantity, (CONVERT(int, CONVERT(char(8), GETDATE(), 112)) - CONVERT(int, CONVERT(char(8), Pati_BirthDate, 112))) / 10000 AS Display FROM Patient WHERE Pati_BirthDate IS NOT NULL AND Pati_BirthDate < GETDATE() GROUP BY (CONVERT(int, CONVERT(char(8), GETDATE(), 112)) - CONVERT(int, CONVERT(char(8), Pati_BirthDate, 112))) / 10000 ORDER BY Display";
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     List< AgeStatisticsObject> ages = context.Database.SqlQuery<AgeStatisticsObject>(sql).ToList();
