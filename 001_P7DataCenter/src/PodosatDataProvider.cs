@@ -2769,7 +2769,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnGendersAsAmount(string language)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             string sql = "SELECT CASE TRIM(Pati_gender) WHEN 'F' THEN 'Femme' WHEN 'M' THEN 'Homme' ELSE 'none' END AS Display, COUNT(*) AS Quantity FROM Patient  WHERE Pati_Gender IS NOT null GROUP BY  CASE TRIM(Pati_gender) WHEN 'F' THEN 'Femme' WHEN 'M' THEN 'Homme' ELSE 'none' END";
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(sql).ToList();
@@ -2793,7 +2793,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         public static List<ChartObject> ReturnGendersAsPercent(string language)
         {
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             string sql = "SELECT CASE TRIM(Pati_gender) WHEN 'F' THEN 'Femme' WHEN 'M' THEN 'Homme' ELSE 'none' END AS Display, COUNT(*) AS Quantity FROM Patient  WHERE Pati_Gender IS NOT null GROUP BY  CASE TRIM(Pati_gender) WHEN 'F' THEN 'Femme' WHEN 'M' THEN 'Homme' ELSE 'none' END";
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(sql).ToList();
             if (res.Count > 1)
@@ -2830,7 +2830,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnByMotif(string language)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> pairs = new List<KeyValuePair<int, string>>();
             string sql = "SELECT COALESCE(Appo_Motif, 'none') AS Display, COUNT(*) AS Quantity FROM VAppointment GROUP BY COALESCE(Appo_Motif, 'none') ORDER BY COALESCE(Appo_Motif, 'none')";
             List<ChartItem> data = context.Database.SqlQuery<ChartItem>(sql).ToList();
@@ -2853,7 +2853,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnByPathlogy(string language)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> pairs = new List<KeyValuePair<int, string>>();
             string sql = "SELECT Path_Name AS Display, COUNT(Path_Name) AS Quantity FROM Patient INNER JOIN Patient_Pathology ON Pati_ID = Papa_PatientID INNER JOIN Pathology ON Papa_PathologyID = Path_ID GROUP BY Path_Name";
             List<ChartItem> data = context.Database.SqlQuery<ChartItem>(sql).ToList();
@@ -2876,7 +2876,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnByRegion(string language)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> pairs = new List<KeyValuePair<int, string>>();
             string sql = "SELECT SUBSTRING(Pati_PostCode, 0, 3) AS Display, COUNT(*) AS Quantity FROM Patient WHERE Pati_PostCode IS NOT NULL AND Pati_PostCode <> '' GROUP BY SUBSTRING(Pati_PostCode, 0, 3) ORDER BY Quantity DESC ";
             List<ChartItem> data = context.Database.SqlQuery<ChartItem>(sql).ToList();
@@ -2910,7 +2910,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnBySender(string language)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> pairs = new List<KeyValuePair<int, string>>();
             string sql = "SELECT Pres_FullName AS Display, COUNT(*) AS Quantity FROM Patient INNER JOIN Patient_Prescriber ON Pati_ID = Papr_PatientID INNER JOIN Prescriber ON Pres_ID = Papr_PrescriberID WHERE Papr_Type = 'sentby' GROUP BY Pres_FullName ORDER BY Quantity DESC";
             List<ChartItem> data = context.Database.SqlQuery<ChartItem>(sql).ToList();
@@ -2945,7 +2945,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnConsultations(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> motifs)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             string consultation = GetCaptionByFamilyAndCode(language, "statistics", "consultations");
             string prac = GetCaptionByFamilyAndCode(language, "statistics", "by");
@@ -3001,7 +3001,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<ChartObject> ReturnRecetteStat(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> modes)
         {
-            Podosat7Entities context = new Podosat7Entities();
+            using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             StringBuilder sbPrac = new StringBuilder();
             if (practitions.Count > 0)
