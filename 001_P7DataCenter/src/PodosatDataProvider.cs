@@ -1323,12 +1323,14 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         Appo_Subject, 
                         Appo_Order, 
                         Prac_FullName, 
+                        Pati_FullName AS Appo_FullName, 
                         Apty_Label AS Appo_Motif, 
                         COALESCE(ccRoom.Capt_{SqlIdentifier(filter.Language)}, '') AS Appo_Room, 
                         COALESCE(ccStatus.Capt_{SqlIdentifier(filter.Language)}, '') AS Appo_Status 
                         FROM Appointment 
                         LEFT OUTER JOIN AppointmentType ON Apty_ID = Appo_TypeID 
                         INNER JOIN Practitioner ON Prac_ID = Appo_PracticionnerID   
+                        LEFT OUTER JOIN Patient ON Pati_ID = Appo_PatientID 
                         LEFT OUTER JOIN CustomCaption AS ccRoom ON ccRoom.Capt_Code = Appo_Room AND ccRoom.Capt_Family = 'Appo_Room' 
                         LEFT OUTER JOIN CustomCaption AS ccStatus ON ccStatus.Capt_Code = Appo_Status AND ccStatus.Capt_Family = 'Appo_Status' 
                         WHERE Appo_Deleted IS NULL AND Appo_Duration IS NOT NULL ";

@@ -3,8 +3,8 @@ namespace P7DataCenter.CustomClasses
     using System;
 
     /// <summary>
-    /// One row of the consultations grid. The Appo_ columns up to Appo_Status come from raw SQL
-    /// (Appo_Motif, Appo_Room and Appo_Status as display texts); the others are set in code.
+    /// One row of the consultations grid. The Appo_ columns up to Appo_Status and Appo_FullName come from raw SQL
+    /// (Appo_Motif, Appo_Room and Appo_Status as display texts, Appo_FullName the patient's name); the others are set in code.
     /// </summary>
     public class AppointmentVM
     {
