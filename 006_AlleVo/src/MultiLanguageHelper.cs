@@ -105,15 +105,15 @@ namespace AlleVo
                         {
                             if (column is DataGridTextColumn )
                             {
-                                // ToString on a null Header throws, which ends the whole walk
-                                // through the catch below.
-                                CaptionVM curCaption = ReturnCustomCaption(Tools.CaptionList, ((column as DataGridTextColumn).Header).ToString(), "display");
+                                // A column without a Header (e.g. an action column) matches no
+                                // caption and is skipped.
+                                CaptionVM curCaption = ReturnCustomCaption(Tools.CaptionList, ((column as DataGridTextColumn).Header)?.ToString(), "display");
                                 if (curCaption != null)
                                     column.Header = curCaption.Display;
                             }    
                             else if (column is DataGridTemplateColumn)
                             {
-                                CaptionVM curCaption = ReturnCustomCaption(Tools.CaptionList, ((column as DataGridTemplateColumn).Header).ToString(), "display");
+                                CaptionVM curCaption = ReturnCustomCaption(Tools.CaptionList, ((column as DataGridTemplateColumn).Header)?.ToString(), "display");
                                 if (curCaption != null)
                                     column.Header = curCaption.Display;
                             }    
