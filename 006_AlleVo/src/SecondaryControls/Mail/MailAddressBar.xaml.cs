@@ -31,7 +31,7 @@ namespace AlleVo.SecondaryControls.Mail
         /// <summary>
         /// Mail Bar en cours
         /// </summary>
-        public MailBarVM CurrentMailBar { get; set; } 
+        public MailBarVM CurrentMailBar { get; set; } = new MailBarVM();
 
         /// <summary>
         /// Patient en cours
@@ -74,8 +74,7 @@ namespace AlleVo.SecondaryControls.Mail
 
             tbCaptionMail.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "display", captionCode);
 
-            // Without a patient CurrentMailBar stays null, and the address buttons then fail when
-            // SetMailContent reads it.
+            // Without a patient CurrentMailBar stays empty, so the address buttons add no address.
             if (CurrentPatient != null)
             {
                 CurrentMailBar = PodosatDataProvider.GetMailBarOfPatient(CurrentPatient.Pati_ID);
