@@ -136,7 +136,7 @@ namespace AlleVo.SecondaryControls.Patient
                 string result = PodosatDataProvider.DeletePathology(CurrentPathology, Tools.CurrentLanguage);
                 if (result == "success")
                 {
-                    ((WrapPanel)this.Parent).Height = ((WrapPanel)this.Parent).Height + 250;
+                    ((WrapPanel)this.Parent).Height = ((WrapPanel)this.Parent).Height - 250;
                     ((WrapPanel)this.Parent).Children.Remove(this);
                 }
                 else
