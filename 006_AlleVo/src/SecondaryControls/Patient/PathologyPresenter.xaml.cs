@@ -61,7 +61,7 @@ namespace AlleVo.SecondaryControls.Patient
             this.ReadOnly = readOnly;
 
             // Read-only tags get a coloured border at once because they cannot be toggled on by
-            // clicking.
+            // clicking; Loaded gives it the stored colour.
             if (readOnly)
             {
                 brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
@@ -165,6 +165,7 @@ namespace AlleVo.SecondaryControls.Patient
                     };
 
                     if (On) tbPathology.Foreground = brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
+                    else if (ReadOnly) brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
                 }
                 else
                 {
