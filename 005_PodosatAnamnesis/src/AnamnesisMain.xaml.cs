@@ -99,7 +99,7 @@ namespace PodosatAnamnesis
                     this.lbxEvents1.Items.Add(new PatientEventHeader());
                     foreach (PatientEvents theEvent in Events)
                     {
-                        this.lbxEvents.Items.Add(new PatientEvent(theEvent.Event_ID, true));
+                        this.lbxEvents.Items.Add(new PatientEvent(theEvent.Event_ID, false));
                         this.lbxEvents1.Items.Add(new PatientEvent(theEvent.Event_ID, true));
                     }
             }

@@ -256,7 +256,7 @@ namespace NorbeTro
             lbxEvents.Items.Add(new PatientEventHeader());
             foreach (PatientEvents item in events)
             {                
-                lbxEvents.Items.Add(new PatientEvent(item.Event_ID, true));
+                lbxEvents.Items.Add(new PatientEvent(item.Event_ID, false));
             }
 
             spOthersMembers.Children.Clear();

@@ -19,21 +19,24 @@ namespace AlleVo.SecondaryControls.Patient
         /// Null or empty means a new, unsaved event row.
         /// </summary>
         private string eventID;
+        private bool readOnly;
 
         public PatientEvents CurrentEvent { get; set; }
         public List<Documents> DocumentList { get; set; }
         public List<string> NewDocumentList { get; set; }
         /// <summary>
-        /// Read-only rows hide the edit grid and every action icon.
+        /// Rows of a stored event start with the edit grid hidden; read-only rows also keep every
+        /// action icon hidden.
         /// </summary>
         public PatientEvent(string _eventID, bool readOnly = false)
         {
             this.InitializeComponent();
             this.eventID = _eventID;
+            this.readOnly = readOnly;
             // Loaded here, not on Loaded: a row on a tab never shown must still be saved back.
             if (!string.IsNullOrEmpty(_eventID))
                 CurrentEvent = PodosatDataProvider.GetEventByID(_eventID);
-            if (readOnly)
+            if (readOnly || !string.IsNullOrEmpty(_eventID))
             {
                 grdEdit.Visibility = Visibility.Collapsed;
                 imgEdit.Visibility = imgPlus.Visibility = imgDelete.Visibility = Visibility.Collapsed;
@@ -163,8 +166,8 @@ namespace AlleVo.SecondaryControls.Patient
                     txtType.Text = CurrentEvent.Event_Type;
                     txtInfo.Text = CurrentEvent.Event_Info;
 
-                    // The icons are shown only when the event was actually found.
-                    imgEdit.Visibility = imgDelete.Visibility = imgPlus.Visibility = Visibility.Visible;
+                    // The icons are shown only when the event was actually found, on editable rows.
+                    if (!readOnly) imgEdit.Visibility = imgDelete.Visibility = imgPlus.Visibility = Visibility.Visible;
                     if (spDocuments.Children.Count == 1 && Directory.Exists(DocumentFolder))
                         foreach (string fileName in Directory.GetFiles(DocumentFolder))
                             AddDocumentImage(fileName);
