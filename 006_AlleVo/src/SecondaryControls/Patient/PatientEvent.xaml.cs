@@ -93,9 +93,17 @@ namespace AlleVo.SecondaryControls.Patient
         }
         private void imgCancel_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Cancel removes only rows that were never saved. For existing events it leaves the
-            // edit grid open and the typed values in place.
+            // Cancel removes only rows that were never saved. For existing events it puts the
+            // event's values back and closes the edit grid.
             if (string.IsNullOrEmpty(eventID)) ((ListBox)this.Parent).Items.Remove(this);
+            else
+            {
+                dtDate.SelectedDate = CurrentEvent.Event_Date;
+                txtEvent.Text = CurrentEvent.Event_Event;
+                txtType.Text = CurrentEvent.Event_Type;
+                txtInfo.Text = CurrentEvent.Event_Info;
+                grdEdit.Visibility = Visibility.Collapsed;
+            }
         }
 
         private void imgSave_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
