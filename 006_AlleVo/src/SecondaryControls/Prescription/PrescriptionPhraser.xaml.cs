@@ -89,9 +89,9 @@ namespace AlleVo.SecondaryControls.Prescription
 
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            // Keeps room for the comment area below the list; a control under 130 high gives a
-            // negative height, which WPF rejects.
-            swChildren.Height = ActualHeight - 130;
+            // Keeps room for the comment area below the list; a control under 130 high leaves the
+            // list no height rather than a negative one, which WPF rejects.
+            swChildren.Height = Math.Max(0, ActualHeight - 130);
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
