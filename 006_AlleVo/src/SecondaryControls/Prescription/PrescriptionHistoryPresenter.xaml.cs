@@ -30,7 +30,8 @@ namespace AlleVo.SecondaryControls.Prescription
         {
             tbPrescriptionOf.Text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "captions", "PrescriptionOf") + " " + string.Format("{0:dd/MM/yyyy HH:mm}", CurrentAppointment.Appo_StartDate);
             // One copy item is made per prescription of this past appointment; an appointment with
-            // none leaves spItems empty.
+            // none leaves spItems empty. A second load starts again from an empty list.
+            spItems.Children.Clear();
             var prescriptions = PodosatDataProvider.GetPrescriptionsOfAppointment(CurrentAppointment.Appo_ID);
             foreach (Prescriptions s in prescriptions)
             {
