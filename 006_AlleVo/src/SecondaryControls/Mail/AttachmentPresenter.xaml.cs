@@ -68,11 +68,13 @@ namespace AlleVo.SecondaryControls.Mail
                 FileInfo info = new FileInfo(FilePath);
                 FileSize = Convert.ToDouble(info.Length) / 1000;
                  // Any failure reading the file leaves FileSize at 0 and tbName empty, and is
-                 // swallowed.
+                 // logged and shown.
                  tbName.Text = System.IO.Path.GetFileName(FilePath) + " (" + FileSizeStr + ")";
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                LogManager.ParseError(ex, "AttachmentPresenter", true);
+            }
         }
 
         #endregion //Constructor
