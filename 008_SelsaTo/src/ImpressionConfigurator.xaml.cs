@@ -1536,14 +1536,19 @@ namespace SelsaTo
                     strTarget = uri.GetLeftPart(UriPartial.Path);
                 }
 
-                if (!uri.IsFile || !IsMyFile(strTarget))
+                if (!uri.IsFile && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto))
                 {
                     System.Diagnostics.Process.Start(strTarget);
                 }
-                else
+                else if (uri.IsFile && IsMyFile(strTarget))
                 {
                     // load the document into a new instance
                     OpenFileInNewInstance(strTarget);
+                }
+                else
+                {
+                    // Only web and mail links and the editor's own documents are opened.
+                    throw new Exception(strTarget);
                 }
             }
             catch (Exception ex)
