@@ -3438,12 +3438,13 @@ namespace SelsaTo
 
             string tempPath = m_fileHandler.DocumentFileName;
             string MyFileName = tempPath != null ? System.IO.Path.GetFileName(tempPath) : null;
-            string FullPath = Path + MyFileName;
+            string FullPath = tempPath;
+            string outputFile = null;
             bool doSetTitle = false;
 
             // The title merge happens only when saving into the mail root from a document under a
             // "modeles" folder, by Save or SaveAs.
-            if (SavedPath == mailRoot & tempPath.IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
+            if (SavedPath == mailRoot & (tempPath ?? "").IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
 
             if (SaveType == TypeSaveFile.Save)
             {
@@ -3455,7 +3456,7 @@ namespace SelsaTo
                 }
                 else
                 {
-                    var outputFile = SaveWithDialog(Path);
+                    outputFile = SaveWithDialog(Path);
                     // A cancelled dialog returns false before anything is written or reloaded.
                     if (string.IsNullOrEmpty(outputFile)) return false;
                     st = GetExtension(System.IO.Path.GetFileName(outputFile));
@@ -3464,7 +3465,7 @@ namespace SelsaTo
 
             if (SaveType == TypeSaveFile.SaveAs)
             {
-                var outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetExtension(System.IO.Path.GetFileName(outputFile));
             }
@@ -3473,7 +3474,7 @@ namespace SelsaTo
             // name, and its extension sets the format.
             if (SaveType == TypeSaveFile.SaveAsModele)
             {
-                var outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetExtension(System.IO.Path.GetFileName(outputFile));
             }
@@ -3485,16 +3486,17 @@ namespace SelsaTo
                 bool FileExist = false;
                 if (System.IO.File.Exists(m_fileHandler.DocumentFileName)) FileExist = true;
 
-                // The file written is always the handler's document name; the dialog result only
-                // decides the stream type.
-                m_textControl.Save(m_fileHandler.DocumentFileName, st, settings);
-                // The PDF copy sits next to the document under the same name. ".docx" is replaced
-                // before ".doc" so that "a.docx" becomes "a.pdf"; in the other order it would
-                // become "a.pdfx".
-                m_textControl.Save(m_fileHandler.DocumentFileName.Replace(".docx", ".pdf").Replace(".doc", ".pdf"), StreamType.AdobePDF, settings);
+                // The file written is the one chosen in the dialog, else the handler's document
+                // name.
+                m_textControl.Save(outputFile ?? m_fileHandler.DocumentFileName, st, settings);
+                // The PDF copy sits next to the document under the same name, with ".pdf" as its
+                // extension.
+                m_textControl.Save(System.IO.Path.ChangeExtension(outputFile ?? m_fileHandler.DocumentFileName, ".pdf"), StreamType.AdobePDF, settings);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                LogManager.ParseError(ex, "SaveDocument", true);
+                return false;
             }
 
             UpdateSaveStatus();
@@ -3522,6 +3524,7 @@ namespace SelsaTo
                     Type = TXTextControl.StreamType.WordprocessingML;
                     break;
 
+                case ".HTM":
                 case ".HTML":
                     Type = TXTextControl.StreamType.HTMLFormat;
                     break;
