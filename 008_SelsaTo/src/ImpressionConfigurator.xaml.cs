@@ -3248,7 +3248,7 @@ namespace SelsaTo
                 }
                 else
                 {
-                    ResizeImg(image, imgHScale, imgVScale);
+                    ResizeImg(image, imgVScale, imgHScale);
                 }
             }
             catch (Exception ex)

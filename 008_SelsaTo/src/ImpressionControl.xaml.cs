@@ -358,7 +358,7 @@ namespace SelsaTo
                         ResizeImg(img, (v), (n));
                     }
                     else
-                        ResizeImg(img, (imgHScale), (imgVScale));
+                        ResizeImg(img, (imgVScale), (imgHScale));
                 }
                 catch (Exception ex) { System.Windows.MessageBox.Show(ex.Message); }
             }
