@@ -360,7 +360,7 @@ namespace SelsaTo
                     else
                         ResizeImg(img, (imgVScale), (imgHScale));
                 }
-                catch (Exception ex) { System.Windows.MessageBox.Show(ex.Message); }
+                catch (Exception ex) { System.Windows.MessageBox.Show(ex.Message); throw; }
             }
         }
         //
@@ -391,7 +391,7 @@ namespace SelsaTo
                             // "img_reel_4_,Img_reel_4_", and GetLastFile splits on the comma.
                             stest = stest.Substring(0, 1).ToLower() + stest.Substring(1, stest.Length - 1) + "," + stest.Substring(0, 1).ToUpper() + stest.Substring(1, stest.Length - 1);
                             filename = GetLastFile(filepath, stest);
-                            if (filename != null)
+                            if (!string.IsNullOrEmpty(filename))
                                 return filepath + filename;
                         }
                     }
