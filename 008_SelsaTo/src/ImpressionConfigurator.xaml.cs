@@ -919,7 +919,7 @@ namespace SelsaTo
                 return;
             }
 
-            var ext = extension;
+            var ext = extension.ToLower();
 
             switch (ext)
             {
