@@ -328,9 +328,8 @@ namespace SelsaTo
 
         if (Directory.Exists(visioFolder)) {
           foreach (var item in Directory.GetFiles(visioFolder)) {
-            // This check is case-sensitive, so a file ending in ".JPG" is skipped here. The later
-            // sections compare the lowercased extension instead.
-            if (item.EndsWith(".jpg")) {
+            // The extension is compared lowercased, as in the later sections.
+            if (item.ToLower().EndsWith(".jpg")) {
 
               var ip = new ImpressionImagePresenter(item);
               ip.ImageClicked += Iip_ImageClicked;
@@ -601,7 +600,7 @@ namespace SelsaTo
       m_reportingTab_FinishGrp_Preview.LargeImageSource = Images.GetLargeIcon("Preview", m_DPI);
 
       m_reportingTab_FinishGrp_FinishAndMerge = (RibbonSplitButton)m_reportingTab_TXITEM_FinishGroup.Items[1];
-      m_reportingTab_FinishGrp_Preview.UseLayoutRounding = true;
+      m_reportingTab_FinishGrp_FinishAndMerge.UseLayoutRounding = true;
       m_reportingTab_FinishGrp_FinishAndMerge.SmallImageSource = Images.GetSmallIcon("FinishAndMerge", m_DPI);
       m_reportingTab_FinishGrp_FinishAndMerge.LargeImageSource = Images.GetLargeIcon("FinishAndMerge", m_DPI);
 
@@ -850,7 +849,7 @@ namespace SelsaTo
 
 
             var DlgMsgBox = LogManager.TorravexMessageBox(e.Text
-                                , "Podosat 7",true);
+                                , sCaption,true);
             
             e.DialogResult = DlgMsgBox.ToFileHandlerDialogResult();
         }
@@ -1469,8 +1468,10 @@ namespace SelsaTo
                         }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                LogManager.ParseError(ex, "FieldProperties", true);
+            }
         }
 
         private void NavigateToRecordButton_ToolTipOpening(object sender, ToolTipEventArgs e)
@@ -2738,6 +2739,7 @@ namespace SelsaTo
                         return "";
                     case "PractOfRDFull":
                         var practitioner = PracOfAppo;
+                        if (practitioner == null) return "";
                         string cityNameForRDV = "";
                         if (!string.IsNullOrEmpty(practitioner.Prac_CityID))
                         {
