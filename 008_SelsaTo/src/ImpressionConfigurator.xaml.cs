@@ -328,9 +328,8 @@ namespace SelsaTo
 
         if (Directory.Exists(visioFolder)) {
           foreach (var item in Directory.GetFiles(visioFolder)) {
-            // This check is case-sensitive, so a file ending in ".JPG" is skipped here. The later
-            // sections compare the lowercased extension instead.
-            if (item.EndsWith(".jpg")) {
+            // The extension is compared lowercased, as in the later sections.
+            if (item.ToLower().EndsWith(".jpg")) {
 
               var ip = new ImpressionImagePresenter(item);
               ip.ImageClicked += Iip_ImageClicked;
@@ -601,7 +600,7 @@ namespace SelsaTo
       m_reportingTab_FinishGrp_Preview.LargeImageSource = Images.GetLargeIcon("Preview", m_DPI);
 
       m_reportingTab_FinishGrp_FinishAndMerge = (RibbonSplitButton)m_reportingTab_TXITEM_FinishGroup.Items[1];
-      m_reportingTab_FinishGrp_Preview.UseLayoutRounding = true;
+      m_reportingTab_FinishGrp_FinishAndMerge.UseLayoutRounding = true;
       m_reportingTab_FinishGrp_FinishAndMerge.SmallImageSource = Images.GetSmallIcon("FinishAndMerge", m_DPI);
       m_reportingTab_FinishGrp_FinishAndMerge.LargeImageSource = Images.GetLargeIcon("FinishAndMerge", m_DPI);
 
@@ -850,7 +849,7 @@ namespace SelsaTo
 
 
             var DlgMsgBox = LogManager.TorravexMessageBox(e.Text
-                                , "Podosat 7",true);
+                                , sCaption,true);
             
             e.DialogResult = DlgMsgBox.ToFileHandlerDialogResult();
         }
@@ -919,7 +918,7 @@ namespace SelsaTo
                 return;
             }
 
-            var ext = extension;
+            var ext = extension.ToLower();
 
             switch (ext)
             {
@@ -1469,8 +1468,10 @@ namespace SelsaTo
                         }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                LogManager.ParseError(ex, "FieldProperties", true);
+            }
         }
 
         private void NavigateToRecordButton_ToolTipOpening(object sender, ToolTipEventArgs e)
@@ -1536,14 +1537,19 @@ namespace SelsaTo
                     strTarget = uri.GetLeftPart(UriPartial.Path);
                 }
 
-                if (!uri.IsFile || !IsMyFile(strTarget))
+                if (!uri.IsFile && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps || uri.Scheme == Uri.UriSchemeMailto))
                 {
                     System.Diagnostics.Process.Start(strTarget);
                 }
-                else
+                else if (uri.IsFile && IsMyFile(strTarget))
                 {
                     // load the document into a new instance
                     OpenFileInNewInstance(strTarget);
+                }
+                else
+                {
+                    // Only web and mail links and the editor's own documents are opened.
+                    throw new Exception(strTarget);
                 }
             }
             catch (Exception ex)
@@ -2733,6 +2739,7 @@ namespace SelsaTo
                         return "";
                     case "PractOfRDFull":
                         var practitioner = PracOfAppo;
+                        if (practitioner == null) return "";
                         string cityNameForRDV = "";
                         if (!string.IsNullOrEmpty(practitioner.Prac_CityID))
                         {
@@ -3243,7 +3250,7 @@ namespace SelsaTo
                 }
                 else
                 {
-                    ResizeImg(image, imgHScale, imgVScale);
+                    ResizeImg(image, imgVScale, imgHScale);
                 }
             }
             catch (Exception ex)
@@ -3433,12 +3440,13 @@ namespace SelsaTo
 
             string tempPath = m_fileHandler.DocumentFileName;
             string MyFileName = tempPath != null ? System.IO.Path.GetFileName(tempPath) : null;
-            string FullPath = Path + MyFileName;
+            string FullPath = tempPath;
+            string outputFile = null;
             bool doSetTitle = false;
 
             // The title merge happens only when saving into the mail root from a document under a
             // "modeles" folder, by Save or SaveAs.
-            if (SavedPath == mailRoot & tempPath.IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
+            if (SavedPath == mailRoot & (tempPath ?? "").IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
 
             if (SaveType == TypeSaveFile.Save)
             {
@@ -3450,7 +3458,7 @@ namespace SelsaTo
                 }
                 else
                 {
-                    var outputFile = SaveWithDialog(Path);
+                    outputFile = SaveWithDialog(Path);
                     // A cancelled dialog returns false before anything is written or reloaded.
                     if (string.IsNullOrEmpty(outputFile)) return false;
                     st = GetExtension(System.IO.Path.GetFileName(outputFile));
@@ -3459,7 +3467,7 @@ namespace SelsaTo
 
             if (SaveType == TypeSaveFile.SaveAs)
             {
-                var outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetExtension(System.IO.Path.GetFileName(outputFile));
             }
@@ -3468,7 +3476,7 @@ namespace SelsaTo
             // name, and its extension sets the format.
             if (SaveType == TypeSaveFile.SaveAsModele)
             {
-                var outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetExtension(System.IO.Path.GetFileName(outputFile));
             }
@@ -3480,16 +3488,17 @@ namespace SelsaTo
                 bool FileExist = false;
                 if (System.IO.File.Exists(m_fileHandler.DocumentFileName)) FileExist = true;
 
-                // The file written is always the handler's document name; the dialog result only
-                // decides the stream type.
-                m_textControl.Save(m_fileHandler.DocumentFileName, st, settings);
-                // The PDF copy sits next to the document under the same name. ".docx" is replaced
-                // before ".doc" so that "a.docx" becomes "a.pdf"; in the other order it would
-                // become "a.pdfx".
-                m_textControl.Save(m_fileHandler.DocumentFileName.Replace(".docx", ".pdf").Replace(".doc", ".pdf"), StreamType.AdobePDF, settings);
+                // The file written is the one chosen in the dialog, else the handler's document
+                // name.
+                m_textControl.Save(outputFile ?? m_fileHandler.DocumentFileName, st, settings);
+                // The PDF copy sits next to the document under the same name, with ".pdf" as its
+                // extension.
+                m_textControl.Save(System.IO.Path.ChangeExtension(outputFile ?? m_fileHandler.DocumentFileName, ".pdf"), StreamType.AdobePDF, settings);
             }
-            catch (System.Exception)
+            catch (System.Exception ex)
             {
+                LogManager.ParseError(ex, "SaveDocument", true);
+                return false;
             }
 
             UpdateSaveStatus();
@@ -3517,6 +3526,7 @@ namespace SelsaTo
                     Type = TXTextControl.StreamType.WordprocessingML;
                     break;
 
+                case ".HTM":
                 case ".HTML":
                     Type = TXTextControl.StreamType.HTMLFormat;
                     break;
