@@ -18,7 +18,7 @@ namespace PodosatTests
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "Podosat7.slnx")))
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            string seed = File.ReadAllText(Path.Combine(dir, "001_P7DataCenter", "sql", "02_seed.sql"));
+            string seed = File.ReadAllText(Path.Combine(dir, "P7DataCenter", "sql", "02_seed.sql"));
             Match row = Regex.Match(seed, @"N'admin@podosat\.local',\s*N'admin@podosat\.local',\s*N'([0-9A-F]{32})'");
             Assert.True(row.Success, "no seeded practitioner admin@podosat.local");
             Assert.Equal(row.Groups[1].Value, EncryptHelper.CalculateMD5Hash("podosat7"));

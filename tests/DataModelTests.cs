@@ -44,7 +44,7 @@ namespace PodosatTests
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "Podosat7.slnx")))
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            string[] blocks = Regex.Split(File.ReadAllText(Path.Combine(dir, "001_P7DataCenter", "sql", "01_schema.sql")), @"^GO\s*$", RegexOptions.Multiline);
+            string[] blocks = Regex.Split(File.ReadAllText(Path.Combine(dir, "P7DataCenter", "sql", "01_schema.sql")), @"^GO\s*$", RegexOptions.Multiline);
             var types = ssdl.Root.Elements(ns + "EntityType").ToDictionary(e => (string)e.Attribute("Name"));
             foreach (XElement set in ssdl.Descendants(ns + "EntitySet"))
             {

@@ -1,5 +1,5 @@
 -- Podosat 7 database schema (SQL Server 2017 or later: the program's SQL uses TRIM).
--- Run once: sqlcmd -S localhost -E -f 65001 -i 001_P7DataCenter/sql/01_schema.sql
+-- Run once: sqlcmd -S localhost -E -f 65001 -i P7DataCenter/sql/01_schema.sql
 -- Keys are GUID strings filled by the program; every other column is NULL with no default
 -- (the code reads NULL as "not deleted" / "not completed"). Case-insensitive collation:
 -- the given SQL spells some columns in another case (Capt_ORDER, Pati_gender).

@@ -1,5 +1,5 @@
 -- Rows a first start needs that no screen creates. Run once after 01_schema.sql:
---   sqlcmd -S localhost -E -f 65001 -i 001_P7DataCenter/sql/02_seed.sql   (-f 65001: the file is UTF-8)
+--   sqlcmd -S localhost -E -f 65001 -i P7DataCenter/sql/02_seed.sql   (-f 65001: the file is UTF-8)
 -- Login: admin@podosat.local / podosat7 (Prac_Password is the uppercase MD5 hex the login screen computes).
 USE Podosat7;
 GO
