@@ -1,5 +1,5 @@
 // Stand-in for the Telerik.Windows.Controls.Charting namespace of Telerik's legacy RadChart, a paid library
-// that no package registry serves. Only what 012_PodosatStatistics calls, written from those calls: the
+// that no package registry serves. Only what PodosatStatistics calls, written from those calls: the
 // chart's view (area, axes, legend), the series definitions, the item mappings and the data they produce.
 using System;
 using System.Collections;

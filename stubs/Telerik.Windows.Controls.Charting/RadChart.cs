@@ -1,5 +1,5 @@
 // Stand-in for Telerik's legacy RadChart (assembly Telerik.Windows.Controls.Charting), a paid library that no
-// package registry serves. Written from the calls in 012_PodosatStatistics only: the chart keeps its series
+// package registry serves. Written from the calls in PodosatStatistics only: the chart keeps its series
 // mappings, series definition and items, and draws every mapped series as plain bars beside a legend.
 using System.Collections;
 using System.Collections.Generic;
