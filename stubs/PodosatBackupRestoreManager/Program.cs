@@ -1,5 +1,5 @@
 // Stand-in for PodosatBackupRestoreManager.exe, the separate program that Settings > Backup/Restore
-// (011 BackupRestorePage) starts after writing BackupParameters.txt; the program is not in the repo.
+// (PodosatSettings' BackupRestorePage) starts after writing BackupParameters.txt; the program is not in the repo.
 // Written from that page's parameter line: command$location$data folder$SQL connection string$restore database.
 using System;
 using System.Data.SqlClient;

@@ -1,7 +1,7 @@
 // Stand-in for the document types of TX Text Control (namespace TXTextControl), a commercial word
 // processing component that no package registry serves. There is no document engine here: a
 // document is its plain text, the fields placed in it and the pictures given to it, kept as they are
-// and handed back unchanged. Only the members the letter designer (008 SelsaTo) uses are here.
+// and handed back unchanged. Only the members the letter designer (SelsaTo) uses are here.
 using System;
 using System.Collections;
 using System.Collections.Generic;
