@@ -152,12 +152,12 @@ namespace PodosatRecette
         private void Tb_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             NewActLine nal = new NewActLine();
-            nal.Validated += new NewActLine.ValidatedEventHandler(Al_Validated);
+            nal.Validated += new NewActLine.ValidatedEventHandler(Nal_Validated);
             // Inserted before the last child, the "+ new" link, so the link stays at the bottom.
             spActes.Children.Insert(spActes.Children.Count - 1, nal);
         }
 
-        private void Al_Validated(object sender)
+        private void Nal_Validated(object sender)
         {
             // Clearing both panels also removes the NewActLine that raised this event.
             LoadActes();
