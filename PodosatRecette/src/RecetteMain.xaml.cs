@@ -266,7 +266,6 @@ namespace PodosatRecette
 
         private void Pl_EditClick(object sender)
         {
-            int qte = 1;
             // Holding the edited payment here makes the next + click update it rather than insert
             // a new one.
             CurrentPayment = (sender as PaymentLine).CurrentPayment;
@@ -290,7 +289,7 @@ namespace PodosatRecette
                 // with 100 due and 100 paid the cap is 1, so editing that payment needs 101.
                 if (nuAmount.Maximum < CurrentPayment.Paym_Amount)
                 {
-                    nuAmount.Maximum = Convert.ToInt32(CurrentPayment.Paym_Amount + qte);
+                    nuAmount.Maximum = Convert.ToInt32(CurrentPayment.Paym_Amount + 1);
                 }
                 nuAmount.Value = Convert.ToDouble(CurrentPayment.Paym_Amount);
                 if (!string.IsNullOrEmpty(CurrentPayment.Paym_CheckNumber))
