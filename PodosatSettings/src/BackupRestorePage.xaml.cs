@@ -85,14 +85,14 @@ namespace PodosatSettings
                 {
                     string cmd = "restore";
                     string workDir = Tools.BackupRestoreRoot;
-                    string destDir = txtSource.Text;
+                    string sourceFile = txtSource.Text;
                     object conn = PodosatDataProvider.GetConnectionString();
 
                     if (File.Exists("PodosatBackupRestoreManager.exe"))
                     {
                         using (FileStream fs = new FileStream("BackupParameters.txt", FileMode.Create))
                         {
-                            string bckRestParam = cmd + "$" + destDir + "$" + workDir + "$" + conn + (chkDb.Checked ? "$true" : "$false");
+                            string bckRestParam = cmd + "$" + sourceFile + "$" + workDir + "$" + conn + (chkDb.Checked ? "$true" : "$false");
                             byte[] content = Encoding.UTF8.GetBytes(bckRestParam);
                             fs.Write(content, 0, content.Length);
                         }
