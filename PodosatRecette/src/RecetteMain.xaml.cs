@@ -152,12 +152,12 @@ namespace PodosatRecette
         private void Tb_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             NewActLine nal = new NewActLine();
-            nal.Validated += new NewActLine.ValidatedEventHandler(Al_Validated);
+            nal.Validated += new NewActLine.ValidatedEventHandler(Nal_Validated);
             // Inserted before the last child, the "+ new" link, so the link stays at the bottom.
             spActes.Children.Insert(spActes.Children.Count - 1, nal);
         }
 
-        private void Al_Validated(object sender)
+        private void Nal_Validated(object sender)
         {
             // Clearing both panels also removes the NewActLine that raised this event.
             LoadActes();
@@ -266,7 +266,6 @@ namespace PodosatRecette
 
         private void Pl_EditClick(object sender)
         {
-            int qte = 1;
             // Holding the edited payment here makes the next + click update it rather than insert
             // a new one.
             CurrentPayment = (sender as PaymentLine).CurrentPayment;
@@ -290,7 +289,7 @@ namespace PodosatRecette
                 // with 100 due and 100 paid the cap is 1, so editing that payment needs 101.
                 if (nuAmount.Maximum < CurrentPayment.Paym_Amount)
                 {
-                    nuAmount.Maximum = Convert.ToInt32(CurrentPayment.Paym_Amount + qte);
+                    nuAmount.Maximum = Convert.ToInt32(CurrentPayment.Paym_Amount + 1);
                 }
                 nuAmount.Value = Convert.ToDouble(CurrentPayment.Paym_Amount);
                 if (!string.IsNullOrEmpty(CurrentPayment.Paym_CheckNumber))
