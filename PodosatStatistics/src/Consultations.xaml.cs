@@ -238,14 +238,13 @@ namespace PodosatStatistics
 
             var pseudoStackedHorizontalBarDefinition = new Telerik.Windows.Controls.Charting.HorizontalBarSeriesDefinition();
             var pseudoStackedHorizontalBarMapping = new Telerik.Windows.Controls.Charting.SeriesMapping();
-            // The casts turn plain integers into DataPointMember values. Each ItemMapping binds a
-            // ChartObject property to one data point member. Renaming a property in ChartObject
-            // breaks the binding silently, with no compile error.
-            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Text", (Telerik.Windows.Controls.Charting.DataPointMember)8));
-            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Value", (Telerik.Windows.Controls.Charting.DataPointMember)2));
-            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Value", (Telerik.Windows.Controls.Charting.DataPointMember)7));
-            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Text", (Telerik.Windows.Controls.Charting.DataPointMember)1));
-            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("LabelText", (Telerik.Windows.Controls.Charting.DataPointMember)9));
+            // Each ItemMapping binds a ChartObject property to one data point member. Renaming a
+            // property in ChartObject breaks the binding silently, with no compile error.
+            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Text", Telerik.Windows.Controls.Charting.DataPointMember.XCategory));
+            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Value", Telerik.Windows.Controls.Charting.DataPointMember.YValue));
+            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Value", Telerik.Windows.Controls.Charting.DataPointMember.BubbleSize));
+            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Text", Telerik.Windows.Controls.Charting.DataPointMember.XValue));
+            pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("LabelText", Telerik.Windows.Controls.Charting.DataPointMember.LegendLabel));
             rcPyramid.SeriesMappings.Add(pseudoStackedHorizontalBarMapping);
 
             pseudoStackedHorizontalBarDefinition.ShowItemLabels = true;
