@@ -46,7 +46,7 @@ namespace PodosatStatistics
             grdRecettes.Visibility = Visibility.Collapsed;
             FillDatas();
         }
-        private void ChkMotif_Click(object sender)
+        private void ChkPaymentMode_Click(object sender)
         {
             // Ticking any single payment mode clears "all payments", so the two states never show
             // together.
@@ -177,15 +177,15 @@ namespace PodosatStatistics
                 spPractitioner.Children.Add(chk);
             }
 
-            List<CaptionVM> motifs = PodosatDataProvider.GetCaptionsByFamily(Tools.CurrentLanguage, "Acde_PaymentMode");
-            foreach (var item in motifs)
+            List<CaptionVM> paymentModes = PodosatDataProvider.GetCaptionsByFamily(Tools.CurrentLanguage, "Acde_PaymentMode");
+            foreach (var item in paymentModes)
             {
                 PodosatCheckBox chk = new PodosatCheckBox()
                 {
                     Uid = item.Display,
                     Tag = item.Code,
                 };
-                chk.Click += ChkMotif_Click;
+                chk.Click += ChkPaymentMode_Click;
                 spModes.Children.Add(chk);
             }
             // One initial load after both panels are filled, so the filters see all the boxes.
@@ -245,17 +245,17 @@ namespace PodosatStatistics
             PieSeriesDefinition seriesDefinition = new PieSeriesDefinition();
             seriesDefinition.LabelSettings = lblSettings;
 
-            SeriesMapping NationalitySeriesMapping = new SeriesMapping();
+            SeriesMapping PieSeriesMapping = new SeriesMapping();
 
             //First item mapping
-            NationalitySeriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
-            NationalitySeriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
-            NationalitySeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
-            NationalitySeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
-            NationalitySeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
+            PieSeriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            PieSeriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            PieSeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
+            PieSeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
+            PieSeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
 
-            NationalitySeriesMapping.LegendLabel = "Motifs";
-            rcPyramid.SeriesMappings.Add(NationalitySeriesMapping);
+            PieSeriesMapping.LegendLabel = "Motifs";
+            rcPyramid.SeriesMappings.Add(PieSeriesMapping);
 
             seriesDefinition.ShowItemLabels = true;
             seriesDefinition.ShowItemToolTips = true;
