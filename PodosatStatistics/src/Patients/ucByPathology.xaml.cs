@@ -25,8 +25,6 @@ namespace PodosatStatistics.Patients
         public ucByPathology()
         {
             InitializeComponent();
-            // The resource key passed here is "ucByGender", not this control's name, so this
-            // screen's texts come from that key.
             MultiLanguageHelper.InitialiseUserInterface(this.LayoutRoot, "ucByPathology");
         }
 
