@@ -147,9 +147,9 @@ namespace PodosatHome
             List<Notes> notes = PodosatDataProvider.GetNotesOfPractitioner(Tools.CurrentPrat.Prac_ID);
             foreach (Notes note in notes)
             {
-                NoteViewEdit note0 = new NoteViewEdit(note);
+                NoteViewEdit noteEdit = new NoteViewEdit(note);
 
-                spNotes.Children.Add(note0);
+                spNotes.Children.Add(noteEdit);
             }
 
         }
