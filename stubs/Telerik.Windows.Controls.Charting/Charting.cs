@@ -14,7 +14,7 @@ using System.Windows.Media;
 
 namespace Telerik.Windows.Controls.Charting
 {
-    /// <summary>What an item field feeds in a data point; Consultations casts the numbers given here.</summary>
+    /// <summary>What an item field feeds in a data point.</summary>
     public enum DataPointMember { XValue = 1, YValue = 2, LabelText, XLabel, ToolTip, BubbleSize = 7, XCategory = 8, LegendLabel = 9 }
 
     /// <summary>Legend entries: one per series (its LegendLabel) or one per data point.</summary>
