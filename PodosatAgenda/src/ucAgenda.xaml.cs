@@ -109,7 +109,7 @@ namespace PodosatAgenda
                 HomeClicked(this);
         }
 
-        private void btnAgenda_Click(object sender, RoutedEventArgs e)
+        private void btnToday_Click(object sender, RoutedEventArgs e)
         {
             // Setting the calendar date also raises rcCalendar_SelectionChanged, which sets
             // CurrentDate a second time to the same day.
@@ -207,10 +207,10 @@ namespace PodosatAgenda
                 int duration = (sender as SlotFinder).Duration;
                 // Free slots are searched only up to the end of the currently visible range.
                 List<DateTime> timeList = PodosatDataProvider.GetAvailableSlots((sender as SlotFinder).PractitionerID, (sender as SlotFinder).RoomID, duration, schAgenda.VisibleRange.End);
-                List<VAppointment> list2 = new List<VAppointment>();
+                List<VAppointment> slots = new List<VAppointment>();
                 foreach (DateTime time in timeList)
                 {
-                    list2.Add(new VAppointment { Appo_ID = "-1", Appo_StartDate = time, Appo_Duration = duration, Appo_Subject = "" });
+                    slots.Add(new VAppointment { Appo_ID = "-1", Appo_StartDate = time, Appo_Duration = duration, Appo_Subject = "" });
                 }
                 // Earlier proposals are removed first, so repeated searches replace the shown
                 // slots instead of piling them up.
@@ -219,7 +219,7 @@ namespace PodosatAgenda
                 {
                     this.appointmentList.Remove(item);
                 }
-                appointmentList.AddRange(list2);
+                appointmentList.AddRange(slots);
                 this.schAgenda.AppointmentsSource = MeetingAppointment.AppointmentListToMeetingAppointmentList(appointmentList, motifIDs);
             }
             catch (Exception ex)
@@ -239,9 +239,9 @@ namespace PodosatAgenda
                 if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentView)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
 
-            ucAppointmentEdit search = new ucAppointmentEdit(null, e.Appointment.Start, null, null, null);
-            search.RefreshNeeded += Ae_RefreshNeeded;
-            this.grdRightMain.Children.Add(search);
+            ucAppointmentEdit edit = new ucAppointmentEdit(null, e.Appointment.Start, null, null, null);
+            edit.RefreshNeeded += Ae_RefreshNeeded;
+            this.grdRightMain.Children.Add(edit);
         }
 
         private void Ae_RefreshNeeded(object sender)
@@ -321,8 +321,8 @@ namespace PodosatAgenda
                     {
                         AppointmentCalendarExporter exporter = new AppointmentCalendarExporter();
                         // Exports the appointments the scheduler holds, without the proposed "-1" slots.
-                        IEnumerable<MeetingAppointment> meetingAppointment = this.schAgenda.AppointmentsSource.OfType<MeetingAppointment>().Where(ro => ro.AppoID != "-1");
-                        exporter.Export(meetingAppointment, stream);
+                        IEnumerable<MeetingAppointment> meetingAppointments = this.schAgenda.AppointmentsSource.OfType<MeetingAppointment>().Where(ro => ro.AppoID != "-1");
+                        exporter.Export(meetingAppointments, stream);
                     }
                 }
             }
