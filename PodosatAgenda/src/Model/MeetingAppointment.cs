@@ -19,7 +19,7 @@ namespace PodosatAgenda.Model
         private string meetingRoom;
         string borderColor;
         private string  indicatorImagePath;
-        private string  __contactImagePath;
+        private string  contactImagePath;
         public string Practitioner
         {
             get;
@@ -66,11 +66,11 @@ namespace PodosatAgenda.Model
         {
             get
             {
-                return this.__contactImagePath;
+                return this.contactImagePath;
             }
             set
             {
-                this.__contactImagePath = value;
+                this.contactImagePath = value;
                 this.OnPropertyChanged("ContactImagePath");
             }
         }
@@ -107,9 +107,9 @@ namespace PodosatAgenda.Model
         }
         public override IAppointment Copy()
         {
-            MeetingAppointment listBoxAppointment = new MeetingAppointment();
-            listBoxAppointment.CopyFrom((IAppointment)this);
-            return (IAppointment)listBoxAppointment;
+            MeetingAppointment appointment = new MeetingAppointment();
+            appointment.CopyFrom((IAppointment)this);
+            return (IAppointment)appointment;
         }
 
         /// <summary>
@@ -119,11 +119,11 @@ namespace PodosatAgenda.Model
         public override void CopyFrom(IAppointment other)
         {
             base.CopyFrom(other);
-            MeetingAppointment listBoxAppointment = other as MeetingAppointment;
-            if (listBoxAppointment != null)
+            MeetingAppointment appointment = other as MeetingAppointment;
+            if (appointment != null)
             {
-                this.MeetingRoom = listBoxAppointment.MeetingRoom;
-                this.IndicatorImagePath = listBoxAppointment.IndicatorImagePath;
+                this.MeetingRoom = appointment.MeetingRoom;
+                this.IndicatorImagePath = appointment.IndicatorImagePath;
             }
         }
         public static List<MeetingAppointment> AppointmentListToMeetingAppointmentList(List<VAppointment> list, List<string> motifs)
