@@ -108,8 +108,8 @@ namespace PodosatAgenda.Model
         public override IAppointment Copy()
         {
             MeetingAppointment appointment = new MeetingAppointment();
-            appointment.CopyFrom((IAppointment)this);
-            return (IAppointment)appointment;
+            appointment.CopyFrom(this);
+            return appointment;
         }
 
         /// <summary>
