@@ -131,8 +131,8 @@ namespace PodosatAgenda.Model
             List<MeetingAppointment> listMa = new List<MeetingAppointment>();
             MeetingAppointment ma;
             // One pair of brushes is shared by all appointments built in this call.
-            SolidColorBrush tempBrush = new SolidColorBrush(Color.FromArgb(255, 111, 93, 245));
-            SolidColorBrush otherBrush = new SolidColorBrush(Color.FromArgb(255, 245, 245, 245));
+            SolidColorBrush slotBrush = new SolidColorBrush(Color.FromArgb(255, 111, 93, 245));
+            SolidColorBrush appointmentBrush = new SolidColorBrush(Color.FromArgb(255, 245, 245, 245));
             foreach (VAppointment item in list)
             {
                 ma = new MeetingAppointment();
@@ -155,9 +155,9 @@ namespace PodosatAgenda.Model
                 // Proposed free slots ("-1") are drawn in the purple brush and real appointments
                 // in light grey.
                 if (ma.AppoID == "-1")
-                    ma.BgColor = tempBrush;
+                    ma.BgColor = slotBrush;
                 else
-                    ma.BgColor = otherBrush;
+                    ma.BgColor = appointmentBrush;
 
                 listMa.Add(ma);
             }
