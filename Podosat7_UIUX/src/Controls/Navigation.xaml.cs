@@ -24,18 +24,18 @@ namespace Podosat7_UIUX.Controls
     {
         //Expand
         Storyboard sbExpand;
-        Storyboard sbcollapse;
+        Storyboard sbCollapse;
 
         public Navigation()
         {
             InitializeComponent();
 
             this.sbExpand = TryFindResource("sbExpand") as Storyboard;
-            this.sbcollapse = TryFindResource("sbCollapse") as Storyboard;
-            this.sbcollapse.Completed += Sbcollapse_Completed;            
+            this.sbCollapse = TryFindResource("sbCollapse") as Storyboard;
+            this.sbCollapse.Completed += SbCollapse_Completed;            
         }
 
-        private void Sbcollapse_Completed(object sender, EventArgs e)
+        private void SbCollapse_Completed(object sender, EventArgs e)
         {
             grdPopup.Visibility = Visibility.Collapsed;
         }
@@ -148,7 +148,7 @@ namespace Podosat7_UIUX.Controls
         {
             if (grdPopup.Visibility == Visibility.Visible)
             {
-                this.sbcollapse.Begin();
+                this.sbCollapse.Begin();
             }
             else
             {
@@ -160,7 +160,7 @@ namespace Podosat7_UIUX.Controls
 
         private void btnLogOff_Click(object sender, RoutedEventArgs e)
         {
-            this.sbcollapse.Begin();
+            this.sbCollapse.Begin();
             //message de confirmation
             string title = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "display", "make-your-choice");
             string text = PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "display", "want-to-logoff");
@@ -176,7 +176,7 @@ namespace Podosat7_UIUX.Controls
 
         private void btnEditProfil_Click(object sender, RoutedEventArgs e)
         {
-            this.sbcollapse.Begin();
+            this.sbCollapse.Begin();
             grdContainer.Children.Clear();
             grdContainer.Children.Add(new Podosat7_UIUX.Controls.Settings());
             phmMenu.ResetMenu();
