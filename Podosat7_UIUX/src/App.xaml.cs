@@ -15,9 +15,9 @@ namespace Podosat7_UIUX
     {
         private void templateRoot_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            var gr = (sender as Grid);
-            var containerTop = (gr.Children[gr.Children.Count - 3] as ToggleButton);
-            containerTop.IsChecked = !containerTop.IsChecked;
+            var grid = sender as Grid;
+            var headerToggle = grid.Children[grid.Children.Count - 3] as ToggleButton;
+            headerToggle.IsChecked = !headerToggle.IsChecked;
         }
     }
 
