@@ -178,8 +178,8 @@ namespace Podosat7_UIUX
             if (!string.IsNullOrEmpty(mail_address.Text))
             {
                 var confirm = MultiLanguageHelper.GetCaption(Tools.CaptionList, "message", "password-reset");
-                var user_Exists = PodosatDataProvider.UserExists(mail_address.Text);
-                if (user_Exists)
+                var userExists = PodosatDataProvider.UserExists(mail_address.Text);
+                if (userExists)
                 {
                     if (LogManager.TorravexMessageBox(confirm, "Podosat 7", true) == MessageBoxResult.Yes)
                     {
