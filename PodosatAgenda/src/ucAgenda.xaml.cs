@@ -86,7 +86,7 @@ namespace PodosatAgenda
                 foreach (CustomItem item in motifs)
                 {
                     MotifPresenter mp = new MotifPresenter(item.Value, item.Display, Tools.StaticColors[motifIDs.IndexOf(item.Value) % Tools.StaticColors.Count]);
-                    mp.Click += Mp_Click;
+                    mp.Click += MotifPresenter_Click;
                     this.wpMotifs.Children.Add(mp);
                 }
             }
@@ -96,7 +96,7 @@ namespace PodosatAgenda
             }
         }
 
-        private void Mp_Click(object sender)
+        private void MotifPresenter_Click(object sender)
         {
             LoadAppointments(false);
         }
@@ -240,11 +240,11 @@ namespace PodosatAgenda
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
 
             ucAppointmentEdit edit = new ucAppointmentEdit(null, e.Appointment.Start, null, null, null);
-            edit.RefreshNeeded += Ae_RefreshNeeded;
+            edit.RefreshNeeded += AppointmentEdit_RefreshNeeded;
             this.grdRightMain.Children.Add(edit);
         }
 
-        private void Ae_RefreshNeeded(object sender)
+        private void AppointmentEdit_RefreshNeeded(object sender)
         {
             if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentEdit)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
@@ -268,27 +268,27 @@ namespace PodosatAgenda
             {
                 SlotFinder sf = (this.grdDisplay.Children[this.grdDisplay.Children.Count - 1]) as AlleVo.SecondaryControls.Agenda.SlotFinder;
                 ucAppointmentEdit edit = new ucAppointmentEdit(null, e.Appointment.Start, sf.MotifID, sf.RoomID, sf.PractitionerID);
-                edit.RefreshNeeded += Ae_RefreshNeeded;
+                edit.RefreshNeeded += AppointmentEdit_RefreshNeeded;
                 this.grdRightMain.Children.Add(edit);
             }
             else
             {
                 ucAppointmentView view = new ucAppointmentView(id);
-                view.RefreshNeeded += Av_RefreshNeeded;
-                view.EditClicked += Av_EditClicked;
+                view.RefreshNeeded += AppointmentView_RefreshNeeded;
+                view.EditClicked += AppointmentView_EditClicked;
                 this.grdRightMain.Children.Add(view);
             }
         }
 
-        private void Av_EditClicked(object sender)
+        private void AppointmentView_EditClicked(object sender)
         {
             if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentView)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
             ucAppointmentEdit edit = new ucAppointmentEdit((sender as ucAppointmentView).CurrentAppointment.Appo_ID, null, null, null, null);
-            edit.RefreshNeeded += Ae_RefreshNeeded;
+            edit.RefreshNeeded += AppointmentEdit_RefreshNeeded;
             this.grdRightMain.Children.Add(edit);
         }
-        private void Av_RefreshNeeded(object sender)
+        private void AppointmentView_RefreshNeeded(object sender)
         {
             if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentView)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
