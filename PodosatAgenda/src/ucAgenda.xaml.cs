@@ -86,7 +86,7 @@ namespace PodosatAgenda
                 foreach (CustomItem item in motifs)
                 {
                     MotifPresenter mp = new MotifPresenter(item.Value, item.Display, Tools.StaticColors[motifIDs.IndexOf(item.Value) % Tools.StaticColors.Count]);
-                    mp.Click += Mp_Click;
+                    mp.Click += MotifPresenter_Click;
                     this.wpMotifs.Children.Add(mp);
                 }
             }
@@ -96,7 +96,7 @@ namespace PodosatAgenda
             }
         }
 
-        private void Mp_Click(object sender)
+        private void MotifPresenter_Click(object sender)
         {
             LoadAppointments(false);
         }
@@ -109,7 +109,7 @@ namespace PodosatAgenda
                 HomeClicked(this);
         }
 
-        private void btnAgenda_Click(object sender, RoutedEventArgs e)
+        private void btnToday_Click(object sender, RoutedEventArgs e)
         {
             // Setting the calendar date also raises rcCalendar_SelectionChanged, which sets
             // CurrentDate a second time to the same day.
@@ -207,10 +207,10 @@ namespace PodosatAgenda
                 int duration = (sender as SlotFinder).Duration;
                 // Free slots are searched only up to the end of the currently visible range.
                 List<DateTime> timeList = PodosatDataProvider.GetAvailableSlots((sender as SlotFinder).PractitionerID, (sender as SlotFinder).RoomID, duration, schAgenda.VisibleRange.End);
-                List<VAppointment> list2 = new List<VAppointment>();
+                List<VAppointment> slots = new List<VAppointment>();
                 foreach (DateTime time in timeList)
                 {
-                    list2.Add(new VAppointment { Appo_ID = "-1", Appo_StartDate = time, Appo_Duration = duration, Appo_Subject = "" });
+                    slots.Add(new VAppointment { Appo_ID = "-1", Appo_StartDate = time, Appo_Duration = duration, Appo_Subject = "" });
                 }
                 // Earlier proposals are removed first, so repeated searches replace the shown
                 // slots instead of piling them up.
@@ -219,7 +219,7 @@ namespace PodosatAgenda
                 {
                     this.appointmentList.Remove(item);
                 }
-                appointmentList.AddRange(list2);
+                appointmentList.AddRange(slots);
                 this.schAgenda.AppointmentsSource = MeetingAppointment.AppointmentListToMeetingAppointmentList(appointmentList, motifIDs);
             }
             catch (Exception ex)
@@ -239,12 +239,12 @@ namespace PodosatAgenda
                 if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentView)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
 
-            ucAppointmentEdit search = new ucAppointmentEdit(null, e.Appointment.Start, null, null, null);
-            search.RefreshNeeded += Ae_RefreshNeeded;
-            this.grdRightMain.Children.Add(search);
+            ucAppointmentEdit edit = new ucAppointmentEdit(null, e.Appointment.Start, null, null, null);
+            edit.RefreshNeeded += AppointmentEdit_RefreshNeeded;
+            this.grdRightMain.Children.Add(edit);
         }
 
-        private void Ae_RefreshNeeded(object sender)
+        private void AppointmentEdit_RefreshNeeded(object sender)
         {
             if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentEdit)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
@@ -268,27 +268,27 @@ namespace PodosatAgenda
             {
                 SlotFinder sf = (this.grdDisplay.Children[this.grdDisplay.Children.Count - 1]) as AlleVo.SecondaryControls.Agenda.SlotFinder;
                 ucAppointmentEdit edit = new ucAppointmentEdit(null, e.Appointment.Start, sf.MotifID, sf.RoomID, sf.PractitionerID);
-                edit.RefreshNeeded += Ae_RefreshNeeded;
+                edit.RefreshNeeded += AppointmentEdit_RefreshNeeded;
                 this.grdRightMain.Children.Add(edit);
             }
             else
             {
                 ucAppointmentView view = new ucAppointmentView(id);
-                view.RefreshNeeded += Av_RefreshNeeded;
-                view.EditClicked += Av_EditClicked;
+                view.RefreshNeeded += AppointmentView_RefreshNeeded;
+                view.EditClicked += AppointmentView_EditClicked;
                 this.grdRightMain.Children.Add(view);
             }
         }
 
-        private void Av_EditClicked(object sender)
+        private void AppointmentView_EditClicked(object sender)
         {
             if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentView)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
             ucAppointmentEdit edit = new ucAppointmentEdit((sender as ucAppointmentView).CurrentAppointment.Appo_ID, null, null, null, null);
-            edit.RefreshNeeded += Ae_RefreshNeeded;
+            edit.RefreshNeeded += AppointmentEdit_RefreshNeeded;
             this.grdRightMain.Children.Add(edit);
         }
-        private void Av_RefreshNeeded(object sender)
+        private void AppointmentView_RefreshNeeded(object sender)
         {
             if (this.grdRightMain.Children[this.grdRightMain.Children.Count - 1] is ucAppointmentView)
                 this.grdRightMain.Children.Remove(this.grdRightMain.Children[this.grdRightMain.Children.Count - 1]);
@@ -321,8 +321,8 @@ namespace PodosatAgenda
                     {
                         AppointmentCalendarExporter exporter = new AppointmentCalendarExporter();
                         // Exports the appointments the scheduler holds, without the proposed "-1" slots.
-                        IEnumerable<MeetingAppointment> meetingAppointment = this.schAgenda.AppointmentsSource.OfType<MeetingAppointment>().Where(ro => ro.AppoID != "-1");
-                        exporter.Export(meetingAppointment, stream);
+                        IEnumerable<MeetingAppointment> meetingAppointments = this.schAgenda.AppointmentsSource.OfType<MeetingAppointment>().Where(ro => ro.AppoID != "-1");
+                        exporter.Export(meetingAppointments, stream);
                     }
                 }
             }
