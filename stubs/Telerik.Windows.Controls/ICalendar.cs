@@ -1,5 +1,5 @@
 // Stand-in for Telerik's AppointmentCalendarExporter (Telerik UI for WPF, ScheduleView, a commercial
-// assembly no package registry serves). Written from its caller (PodosatAgenda ucagenda's .ics export): writes
+// assembly no package registry serves). Written from its caller (PodosatAgenda ucAgenda's .ics export): writes
 // the given appointments as an iCalendar (RFC 5545) file, one VEVENT each, times in UTC.
 using System;
 using System.Collections.Generic;

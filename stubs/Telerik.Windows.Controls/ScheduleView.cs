@@ -1,5 +1,5 @@
 // Stand-in for Telerik's RadScheduleView (Telerik UI for WPF, a commercial assembly no package
-// registry serves). Written from its callers (PodosatAgenda ucagenda, Model/MeetingAppointment): a plain WPF
+// registry serves). Written from its callers (PodosatAgenda ucAgenda, Model/MeetingAppointment): a plain WPF
 // grid of time cells that holds the current date, the active view and the appointments, and raises
 // the creating, editing, dialog and visible-range events the agenda handles. A double click on an
 // empty cell creates, a double click on an appointment edits.
