@@ -20,7 +20,7 @@ using Image = TXTextControl.Image;
 namespace SelsaTo
 {
     /// <summary>
-    /// Interaction logic for ImpressionControl.xaml
+    /// The templates of the letter designer and their merge with the patient's data and pictures.
     /// </summary>
     public partial class ImpressionConfigurator : UserControl
     {
