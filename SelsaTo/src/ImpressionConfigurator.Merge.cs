@@ -86,11 +86,11 @@ namespace SelsaTo
             Merge((sender as WordModelPresenter).DocumentPath);
         }
 
-        private void Merge(string pth)
+        private void Merge(string templatePath)
         {
             try
             {
-                if (m_fileHandler.Open(pth, false, false))
+                if (m_fileHandler.Open(templatePath, false, false))
                     MergeIntoLetter();
             }
             catch (Exception ex)
@@ -106,9 +106,9 @@ namespace SelsaTo
                 btnDeleteModel.Visibility = Visibility.Visible;
                 templateRoot = string.Empty;
           
-                foreach (ImpressionMailPresenter wmp in this.spMails.Children)
+                foreach (ImpressionMailPresenter imp in this.spMails.Children)
                 {
-                    wmp.Inactivate();
+                    imp.Inactivate();
                 }
             }
         }
@@ -132,14 +132,14 @@ namespace SelsaTo
         {
             try
             {
-                ArayImgNotExist = new List<Image>();
-                ArayImgMerged = new List<Image>();
+                replacedPlaceholders = new List<Image>();
+                mergedPlaceholders = new List<Image>();
                 //Récupérer les info du patient
                 Patient patient = PodosatDataProvider.GetPatientByID(AlleVo.Tools.ImpressionSelectedPatient.Pati_ID);
                 // The patient's own practitioner and the appointment's practitioner are loaded
                 // separately, so fields can refer to either.
-                Practitioner ophtalmoPat = PodosatDataProvider.GetPractitionerByID(patient.Pati_PracticionerID);
-                Practitioner ophtalmoRdv = PodosatDataProvider.GetPractitionerByID(AlleVo.Tools.ImpressionSelectedAppointment.Appo_PracticionnerID);
+                Practitioner patientPractitioner = PodosatDataProvider.GetPractitionerByID(patient.Pati_PracticionerID);
+                Practitioner appointmentPractitioner = PodosatDataProvider.GetPractitionerByID(AlleVo.Tools.ImpressionSelectedAppointment.Appo_PracticionnerID);
                 VPrescriber medecinTraitant = PodosatDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "prescriber");
                 VPrescriber sentBy = PodosatDataProvider.GetPrescriberOfPatient(patient.Pati_ID, "sentby");
                 foreach (ApplicationField item in m_textControl.ApplicationFields)
@@ -174,7 +174,7 @@ namespace SelsaTo
                                 // For "<<EX_...>>" fields the key is the field text without the
                                 // angle brackets: "<<EX_A1>>" gives "EX_A1". Other "<<" fields use
                                 // their first parameter as the key.
-                                var retour = GetFieldValue(item.Text.Replace("<<", "").Replace(">>", ""), item.Text, patient, ophtalmoPat, ophtalmoRdv, medecinTraitant, sentBy);
+                                var retour = GetFieldValue(item.Text.Replace("<<", "").Replace(">>", ""), item.Text, patient, patientPractitioner, appointmentPractitioner, medecinTraitant, sentBy);
                                 // A null lookup result is written as "", so the placeholder text
                                 // is always cleared.
                                 if (string.IsNullOrEmpty(retour))
@@ -184,7 +184,7 @@ namespace SelsaTo
                             }
                             else
                             {
-                                var value = item.Text = GetFieldValue(item.Parameters[0], item.Text, patient, ophtalmoPat, ophtalmoRdv, medecinTraitant, sentBy);
+                                var value = item.Text = GetFieldValue(item.Parameters[0], item.Text, patient, patientPractitioner, appointmentPractitioner, medecinTraitant, sentBy);
                                 if (string.IsNullOrEmpty(value))
                                     item.Text = "";
                                 else
@@ -193,7 +193,7 @@ namespace SelsaTo
                         }
                         else if (item.Parameters != null && item.Parameters.Count() > 0)
                         {
-                            var value = GetFieldValue(item.Parameters[0], item.Text, patient, ophtalmoPat, ophtalmoRdv, medecinTraitant, sentBy);
+                            var value = GetFieldValue(item.Parameters[0], item.Text, patient, patientPractitioner, appointmentPractitioner, medecinTraitant, sentBy);
                             if (string.IsNullOrEmpty(value))
                                 item.Text = "";
                             else
@@ -241,11 +241,11 @@ namespace SelsaTo
                 }
 
                 // suppression des images remplacées
-                for (int i = 0; i <= ArayImgNotExist.Count - 1; i++)
+                for (int i = 0; i <= replacedPlaceholders.Count - 1; i++)
                 {
                     // The caret is moved to the placeholder before it is removed.
-                    m_textControl.InputPosition = new InputPosition(ArayImgNotExist[i].TextPosition);
-                    m_textControl.Images.Remove(ArayImgNotExist[i]);
+                    m_textControl.InputPosition = new InputPosition(replacedPlaceholders[i].TextPosition);
+                    m_textControl.Images.Remove(replacedPlaceholders[i]);
                 }
             }
             catch (Exception ex)
@@ -266,9 +266,9 @@ namespace SelsaTo
                 {
                     m_textControl.InputPosition = new InputPosition(img.TextPosition);
                     // on le supprime pour le remettre
-                     if (!ArayImgMerged.Contains(img))
+                     if (!mergedPlaceholders.Contains(img))
 
-                        ArayImgMerged.Add(img);
+                        mergedPlaceholders.Add(img);
 
                     // When a height is given, each scale is the placeholder's displayed size over
                     // the new picture's size. A placeholder 3000 wide at 50 and a picture 6000
@@ -277,8 +277,8 @@ namespace SelsaTo
                     // The placeholder is queued for deletion only when the insert returns. If it
                     // throws, the placeholder stays in the document. The Contains checks keep a
                     // placeholder from being queued twice.
-                    if (!ArayImgNotExist.Contains(img))
-                        ArayImgNotExist.Add(img);
+                    if (!replacedPlaceholders.Contains(img))
+                        replacedPlaceholders.Add(img);
                 }
                 catch (Exception)
                 {
@@ -353,9 +353,9 @@ namespace SelsaTo
 
                         // The new picture is sized to the area the placeholder showed, whatever
                         // the new picture's own pixel size.
-                        double n = (imgWidth * imgHScale) / img.Size.Width;
+                        double h = (imgWidth * imgHScale) / img.Size.Width;
                         double v = (imgHeight * imgVScale) / img.Size.Height;
-                        ResizeImg(img, (v), (n));
+                        ResizeImg(img, (v), (h));
                     }
                     else
                         ResizeImg(img, (imgVScale), (imgHScale));
@@ -364,14 +364,14 @@ namespace SelsaTo
             }
         }
         //
-        private string GetImgFilePath(string s, string ModuleImg)
+        private string GetImgFilePath(string placeholderName, string ModuleImg)
         {
-            if (s.Length == 0)
+            if (placeholderName.Length == 0)
                 return "";
 
 
-            FileInfo fi = new FileInfo(s);
-            s = fi.Name;
+            FileInfo fi = new FileInfo(placeholderName);
+            placeholderName = fi.Name;
 
             string filepath = "", filename;
             // Day, month and year without zero padding, so day 5 and month 3 give "_5_3_" followed
@@ -381,30 +381,30 @@ namespace SelsaTo
             switch (ModuleImg)
             {
                 case "Sigma":
-                    if (s.Length > 7)
+                    if (placeholderName.Length > 7)
                     {
-                        if (s.Substring(0, 8) == "Img_reel" || s.Substring(0, 8) == "img_reel")
+                        if (placeholderName.Substring(0, 8) == "Img_reel" || placeholderName.Substring(0, 8) == "img_reel")
                         {
                             filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Sigma\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
-                            string stest = GetImageEclipse(s, 3);
+                            string prefixes = GetImageEclipse(placeholderName, 3);
                             // Both casings of the prefix are searched: "img_reel_4_x.jpg" gives
                             // "img_reel_4_,Img_reel_4_", and GetLastFile splits on the comma.
-                            stest = stest.Substring(0, 1).ToLower() + stest.Substring(1, stest.Length - 1) + "," + stest.Substring(0, 1).ToUpper() + stest.Substring(1, stest.Length - 1);
-                            filename = GetLastFile(filepath, stest);
+                            prefixes = prefixes.Substring(0, 1).ToLower() + prefixes.Substring(1, prefixes.Length - 1) + "," + prefixes.Substring(0, 1).ToUpper() + prefixes.Substring(1, prefixes.Length - 1);
+                            filename = GetLastFile(filepath, prefixes);
                             if (!string.IsNullOrEmpty(filename))
                                 return filepath + filename;
                         }
                     }
                     // If no "Img_reel" match was found, the shorter "Img" prefix up to the second
                     // underscore is tried: "Img_2_a.png" gives "img_2_,Img_2_".
-                    if (s.Length > 3)
+                    if (placeholderName.Length > 3)
                     {
-                        if (s.Substring(0, 3) == "Img" || s.Substring(0, 3) == "img")
+                        if (placeholderName.Substring(0, 3) == "Img" || placeholderName.Substring(0, 3) == "img")
                         {
                             filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Sigma\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
-                            string stest1 = GetImageEclipse(s, 2);
-                            stest1 = stest1.Substring(0, 1).ToLower() + stest1.Substring(1, stest1.Length - 1) + "," + stest1.Substring(0, 1).ToUpper() + stest1.Substring(1, stest1.Length - 1);
-                            filename = GetLastFile(filepath, stest1);
+                            string shortPrefixes = GetImageEclipse(placeholderName, 2);
+                            shortPrefixes = shortPrefixes.Substring(0, 1).ToLower() + shortPrefixes.Substring(1, shortPrefixes.Length - 1) + "," + shortPrefixes.Substring(0, 1).ToUpper() + shortPrefixes.Substring(1, shortPrefixes.Length - 1);
+                            filename = GetLastFile(filepath, shortPrefixes);
                             if (filename != null)
                                 return filepath + filename;
                             else return "";
@@ -413,17 +413,17 @@ namespace SelsaTo
                     return "";
                 case "E-dynamique":
 
-                    string filepath1 = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Piste\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
-                    string filename1 = GetLastFile(filepath1, s.Replace(".jpg", ""));
-                    if (string.IsNullOrEmpty(filename1))
+                    string pisteFolder = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Piste\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
+                    string pisteFileName = GetLastFile(pisteFolder, placeholderName.Replace(".jpg", ""));
+                    if (string.IsNullOrEmpty(pisteFileName))
                     {
-                        filepath1 = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Piste\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
-                        filename1 = GetLastFile(filepath1, s.Replace(".jpg", ""));
+                        pisteFolder = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Piste\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
+                        pisteFileName = GetLastFile(pisteFolder, placeholderName.Replace(".jpg", ""));
                     }
-                    if (filename1 != null)
+                    if (pisteFileName != null)
                     {
 
-                        filepath = filepath1 + filename1;
+                        filepath = pisteFolder + pisteFileName;
                         return filepath;
                     }
                     else
@@ -433,11 +433,11 @@ namespace SelsaTo
                     // whose name contains the appointment date.
                     string filter = "P6";
                     filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\visioprint\\images\\";
-                    string filename3 = GetLastFile(filepath, filter + "Img", sdate);
-                    if (filename3 != null)
+                    string visioFileName = GetLastFile(filepath, filter + "Img", sdate);
+                    if (visioFileName != null)
                     {
 
-                        return filepath + filename3;
+                        return filepath + visioFileName;
                     }
                     else
                         return "";
@@ -445,7 +445,7 @@ namespace SelsaTo
                 case "FreeStep":
                     filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\FreeStep\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
 
-                     return filepath + GetLastFile(filepath, System.IO.Path.GetFileNameWithoutExtension(s));
+                     return filepath + GetLastFile(filepath, System.IO.Path.GetFileNameWithoutExtension(placeholderName));
 
                 default: return "";
             }
@@ -484,9 +484,9 @@ namespace SelsaTo
             string filename = "";
             DateTime date = new DateTime(1990, 1, 1);
 
-            string[] TemplatesFldr = FirstPartOfFileName.Split(',');
+            string[] prefixes = FirstPartOfFileName.Split(',');
 
-            foreach (string searchStr in TemplatesFldr)
+            foreach (string searchStr in prefixes)
             {
                 foreach (FileInfo fileinf in info.GetFiles(searchStr + "*"))
                 {
@@ -514,9 +514,9 @@ namespace SelsaTo
             string filename = "";
             DateTime date = new DateTime(1990, 1, 1);
 
-            string[] TemplatesFldr = FirstPartOfFileName.Split(',');
+            string[] prefixes = FirstPartOfFileName.Split(',');
 
-            foreach (string searchStr in TemplatesFldr)
+            foreach (string searchStr in prefixes)
             {
                 foreach (FileInfo fileinf in info.GetFiles(searchStr + "*" + SecondPartOfFile + "*"))
                 {

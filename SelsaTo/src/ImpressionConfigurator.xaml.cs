@@ -70,8 +70,8 @@ namespace SelsaTo
         #endregion
 
         #region MEMBER VARIABLES
-        private List<TXTextControl.Image> ArayImgMerged = new List<TXTextControl.Image>();
-        private List<TXTextControl.Image> ArayImgNotExist = new List<TXTextControl.Image>();
+        private List<TXTextControl.Image> mergedPlaceholders = new List<TXTextControl.Image>();
+        private List<TXTextControl.Image> replacedPlaceholders = new List<TXTextControl.Image>();
         private Boolean allLoaded = false;
         private TypeSaveFile SaveType;
         private bool m_bInPrintHandler;
