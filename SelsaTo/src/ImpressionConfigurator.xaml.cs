@@ -82,7 +82,7 @@ namespace SelsaTo
         private TXTextControl.EditMode m_editMode = TXTextControl.EditMode.ReadAndSelect;
         private List<Sidebar> m_previousShownSidebars = new List<Sidebar>();
 
-        private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrrent;
+        private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrent;
         private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoSingle;
         private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoIndividual;
         private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_PrintDocument;
@@ -127,7 +127,7 @@ namespace SelsaTo
         /// Any exception in the constructor is logged rather than thrown. The control is still
         /// created, and the steps after the failing one are skipped.
         /// </summary>
-        public ImpressionConfigurator(String _appointmentID)
+        public ImpressionConfigurator(String appointmentID)
         {
             try
             {
@@ -138,13 +138,13 @@ namespace SelsaTo
                 m_fileHandler = new FileHandler(m_textControl);
                 m_fileHandler.MaxRecentFiles = 10;
 
-                this.appointmentID = _appointmentID;
+                this.appointmentID = appointmentID;
                 // The appointment is loaded first because its Appo_PatientID selects the patient.
                 // Both are stored in shared Tools properties, so whichever designer opened last
                 // sets them.
-                VAppointment V_StrApponmentSelect = PodosatDataProvider.GetVAppointmentByID(_appointmentID);
-                AlleVo.Tools.ImpressionSelectedAppointment = V_StrApponmentSelect;
-                AlleVo.Tools.ImpressionSelectedPatient = PodosatDataProvider.GetVPatientByID(V_StrApponmentSelect.Appo_PatientID, AlleVo.Tools.CurrentLanguage);
+                VAppointment appointment = PodosatDataProvider.GetVAppointmentByID(appointmentID);
+                AlleVo.Tools.ImpressionSelectedAppointment = appointment;
+                AlleVo.Tools.ImpressionSelectedPatient = PodosatDataProvider.GetVPatientByID(appointment.Appo_PatientID, AlleVo.Tools.CurrentLanguage);
 
                 // PatientsRoot must end with a separator. For example, "C:\Patients\" with patient
                 // ID 42 gives "C:\Patients\42\Courriers\".
@@ -606,8 +606,8 @@ namespace SelsaTo
 
       // The four split-button entries are read by index 0 to 3, so their order in the resource
       // must match these assignments.
-      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrrent = (RibbonMenuItem)m_reportingTab_FinishGrp_FinishAndMerge.Items[0];
-      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrrent.ImageSource = Images.GetSmallIcon("FinishAndMerge_MergeIntoCurrent", m_DPI);
+      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrent = (RibbonMenuItem)m_reportingTab_FinishGrp_FinishAndMerge.Items[0];
+      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrent.ImageSource = Images.GetSmallIcon("FinishAndMerge_MergeIntoCurrent", m_DPI);
 
       m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoSingle = (RibbonMenuItem)m_reportingTab_FinishGrp_FinishAndMerge.Items[1];
       m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoSingle.ImageSource = Images.GetSmallIcon("FinishAndMerge_MergeIntoSingle", m_DPI);
@@ -848,10 +848,10 @@ namespace SelsaTo
             string sCaption = e.Caption ?? "Podosat 7";
 
 
-            var DlgMsgBox = LogManager.TorravexMessageBox(e.Text
+            var messageBoxResult = LogManager.TorravexMessageBox(e.Text
                                 , sCaption,true);
             
-            e.DialogResult = DlgMsgBox.ToFileHandlerDialogResult();
+            e.DialogResult = messageBoxResult.ToFileHandlerDialogResult();
         }
 
         private void FileHandler_UserInputRequested(object sender, UserInputRequestedEventArgs e)
@@ -1096,14 +1096,14 @@ namespace SelsaTo
 
                 Paragraph prgph = m_textControl.Paragraphs.GetItem(pnt);
 
-                var ptc = m_textControl.TextChars[prgph.Start];
-                System.Drawing.Rectangle rec = ptc?.Bounds ?? new System.Drawing.Rectangle();
+                var paragraphStartChar = m_textControl.TextChars[prgph.Start];
+                System.Drawing.Rectangle paragraphStartBounds = paragraphStartChar?.Bounds ?? new System.Drawing.Rectangle();
 
-                var cha = m_textControl.TextChars
+                var charAtPoint = m_textControl.TextChars
                          .GetItem(pnt, true);
-                System.Drawing.Rectangle rect = cha?.Bounds ?? new System.Drawing.Rectangle();
+                System.Drawing.Rectangle charBounds = charAtPoint?.Bounds ?? new System.Drawing.Rectangle();
 
-                Point pnt1 = new Point(rect.Left - rec.Left + rect.Width, rect.Top - rec.Top);
+                Point imageLocation = new Point(charBounds.Left - paragraphStartBounds.Left + charBounds.Width, charBounds.Top - paragraphStartBounds.Top);
 
                 var im = new TXTextControl.Image()
                 {
@@ -1111,7 +1111,7 @@ namespace SelsaTo
                 };
 
                 // insert image to text box
-                m_textControl.Images.Add(im, pnt1, prgph.Start, ImageInsertionMode.AboveTheText);
+                m_textControl.Images.Add(im, imageLocation, prgph.Start, ImageInsertionMode.AboveTheText);
 
             }
             catch (Exception ex)
@@ -1228,12 +1228,12 @@ namespace SelsaTo
 
         private void MergeIntoSeparateFilesAsync(StreamType streamType)
         {
-            string fiolderPath = FolderBrowserDialog.ShowDialog(PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "BrowseForFolder", "captions"), "", Tools.ParentWindow);
-            if (string.IsNullOrEmpty(fiolderPath)) {
+            string folderPath = FolderBrowserDialog.ShowDialog(PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "BrowseForFolder", "captions"), "", Tools.ParentWindow);
+            if (string.IsNullOrEmpty(folderPath)) {
                 return;
             }
 
-            MergeIntoSeparateFilesInfo mergeInfo = new MergeIntoSeparateFilesInfo(streamType, fiolderPath);
+            MergeIntoSeparateFilesInfo mergeInfo = new MergeIntoSeparateFilesInfo(streamType, folderPath);
             ThreadPool.QueueUserWorkItem(MergeIntoSeparateFilesCallback, mergeInfo);
         }
 
@@ -1451,19 +1451,19 @@ namespace SelsaTo
                 switch (f.TypeName)
                 {
                     case "MERGEFIELD":
-                        MergeField objField1 = new MergeField(f);
-                        objField1.ShowDialog();
+                        MergeField mergeField = new MergeField(f);
+                        mergeField.ShowDialog();
                         break;
 
                     case "DATE":
-                        var objField2 = new DateField(f);
-                        objField2.ShowDialog();
+                        var dateField = new DateField(f);
+                        dateField.ShowDialog();
                         break;
 
                     case "INCLUDETEXT":
                         {
-                            IncludeText objField7 = new IncludeText(f);
-                            objField7.ShowDialog();
+                            IncludeText includeText = new IncludeText(f);
+                            includeText.ShowDialog();
                             break;
                         }
                 }
@@ -2397,12 +2397,12 @@ namespace SelsaTo
                     // GetFiles returns every file directly in mailRoot, with no extension filter
                     // and no subfolders. Its order is not guaranteed, so the displayed order can
                     // differ between runs.
-                    foreach (string imp in Directory.GetFiles(mailRoot))
+                    foreach (string mailFile in Directory.GetFiles(mailRoot))
                     {
-                        ImpressionMailPresenter imprPresenter = new ImpressionMailPresenter(imp);
+                        ImpressionMailPresenter imprPresenter = new ImpressionMailPresenter(mailFile);
                         // Tag keeps the full file path, and Imp_Click reads it back to open the
                         // letter. Tag must therefore stay a path string.
-                        imprPresenter.Tag = imp;
+                        imprPresenter.Tag = mailFile;
                         // Imp_Click takes only a sender, so this Click is the presenter's own
                         // event rather than a routed WPF click.
                         imprPresenter.Click += Imp_Click;
@@ -3222,7 +3222,7 @@ namespace SelsaTo
         {
 
         }
-        private void InsertImg(string path, ImageSaveMode saveModeOptional, double imgHScale = 0, double imgVScale = 0, double imgWidth = 0,
+        private void InsertImg(string path, ImageSaveMode saveMode, double imgHScale = 0, double imgVScale = 0, double imgWidth = 0,
             double imgHeight = 0)
         {
             Image image = new Image();
@@ -3230,7 +3230,7 @@ namespace SelsaTo
             // Always uses the filter index that the other overload assigns to JPEG files, whatever
             // the file's extension.
             image.FilterIndex = 5;
-            image.SaveMode = saveModeOptional;
+            image.SaveMode = saveMode;
             image.InsertionMode = ImageInsertionMode.AsCharacter;
             try
             {
@@ -3258,11 +3258,11 @@ namespace SelsaTo
                 PodosatLogManager.LogManager.ParseError(ex, "InsertImageReference", true);
             }
         }
-        private void ResizeImg(Image img, double verticalScale, double HorizontaleScale)
+        private void ResizeImg(Image img, double verticalScale, double horizontalScale)
         {
             // The cast truncates toward zero, so a computed 20.9 becomes 20 percent.
             img.VerticalScaling = (int)verticalScale;
-            img.HorizontalScaling = (int)HorizontaleScale;
+            img.HorizontalScaling = (int)horizontalScale;
         }
 
         private void btnNewModel_Click(object sender, RoutedEventArgs e)
@@ -3368,7 +3368,7 @@ namespace SelsaTo
         /// </summary>
         private void btnDeleteMail_Click(object sender, RoutedEventArgs e)
         {
-            ImpressionMailPresenter _impressionMail = null;
+            ImpressionMailPresenter impressionMail = null;
             if (LogManager.TorravexMessageBox(Tools.DeleteItemMessage, "Podosat 7", true) == MessageBoxResult.Yes)
             {
                 try
@@ -3379,17 +3379,17 @@ namespace SelsaTo
                     {
                         if (((ImpressionMailPresenter)item).Active == true)
                         {
-                            _impressionMail = (ImpressionMailPresenter)item;
+                            impressionMail = (ImpressionMailPresenter)item;
                             break;
                         }
                     }
 
-                    if (_impressionMail != null)
+                    if (impressionMail != null)
                     {
                         // The file is deleted before the entry is removed, so if the delete
                         // throws, the entry stays visible.
-                        System.IO.File.Delete(_impressionMail.Path);
-                        spMails.Children.Remove(_impressionMail);
+                        System.IO.File.Delete(impressionMail.Path);
+                        spMails.Children.Remove(impressionMail);
                         // No mail is selected after removal, so the delete button is hidden until
                         // another one is chosen.
                         btnDeleteMail.Visibility = Visibility.Collapsed;
@@ -3410,8 +3410,8 @@ namespace SelsaTo
             // editor opens.
             if (string.IsNullOrEmpty(str) == false)
             {
-                PodosatMailEditorPopup poupMailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
-                poupMailPopup.ShowDialog();
+                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
+                mailPopup.ShowDialog();
             }
         }
 
@@ -3420,8 +3420,8 @@ namespace SelsaTo
             var str = SaveAndSend(StreamType.WordprocessingML);
             if (string.IsNullOrEmpty(str) == false)
             {
-                PodosatMailEditorPopup poupMailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
-                poupMailPopup.ShowDialog();
+                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
+                mailPopup.ShowDialog();
             }
         }
 
