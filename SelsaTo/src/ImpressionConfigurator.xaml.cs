@@ -1828,7 +1828,7 @@ namespace SelsaTo
         }
         #endregion
         #region Dynamique
-        private void miSigmaXLBareGraph_Click(object sender, RoutedEventArgs e)
+        private void miSigmaXLBarGraph_Click(object sender, RoutedEventArgs e)
         {
             InsertImg(Tools.WordTemplatesRoot + "images\\SigmaXL\\dyn-bargraph.jpg",
                 ImageSaveMode.SaveAsFileReference, 70, 70, 0, 0);
@@ -2135,13 +2135,13 @@ namespace SelsaTo
             ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
         }
 
-        private void miPOSChar1_Click(object sender, RoutedEventArgs e)
+        private void miPOSChar0_Click(object sender, RoutedEventArgs e)
         {
             InsertImg(Tools.WordTemplatesRoot + "images\\FreeStep\\Autres\\POSChar_0.bmp",
              ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
         }
 
-        private void miPOSChar2_Click(object sender, RoutedEventArgs e)
+        private void miPOSChar1_Click(object sender, RoutedEventArgs e)
         {
             InsertImg(Tools.WordTemplatesRoot + "images\\FreeStep\\Autres\\POSChar_1.bmp",
             ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
@@ -2930,7 +2930,7 @@ namespace SelsaTo
             System.Windows.Controls.Image img = new System.Windows.Controls.Image();
             img.Source = new BitmapImage(
                 new System.Uri(
-                    "/SelsaTo;component/Images/" + ReturnExtention(item),
+                    "/SelsaTo;component/Images/" + GetIconFileName(item),
                     UriKind.Relative));
             img.Width = 24;
             img.Height = 24;
@@ -2951,7 +2951,7 @@ namespace SelsaTo
             sp.Children.Add(tb);
             return sp;
         }
-        private string ReturnExtention(string item)
+        private string GetIconFileName(string item)
         {
             // A path with no extension gives an empty string here, which falls to unknown.png.
             // Lowercasing makes the match case-insensitive.
@@ -3072,7 +3072,7 @@ namespace SelsaTo
         }
 
         #endregion
-        private void Lbi_MouseDoubleClick1(object sender, MouseButtonEventArgs e)
+        private void Lbi_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -3128,10 +3128,10 @@ namespace SelsaTo
             sp.Orientation = System.Windows.Controls.Orientation.Horizontal;
             System.Windows.Controls.Image img = new System.Windows.Controls.Image();
             // Like GetListItemContent, the icons come from the SelsaTo assembly, so
-            // each icon name from ReturnExtention must exist there.
+            // each icon name from GetIconFileName must exist there.
             img.Source = new BitmapImage(
                 new System.Uri(
-                    "/SelsaTo;component/Images/" + ReturnExtention(item),
+                    "/SelsaTo;component/Images/" + GetIconFileName(item),
                     UriKind.Relative));
             img.Width = 24;
             img.Height = 24;
@@ -3167,7 +3167,7 @@ namespace SelsaTo
             }
         }
         /// <summary>
-        /// Same image set as the photo.png branch of ReturnExtention. Keep both lists in step.
+        /// Same image set as the photo.png branch of GetIconFileName. Keep both lists in step.
         /// </summary>
         private bool IsImageExtention(string item)
         {
@@ -3454,14 +3454,14 @@ namespace SelsaTo
                 // shown.
                 if (System.IO.File.Exists(FullPath))
                 {
-                    st = GetExtension(MyFileName);
+                    st = GetStreamType(MyFileName);
                 }
                 else
                 {
                     outputFile = SaveWithDialog(Path);
                     // A cancelled dialog returns false before anything is written or reloaded.
                     if (string.IsNullOrEmpty(outputFile)) return false;
-                    st = GetExtension(System.IO.Path.GetFileName(outputFile));
+                    st = GetStreamType(System.IO.Path.GetFileName(outputFile));
                 }
             }
 
@@ -3469,7 +3469,7 @@ namespace SelsaTo
             {
                 outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
-                st = GetExtension(System.IO.Path.GetFileName(outputFile));
+                st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
 
             // SaveAsModele takes the same path as SaveAs: a dialog preset with the current file
@@ -3478,7 +3478,7 @@ namespace SelsaTo
             {
                 outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
-                st = GetExtension(System.IO.Path.GetFileName(outputFile));
+                st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
 
             try
@@ -3516,35 +3516,35 @@ namespace SelsaTo
         /// <summary>
         /// The match ignores case, and any extension not listed falls back to WordprocessingML.
         /// </summary>
-        private TXTextControl.StreamType GetExtension(string FileName)
+        private TXTextControl.StreamType GetStreamType(string FileName)
         {
-            StreamType Type = StreamType.WordprocessingML;
+            StreamType streamType = StreamType.WordprocessingML;
 
             switch (System.IO.Path.GetExtension(FileName).ToUpper())
             {
                 case ".DOCX":
-                    Type = TXTextControl.StreamType.WordprocessingML;
+                    streamType = TXTextControl.StreamType.WordprocessingML;
                     break;
 
                 case ".HTM":
                 case ".HTML":
-                    Type = TXTextControl.StreamType.HTMLFormat;
+                    streamType = TXTextControl.StreamType.HTMLFormat;
                     break;
 
                 case ".RTF":
-                    Type = TXTextControl.StreamType.RichTextFormat;
+                    streamType = TXTextControl.StreamType.RichTextFormat;
                     break;
 
                 case ".DOC":
-                    Type = TXTextControl.StreamType.MSWord;
+                    streamType = TXTextControl.StreamType.MSWord;
                     break;
 
                 case ".TXT":
-                    Type = TXTextControl.StreamType.PlainText;
+                    streamType = TXTextControl.StreamType.PlainText;
                     break;
             }
 
-            return Type;
+            return streamType;
         }
 
         private string SaveWithDialog(string path, string FileName = "")
