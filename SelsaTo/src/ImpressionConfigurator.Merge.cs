@@ -211,7 +211,7 @@ namespace SelsaTo
                         // placeholders. Any other picture is left untouched.
                         if (item.FileName.Contains("WordTemplates\\images"))
                         {
-                            this.InvalidateVisual(); ((System.Windows.FrameworkElement)this.m_textControl).Focus();
+                            this.InvalidateVisual(); this.m_textControl.Focus();
                             if (item.FileName.Contains("\\IPadImages\\"))
                             {
                                 // Keeps the part of the placeholder name from its last "\EX_",
@@ -315,7 +315,7 @@ namespace SelsaTo
             {
 
                 // Ensures a trailing backslash before the file name is appended.
-                if (path.ToString().Substring(path.Length - 1, 1) != "\\")
+                if (path.Substring(path.Length - 1, 1) != "\\")
                     path = path + "\\";
 
                 FileName = path + FileName;
@@ -461,9 +461,9 @@ namespace SelsaTo
             string retour = "";
             while (nb < nbindice && i < filename.Length)
             {
-                if (filename.Substring(i, 1).ToString() == "_")
+                if (filename.Substring(i, 1) == "_")
                     nb++;
-                retour += filename.Substring(i, 1).ToString();
+                retour += filename.Substring(i, 1);
                 i++;
             }
             return retour;

@@ -1116,10 +1116,7 @@ namespace SelsaTo
             }
             catch (Exception ex)
             {
-                var err = ex;
-
-
-                LogManager.TorravexMessageBox(err.Message
+                LogManager.TorravexMessageBox(ex.Message
                                 , "Podosat 7", true);
             }
         }
@@ -3244,8 +3241,8 @@ namespace SelsaTo
                     // Turns a target size into a percentage of the image's real size. For example,
                     // imgWidth 400 with imgHScale 50 on an image 1000 wide gives 400 * 50 / 1000 =
                     // 20.
-                    double h = ((imgWidth * imgHScale) / (double)image.Size.Width);
-                    double v = ((imgHeight * imgVScale) / (double)image.Size.Height);
+                    double h = ((imgWidth * imgHScale) / image.Size.Width);
+                    double v = ((imgHeight * imgVScale) / image.Size.Height);
                     ResizeImg(image, v, h);
                 }
                 else
