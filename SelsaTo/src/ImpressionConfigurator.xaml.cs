@@ -984,7 +984,6 @@ namespace SelsaTo
                         m_fileHandler.Save(of.FileName, TXTextControl.StreamType.WordprocessingML);
 
                         LoadPatientMails();
-                        string sMail = System.IO.Path.GetFileNameWithoutExtension(of.FileName);
                     }
                 }
                 else
@@ -1440,8 +1439,6 @@ namespace SelsaTo
 
         private void MnuItmFieldProps_Click(object sender, RoutedEventArgs e)
         {
-            bool bRTL = this.FlowDirection == System.Windows.FlowDirection.RightToLeft;
-
             try
             {
                 ApplicationField f = m_textControl.ApplicationFields.GetItem();
@@ -3147,10 +3144,6 @@ namespace SelsaTo
         {
             try
             {
-                string fileName = (sender as RadListBoxItem).Tag.ToString();
-                string extension =
-                    Path.GetExtension((sender as RadListBoxItem).Tag.ToString())
-                        .ToLower();
                 // The argument is already an extension, and Path.GetExtension(".jpg") still
                 // returns ".jpg", so IsImageExtention gets the right value here.
                 if (IsImageExtention(Path.GetExtension((sender as RadListBoxItem).Tag.ToString())))
@@ -3482,9 +3475,6 @@ namespace SelsaTo
             {
                 if (doSetTitle) Merge(FullPath);
 
-                bool FileExist = false;
-                if (System.IO.File.Exists(m_fileHandler.DocumentFileName)) FileExist = true;
-
                 // The file written is the one chosen in the dialog, else the handler's document
                 // name.
                 m_textControl.Save(outputFile ?? m_fileHandler.DocumentFileName, st, settings);
@@ -3586,7 +3576,6 @@ namespace SelsaTo
                     m_fileHandler.Save(saveFileDialog.FileName, sType);
                     LoadPatientMails();
 
-                    string FileName = System.IO.Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
                     return saveFileDialog.FileName;
                 }
                 else
