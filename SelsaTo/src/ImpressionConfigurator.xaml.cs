@@ -894,17 +894,17 @@ namespace SelsaTo
 
             string extension = e.Parameter as string;
             
-            Microsoft.Win32.SaveFileDialog of = new Microsoft.Win32.SaveFileDialog();
+            Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
 
             if (string.IsNullOrEmpty(templateRoot))
-                of.InitialDirectory = mailRoot;
+                saveDialog.InitialDirectory = mailRoot;
             else
-                of.InitialDirectory = templateRoot;
-            of.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx|" + PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "PDF", "captions") + "(.pdf)|*.pdf";
+                saveDialog.InitialDirectory = templateRoot;
+            saveDialog.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx|" + PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "PDF", "captions") + "(.pdf)|*.pdf";
 
-            if (of.ShowDialog() == true)
+            if (saveDialog.ShowDialog() == true)
             {
-                extension = System.IO.Path.GetExtension(of.FileName);
+                extension = System.IO.Path.GetExtension(saveDialog.FileName);
             }
             else
                 return;
@@ -942,7 +942,7 @@ namespace SelsaTo
                     streamType = StreamType.HTMLFormat;
                     break;
             }
-            m_fileHandler.Save(of.FileName, streamType);
+            m_fileHandler.Save(saveDialog.FileName, streamType);
 
             m_bInSaveAsHandler = false;
 
@@ -971,17 +971,17 @@ namespace SelsaTo
                 }
                 if (save == true)
                 {
-                    Microsoft.Win32.SaveFileDialog of = new Microsoft.Win32.SaveFileDialog();
+                    Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
 
                     if (string.IsNullOrEmpty(templateRoot))
-                        of.InitialDirectory = mailRoot;
+                        saveDialog.InitialDirectory = mailRoot;
                     else
-                        of.InitialDirectory = templateRoot;
-                    of.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx";
+                        saveDialog.InitialDirectory = templateRoot;
+                    saveDialog.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx";
 
-                    if (of.ShowDialog() == true)
+                    if (saveDialog.ShowDialog() == true)
                     {
-                        m_fileHandler.Save(of.FileName, TXTextControl.StreamType.WordprocessingML);
+                        m_fileHandler.Save(saveDialog.FileName, TXTextControl.StreamType.WordprocessingML);
 
                         LoadPatientMails();
                     }
@@ -3394,23 +3394,23 @@ namespace SelsaTo
 
         private void miPdf_Click(object sender, RoutedEventArgs e)
         {
-            var str = SaveAndSend(StreamType.AdobePDF);
+            var fileName = SaveAndSend(StreamType.AdobePDF);
 
             // An empty result means the dialog was cancelled or the save failed, and then no mail
             // editor opens.
-            if (string.IsNullOrEmpty(str) == false)
+            if (string.IsNullOrEmpty(fileName) == false)
             {
-                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
+                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, fileName);
                 mailPopup.ShowDialog();
             }
         }
 
         private void miWord_Click(object sender, RoutedEventArgs e)
         {
-            var str = SaveAndSend(StreamType.WordprocessingML);
-            if (string.IsNullOrEmpty(str) == false)
+            var fileName = SaveAndSend(StreamType.WordprocessingML);
+            if (string.IsNullOrEmpty(fileName) == false)
             {
-                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
+                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, fileName);
                 mailPopup.ShowDialog();
             }
         }
