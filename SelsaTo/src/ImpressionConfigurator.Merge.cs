@@ -423,8 +423,7 @@ namespace SelsaTo
                     if (pisteFileName != null)
                     {
 
-                        filepath = pisteFolder + pisteFileName;
-                        return filepath;
+                        return pisteFolder + pisteFileName;
                     }
                     else
                         return "";
