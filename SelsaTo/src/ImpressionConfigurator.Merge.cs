@@ -386,7 +386,7 @@ namespace SelsaTo
                         if (placeholderName.Substring(0, 8) == "Img_reel" || placeholderName.Substring(0, 8) == "img_reel")
                         {
                             filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Sigma\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
-                            string prefixes = GetImageEclipse(placeholderName, 3);
+                            string prefixes = GetNamePrefix(placeholderName, 3);
                             // Both casings of the prefix are searched: "img_reel_4_x.jpg" gives
                             // "img_reel_4_,Img_reel_4_", and GetLastFile splits on the comma.
                             prefixes = prefixes.Substring(0, 1).ToLower() + prefixes.Substring(1, prefixes.Length - 1) + "," + prefixes.Substring(0, 1).ToUpper() + prefixes.Substring(1, prefixes.Length - 1);
@@ -402,7 +402,7 @@ namespace SelsaTo
                         if (placeholderName.Substring(0, 3) == "Img" || placeholderName.Substring(0, 3) == "img")
                         {
                             filepath = AlleVo.Tools.PatientsRoot + AlleVo.Tools.ImpressionSelectedPatient.Pati_ID + "\\Sigma\\RDV_" + AlleVo.Tools.ImpressionSelectedAppointment.Appo_ID + "\\";
-                            string shortPrefixes = GetImageEclipse(placeholderName, 2);
+                            string shortPrefixes = GetNamePrefix(placeholderName, 2);
                             shortPrefixes = shortPrefixes.Substring(0, 1).ToLower() + shortPrefixes.Substring(1, shortPrefixes.Length - 1) + "," + shortPrefixes.Substring(0, 1).ToUpper() + shortPrefixes.Substring(1, shortPrefixes.Length - 1);
                             filename = GetLastFile(filepath, shortPrefixes);
                             if (filename != null)
@@ -454,7 +454,7 @@ namespace SelsaTo
         /// Copies the name up to and including the nbindice-th underscore. "a_b_c_d" with 2 gives
         /// "a_b_". A name with fewer underscores is returned whole.
         /// </summary>
-        private string GetImageEclipse(string filename, int nbindice = 2)
+        private string GetNamePrefix(string filename, int nbindice = 2)
         {
             int nb = 0, i = 0;
             string retour = "";
