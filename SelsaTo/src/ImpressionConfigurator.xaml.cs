@@ -70,8 +70,8 @@ namespace SelsaTo
         #endregion
 
         #region MEMBER VARIABLES
-        private List<TXTextControl.Image> ArayImgMerged = new List<TXTextControl.Image>();
-        private List<TXTextControl.Image> ArayImgNotExist = new List<TXTextControl.Image>();
+        private List<TXTextControl.Image> mergedPlaceholders = new List<TXTextControl.Image>();
+        private List<TXTextControl.Image> replacedPlaceholders = new List<TXTextControl.Image>();
         private Boolean allLoaded = false;
         private TypeSaveFile SaveType;
         private bool m_bInPrintHandler;
@@ -82,7 +82,7 @@ namespace SelsaTo
         private TXTextControl.EditMode m_editMode = TXTextControl.EditMode.ReadAndSelect;
         private List<Sidebar> m_previousShownSidebars = new List<Sidebar>();
 
-        private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrrent;
+        private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrent;
         private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoSingle;
         private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoIndividual;
         private RibbonMenuItem m_reportingTab_FinishGrp_FinishAndMerge_PrintDocument;
@@ -127,7 +127,7 @@ namespace SelsaTo
         /// Any exception in the constructor is logged rather than thrown. The control is still
         /// created, and the steps after the failing one are skipped.
         /// </summary>
-        public ImpressionConfigurator(String _appointmentID)
+        public ImpressionConfigurator(String appointmentID)
         {
             try
             {
@@ -138,13 +138,13 @@ namespace SelsaTo
                 m_fileHandler = new FileHandler(m_textControl);
                 m_fileHandler.MaxRecentFiles = 10;
 
-                this.appointmentID = _appointmentID;
+                this.appointmentID = appointmentID;
                 // The appointment is loaded first because its Appo_PatientID selects the patient.
                 // Both are stored in shared Tools properties, so whichever designer opened last
                 // sets them.
-                VAppointment V_StrApponmentSelect = PodosatDataProvider.GetVAppointmentByID(_appointmentID);
-                AlleVo.Tools.ImpressionSelectedAppointment = V_StrApponmentSelect;
-                AlleVo.Tools.ImpressionSelectedPatient = PodosatDataProvider.GetVPatientByID(V_StrApponmentSelect.Appo_PatientID, AlleVo.Tools.CurrentLanguage);
+                VAppointment appointment = PodosatDataProvider.GetVAppointmentByID(appointmentID);
+                AlleVo.Tools.ImpressionSelectedAppointment = appointment;
+                AlleVo.Tools.ImpressionSelectedPatient = PodosatDataProvider.GetVPatientByID(appointment.Appo_PatientID, AlleVo.Tools.CurrentLanguage);
 
                 // PatientsRoot must end with a separator. For example, "C:\Patients\" with patient
                 // ID 42 gives "C:\Patients\42\Courriers\".
@@ -606,8 +606,8 @@ namespace SelsaTo
 
       // The four split-button entries are read by index 0 to 3, so their order in the resource
       // must match these assignments.
-      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrrent = (RibbonMenuItem)m_reportingTab_FinishGrp_FinishAndMerge.Items[0];
-      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrrent.ImageSource = Images.GetSmallIcon("FinishAndMerge_MergeIntoCurrent", m_DPI);
+      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrent = (RibbonMenuItem)m_reportingTab_FinishGrp_FinishAndMerge.Items[0];
+      m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoCurrent.ImageSource = Images.GetSmallIcon("FinishAndMerge_MergeIntoCurrent", m_DPI);
 
       m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoSingle = (RibbonMenuItem)m_reportingTab_FinishGrp_FinishAndMerge.Items[1];
       m_reportingTab_FinishGrp_FinishAndMerge_MergeIntoSingle.ImageSource = Images.GetSmallIcon("FinishAndMerge_MergeIntoSingle", m_DPI);
@@ -848,10 +848,10 @@ namespace SelsaTo
             string sCaption = e.Caption ?? "Podosat 7";
 
 
-            var DlgMsgBox = LogManager.TorravexMessageBox(e.Text
+            var messageBoxResult = LogManager.TorravexMessageBox(e.Text
                                 , sCaption,true);
             
-            e.DialogResult = DlgMsgBox.ToFileHandlerDialogResult();
+            e.DialogResult = messageBoxResult.ToFileHandlerDialogResult();
         }
 
         private void FileHandler_UserInputRequested(object sender, UserInputRequestedEventArgs e)
@@ -894,17 +894,17 @@ namespace SelsaTo
 
             string extension = e.Parameter as string;
             
-            Microsoft.Win32.SaveFileDialog of = new Microsoft.Win32.SaveFileDialog();
+            Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
 
             if (string.IsNullOrEmpty(templateRoot))
-                of.InitialDirectory = mailRoot;
+                saveDialog.InitialDirectory = mailRoot;
             else
-                of.InitialDirectory = templateRoot;
-            of.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx|" + PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "PDF", "captions") + "(.pdf)|*.pdf";
+                saveDialog.InitialDirectory = templateRoot;
+            saveDialog.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx|" + PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "PDF", "captions") + "(.pdf)|*.pdf";
 
-            if (of.ShowDialog() == true)
+            if (saveDialog.ShowDialog() == true)
             {
-                extension = System.IO.Path.GetExtension(of.FileName);
+                extension = System.IO.Path.GetExtension(saveDialog.FileName);
             }
             else
                 return;
@@ -942,7 +942,7 @@ namespace SelsaTo
                     streamType = StreamType.HTMLFormat;
                     break;
             }
-            m_fileHandler.Save(of.FileName, streamType);
+            m_fileHandler.Save(saveDialog.FileName, streamType);
 
             m_bInSaveAsHandler = false;
 
@@ -971,20 +971,19 @@ namespace SelsaTo
                 }
                 if (save == true)
                 {
-                    Microsoft.Win32.SaveFileDialog of = new Microsoft.Win32.SaveFileDialog();
+                    Microsoft.Win32.SaveFileDialog saveDialog = new Microsoft.Win32.SaveFileDialog();
 
                     if (string.IsNullOrEmpty(templateRoot))
-                        of.InitialDirectory = mailRoot;
+                        saveDialog.InitialDirectory = mailRoot;
                     else
-                        of.InitialDirectory = templateRoot;
-                    of.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx";
+                        saveDialog.InitialDirectory = templateRoot;
+                    saveDialog.Filter = PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "MsWord", "captions") + "(.docx)|*.docx";
 
-                    if (of.ShowDialog() == true)
+                    if (saveDialog.ShowDialog() == true)
                     {
-                        m_fileHandler.Save(of.FileName, TXTextControl.StreamType.WordprocessingML);
+                        m_fileHandler.Save(saveDialog.FileName, TXTextControl.StreamType.WordprocessingML);
 
                         LoadPatientMails();
-                        string sMail = System.IO.Path.GetFileNameWithoutExtension(of.FileName);
                     }
                 }
                 else
@@ -1096,14 +1095,14 @@ namespace SelsaTo
 
                 Paragraph prgph = m_textControl.Paragraphs.GetItem(pnt);
 
-                var ptc = m_textControl.TextChars[prgph.Start];
-                System.Drawing.Rectangle rec = ptc?.Bounds ?? new System.Drawing.Rectangle();
+                var paragraphStartChar = m_textControl.TextChars[prgph.Start];
+                System.Drawing.Rectangle paragraphStartBounds = paragraphStartChar?.Bounds ?? new System.Drawing.Rectangle();
 
-                var cha = m_textControl.TextChars
+                var charAtPoint = m_textControl.TextChars
                          .GetItem(pnt, true);
-                System.Drawing.Rectangle rect = cha?.Bounds ?? new System.Drawing.Rectangle();
+                System.Drawing.Rectangle charBounds = charAtPoint?.Bounds ?? new System.Drawing.Rectangle();
 
-                Point pnt1 = new Point(rect.Left - rec.Left + rect.Width, rect.Top - rec.Top);
+                Point imageLocation = new Point(charBounds.Left - paragraphStartBounds.Left + charBounds.Width, charBounds.Top - paragraphStartBounds.Top);
 
                 var im = new TXTextControl.Image()
                 {
@@ -1111,15 +1110,12 @@ namespace SelsaTo
                 };
 
                 // insert image to text box
-                m_textControl.Images.Add(im, pnt1, prgph.Start, ImageInsertionMode.AboveTheText);
+                m_textControl.Images.Add(im, imageLocation, prgph.Start, ImageInsertionMode.AboveTheText);
 
             }
             catch (Exception ex)
             {
-                var err = ex;
-
-
-                LogManager.TorravexMessageBox(err.Message
+                LogManager.TorravexMessageBox(ex.Message
                                 , "Podosat 7", true);
             }
         }
@@ -1228,12 +1224,12 @@ namespace SelsaTo
 
         private void MergeIntoSeparateFilesAsync(StreamType streamType)
         {
-            string fiolderPath = FolderBrowserDialog.ShowDialog(PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "BrowseForFolder", "captions"), "", Tools.ParentWindow);
-            if (string.IsNullOrEmpty(fiolderPath)) {
+            string folderPath = FolderBrowserDialog.ShowDialog(PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage, "BrowseForFolder", "captions"), "", Tools.ParentWindow);
+            if (string.IsNullOrEmpty(folderPath)) {
                 return;
             }
 
-            MergeIntoSeparateFilesInfo mergeInfo = new MergeIntoSeparateFilesInfo(streamType, fiolderPath);
+            MergeIntoSeparateFilesInfo mergeInfo = new MergeIntoSeparateFilesInfo(streamType, folderPath);
             ThreadPool.QueueUserWorkItem(MergeIntoSeparateFilesCallback, mergeInfo);
         }
 
@@ -1443,27 +1439,25 @@ namespace SelsaTo
 
         private void MnuItmFieldProps_Click(object sender, RoutedEventArgs e)
         {
-            bool bRTL = this.FlowDirection == System.Windows.FlowDirection.RightToLeft;
-
             try
             {
                 ApplicationField f = m_textControl.ApplicationFields.GetItem();
                 switch (f.TypeName)
                 {
                     case "MERGEFIELD":
-                        MergeField objField1 = new MergeField(f);
-                        objField1.ShowDialog();
+                        MergeField mergeField = new MergeField(f);
+                        mergeField.ShowDialog();
                         break;
 
                     case "DATE":
-                        var objField2 = new DateField(f);
-                        objField2.ShowDialog();
+                        var dateField = new DateField(f);
+                        dateField.ShowDialog();
                         break;
 
                     case "INCLUDETEXT":
                         {
-                            IncludeText objField7 = new IncludeText(f);
-                            objField7.ShowDialog();
+                            IncludeText includeText = new IncludeText(f);
+                            includeText.ShowDialog();
                             break;
                         }
                 }
@@ -1828,7 +1822,7 @@ namespace SelsaTo
         }
         #endregion
         #region Dynamique
-        private void miSigmaXLBareGraph_Click(object sender, RoutedEventArgs e)
+        private void miSigmaXLBarGraph_Click(object sender, RoutedEventArgs e)
         {
             InsertImg(Tools.WordTemplatesRoot + "images\\SigmaXL\\dyn-bargraph.jpg",
                 ImageSaveMode.SaveAsFileReference, 70, 70, 0, 0);
@@ -2135,13 +2129,13 @@ namespace SelsaTo
             ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
         }
 
-        private void miPOSChar1_Click(object sender, RoutedEventArgs e)
+        private void miPOSChar0_Click(object sender, RoutedEventArgs e)
         {
             InsertImg(Tools.WordTemplatesRoot + "images\\FreeStep\\Autres\\POSChar_0.bmp",
              ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
         }
 
-        private void miPOSChar2_Click(object sender, RoutedEventArgs e)
+        private void miPOSChar1_Click(object sender, RoutedEventArgs e)
         {
             InsertImg(Tools.WordTemplatesRoot + "images\\FreeStep\\Autres\\POSChar_1.bmp",
             ImageSaveMode.SaveAsFileReference, 50, 50, 0, 0);
@@ -2397,12 +2391,12 @@ namespace SelsaTo
                     // GetFiles returns every file directly in mailRoot, with no extension filter
                     // and no subfolders. Its order is not guaranteed, so the displayed order can
                     // differ between runs.
-                    foreach (string imp in Directory.GetFiles(mailRoot))
+                    foreach (string mailFile in Directory.GetFiles(mailRoot))
                     {
-                        ImpressionMailPresenter imprPresenter = new ImpressionMailPresenter(imp);
+                        ImpressionMailPresenter imprPresenter = new ImpressionMailPresenter(mailFile);
                         // Tag keeps the full file path, and Imp_Click reads it back to open the
                         // letter. Tag must therefore stay a path string.
-                        imprPresenter.Tag = imp;
+                        imprPresenter.Tag = mailFile;
                         // Imp_Click takes only a sender, so this Click is the presenter's own
                         // event rather than a routed WPF click.
                         imprPresenter.Click += Imp_Click;
@@ -2930,7 +2924,7 @@ namespace SelsaTo
             System.Windows.Controls.Image img = new System.Windows.Controls.Image();
             img.Source = new BitmapImage(
                 new System.Uri(
-                    "/SelsaTo;component/Images/" + ReturnExtention(item),
+                    "/SelsaTo;component/Images/" + GetIconFileName(item),
                     UriKind.Relative));
             img.Width = 24;
             img.Height = 24;
@@ -2951,7 +2945,7 @@ namespace SelsaTo
             sp.Children.Add(tb);
             return sp;
         }
-        private string ReturnExtention(string item)
+        private string GetIconFileName(string item)
         {
             // A path with no extension gives an empty string here, which falls to unknown.png.
             // Lowercasing makes the match case-insensitive.
@@ -3072,7 +3066,7 @@ namespace SelsaTo
         }
 
         #endregion
-        private void Lbi_MouseDoubleClick1(object sender, MouseButtonEventArgs e)
+        private void Lbi_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -3128,10 +3122,10 @@ namespace SelsaTo
             sp.Orientation = System.Windows.Controls.Orientation.Horizontal;
             System.Windows.Controls.Image img = new System.Windows.Controls.Image();
             // Like GetListItemContent, the icons come from the SelsaTo assembly, so
-            // each icon name from ReturnExtention must exist there.
+            // each icon name from GetIconFileName must exist there.
             img.Source = new BitmapImage(
                 new System.Uri(
-                    "/SelsaTo;component/Images/" + ReturnExtention(item),
+                    "/SelsaTo;component/Images/" + GetIconFileName(item),
                     UriKind.Relative));
             img.Width = 24;
             img.Height = 24;
@@ -3150,10 +3144,6 @@ namespace SelsaTo
         {
             try
             {
-                string fileName = (sender as RadListBoxItem).Tag.ToString();
-                string extension =
-                    Path.GetExtension((sender as RadListBoxItem).Tag.ToString())
-                        .ToLower();
                 // The argument is already an extension, and Path.GetExtension(".jpg") still
                 // returns ".jpg", so IsImageExtention gets the right value here.
                 if (IsImageExtention(Path.GetExtension((sender as RadListBoxItem).Tag.ToString())))
@@ -3167,7 +3157,7 @@ namespace SelsaTo
             }
         }
         /// <summary>
-        /// Same image set as the photo.png branch of ReturnExtention. Keep both lists in step.
+        /// Same image set as the photo.png branch of GetIconFileName. Keep both lists in step.
         /// </summary>
         private bool IsImageExtention(string item)
         {
@@ -3222,7 +3212,7 @@ namespace SelsaTo
         {
 
         }
-        private void InsertImg(string path, ImageSaveMode saveModeOptional, double imgHScale = 0, double imgVScale = 0, double imgWidth = 0,
+        private void InsertImg(string path, ImageSaveMode saveMode, double imgHScale = 0, double imgVScale = 0, double imgWidth = 0,
             double imgHeight = 0)
         {
             Image image = new Image();
@@ -3230,7 +3220,7 @@ namespace SelsaTo
             // Always uses the filter index that the other overload assigns to JPEG files, whatever
             // the file's extension.
             image.FilterIndex = 5;
-            image.SaveMode = saveModeOptional;
+            image.SaveMode = saveMode;
             image.InsertionMode = ImageInsertionMode.AsCharacter;
             try
             {
@@ -3244,8 +3234,8 @@ namespace SelsaTo
                     // Turns a target size into a percentage of the image's real size. For example,
                     // imgWidth 400 with imgHScale 50 on an image 1000 wide gives 400 * 50 / 1000 =
                     // 20.
-                    double h = ((imgWidth * imgHScale) / (double)image.Size.Width);
-                    double v = ((imgHeight * imgVScale) / (double)image.Size.Height);
+                    double h = ((imgWidth * imgHScale) / image.Size.Width);
+                    double v = ((imgHeight * imgVScale) / image.Size.Height);
                     ResizeImg(image, v, h);
                 }
                 else
@@ -3258,11 +3248,11 @@ namespace SelsaTo
                 PodosatLogManager.LogManager.ParseError(ex, "InsertImageReference", true);
             }
         }
-        private void ResizeImg(Image img, double verticalScale, double HorizontaleScale)
+        private void ResizeImg(Image img, double verticalScale, double horizontalScale)
         {
             // The cast truncates toward zero, so a computed 20.9 becomes 20 percent.
             img.VerticalScaling = (int)verticalScale;
-            img.HorizontalScaling = (int)HorizontaleScale;
+            img.HorizontalScaling = (int)horizontalScale;
         }
 
         private void btnNewModel_Click(object sender, RoutedEventArgs e)
@@ -3368,7 +3358,7 @@ namespace SelsaTo
         /// </summary>
         private void btnDeleteMail_Click(object sender, RoutedEventArgs e)
         {
-            ImpressionMailPresenter _impressionMail = null;
+            ImpressionMailPresenter impressionMail = null;
             if (LogManager.TorravexMessageBox(Tools.DeleteItemMessage, "Podosat 7", true) == MessageBoxResult.Yes)
             {
                 try
@@ -3379,17 +3369,17 @@ namespace SelsaTo
                     {
                         if (((ImpressionMailPresenter)item).Active == true)
                         {
-                            _impressionMail = (ImpressionMailPresenter)item;
+                            impressionMail = (ImpressionMailPresenter)item;
                             break;
                         }
                     }
 
-                    if (_impressionMail != null)
+                    if (impressionMail != null)
                     {
                         // The file is deleted before the entry is removed, so if the delete
                         // throws, the entry stays visible.
-                        System.IO.File.Delete(_impressionMail.Path);
-                        spMails.Children.Remove(_impressionMail);
+                        System.IO.File.Delete(impressionMail.Path);
+                        spMails.Children.Remove(impressionMail);
                         // No mail is selected after removal, so the delete button is hidden until
                         // another one is chosen.
                         btnDeleteMail.Visibility = Visibility.Collapsed;
@@ -3404,24 +3394,24 @@ namespace SelsaTo
 
         private void miPdf_Click(object sender, RoutedEventArgs e)
         {
-            var str = SaveAndSend(StreamType.AdobePDF);
+            var fileName = SaveAndSend(StreamType.AdobePDF);
 
             // An empty result means the dialog was cancelled or the save failed, and then no mail
             // editor opens.
-            if (string.IsNullOrEmpty(str) == false)
+            if (string.IsNullOrEmpty(fileName) == false)
             {
-                PodosatMailEditorPopup poupMailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
-                poupMailPopup.ShowDialog();
+                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, fileName);
+                mailPopup.ShowDialog();
             }
         }
 
         private void miWord_Click(object sender, RoutedEventArgs e)
         {
-            var str = SaveAndSend(StreamType.WordprocessingML);
-            if (string.IsNullOrEmpty(str) == false)
+            var fileName = SaveAndSend(StreamType.WordprocessingML);
+            if (string.IsNullOrEmpty(fileName) == false)
             {
-                PodosatMailEditorPopup poupMailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, str);
-                poupMailPopup.ShowDialog();
+                PodosatMailEditorPopup mailPopup = new PodosatMailEditorPopup(Tools.ImpressionSelectedPatient.Pati_ID, fileName);
+                mailPopup.ShowDialog();
             }
         }
 
@@ -3454,14 +3444,14 @@ namespace SelsaTo
                 // shown.
                 if (System.IO.File.Exists(FullPath))
                 {
-                    st = GetExtension(MyFileName);
+                    st = GetStreamType(MyFileName);
                 }
                 else
                 {
                     outputFile = SaveWithDialog(Path);
                     // A cancelled dialog returns false before anything is written or reloaded.
                     if (string.IsNullOrEmpty(outputFile)) return false;
-                    st = GetExtension(System.IO.Path.GetFileName(outputFile));
+                    st = GetStreamType(System.IO.Path.GetFileName(outputFile));
                 }
             }
 
@@ -3469,7 +3459,7 @@ namespace SelsaTo
             {
                 outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
-                st = GetExtension(System.IO.Path.GetFileName(outputFile));
+                st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
 
             // SaveAsModele takes the same path as SaveAs: a dialog preset with the current file
@@ -3478,15 +3468,12 @@ namespace SelsaTo
             {
                 outputFile = SaveWithDialog(Path, MyFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
-                st = GetExtension(System.IO.Path.GetFileName(outputFile));
+                st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
 
             try
             {
                 if (doSetTitle) Merge(FullPath);
-
-                bool FileExist = false;
-                if (System.IO.File.Exists(m_fileHandler.DocumentFileName)) FileExist = true;
 
                 // The file written is the one chosen in the dialog, else the handler's document
                 // name.
@@ -3516,35 +3503,35 @@ namespace SelsaTo
         /// <summary>
         /// The match ignores case, and any extension not listed falls back to WordprocessingML.
         /// </summary>
-        private TXTextControl.StreamType GetExtension(string FileName)
+        private TXTextControl.StreamType GetStreamType(string FileName)
         {
-            StreamType Type = StreamType.WordprocessingML;
+            StreamType streamType = StreamType.WordprocessingML;
 
             switch (System.IO.Path.GetExtension(FileName).ToUpper())
             {
                 case ".DOCX":
-                    Type = TXTextControl.StreamType.WordprocessingML;
+                    streamType = TXTextControl.StreamType.WordprocessingML;
                     break;
 
                 case ".HTM":
                 case ".HTML":
-                    Type = TXTextControl.StreamType.HTMLFormat;
+                    streamType = TXTextControl.StreamType.HTMLFormat;
                     break;
 
                 case ".RTF":
-                    Type = TXTextControl.StreamType.RichTextFormat;
+                    streamType = TXTextControl.StreamType.RichTextFormat;
                     break;
 
                 case ".DOC":
-                    Type = TXTextControl.StreamType.MSWord;
+                    streamType = TXTextControl.StreamType.MSWord;
                     break;
 
                 case ".TXT":
-                    Type = TXTextControl.StreamType.PlainText;
+                    streamType = TXTextControl.StreamType.PlainText;
                     break;
             }
 
-            return Type;
+            return streamType;
         }
 
         private string SaveWithDialog(string path, string FileName = "")
@@ -3589,7 +3576,6 @@ namespace SelsaTo
                     m_fileHandler.Save(saveFileDialog.FileName, sType);
                     LoadPatientMails();
 
-                    string FileName = System.IO.Path.GetFileNameWithoutExtension(saveFileDialog.FileName);
                     return saveFileDialog.FileName;
                 }
                 else
