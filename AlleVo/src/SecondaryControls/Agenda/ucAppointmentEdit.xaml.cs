@@ -165,10 +165,10 @@ namespace AlleVo.SecondaryControls.Agenda
         {
             if (cmbPatient.Text.Length > 2)
             {
-                var test = patientSource.FirstOrDefault(ro => ro.Display == cmbPatient.Text);
-                if (test != null)
+                var matchingPatient = patientSource.FirstOrDefault(ro => ro.Display == cmbPatient.Text);
+                if (matchingPatient != null)
                 {
-                    cmbPatient.SelectedItem = test;
+                    cmbPatient.SelectedItem = matchingPatient;
                     prgWait.Visibility = Visibility.Hidden;
                     timer.Stop();
                 }
@@ -256,9 +256,9 @@ namespace AlleVo.SecondaryControls.Agenda
                 var tag = (cmbMotif.SelectedItem as CustomItem).Tag;
                 // The motif's Tag holds its default duration in minutes; a Tag that does not parse
                 // leaves the current duration unchanged.
-                var _duration = 5;
-                if (Int32.TryParse(tag, out _duration))
-                    nuDuration.Value = (double?)_duration;
+                var duration = 5;
+                if (Int32.TryParse(tag, out duration))
+                    nuDuration.Value = (double?)duration;
             }
         }
 

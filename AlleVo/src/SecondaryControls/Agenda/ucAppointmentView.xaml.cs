@@ -68,7 +68,7 @@ namespace AlleVo.SecondaryControls.Agenda
         {
             if (CurrentAppointment != null)
             {
-                var Patient = PodosatDataProvider.GetPatientByID(CurrentAppointment.Appo_PatientID);
+                var patient = PodosatDataProvider.GetPatientByID(CurrentAppointment.Appo_PatientID);
                 MultiLanguageHelper.InitialiseUserInterface(Layoutroot, "ucAppointmentView");
                 lblMotif.Text = CurrentAppointment.Appo_Motif;
                 // Date and hour come from the same start value, split into dd/MM/yyyy and 24-hour
@@ -76,8 +76,8 @@ namespace AlleVo.SecondaryControls.Agenda
                 lblDate.Text = string.Format("{0:dd/MM/yyyy}", CurrentAppointment.Appo_StartDate);
                 lblDuration.Text = string.Format("{0:d0}", CurrentAppointment.Appo_Duration);
                 lblHour.Text = string.Format("{0:HH:mm}", CurrentAppointment.Appo_StartDate);
-                lblPatientFirstName.Text = Patient.Pati_FirstName;
-                lblPatientLastName.Text = Patient.Pati_LastName;
+                lblPatientFirstName.Text = patient.Pati_FirstName;
+                lblPatientLastName.Text = patient.Pati_LastName;
                 lblPhone.Text = CurrentAppointment.PatientPhone;
                 lblPractitioner.Text = CurrentAppointment.Prac_FullName;
                 lblRoom.Text = CurrentAppointment.Appo_Room;

@@ -51,15 +51,15 @@ namespace AlleVo.SecondaryControls.Interrogatory
         {
             tbHeader.Text = CurrentHeader.Inhe_Text.ToUpper();
             tbDisplay.Text = CurrentInterrogatory.Inter_Comment;
-            var _inheads = PodosatDataProvider.GetInterrogatoryHeaders(Tools.CurrentPrat.Prac_AgencyID);
+            var headers = PodosatDataProvider.GetInterrogatoryHeaders(Tools.CurrentPrat.Prac_AgencyID);
             // First throws if the header is missing from the agency's list. The header's position
             // in that list selects its colour. For example, index 2 uses StaticColors[2], and any
             // index beyond the palette falls back to DodgerBlue.
-            var _currentEd = _inheads.First(ro => ro.Inhe_ID == CurrentHeader.Inhe_ID);
+            var header = headers.First(ro => ro.Inhe_ID == CurrentHeader.Inhe_ID);
             string selectedColor = "DodgerBlue";
-            if (_inheads.IndexOf(_currentEd) < Tools.StaticColors.Count)
+            if (headers.IndexOf(header) < Tools.StaticColors.Count)
             {
-                selectedColor = Tools.StaticColors[_inheads.IndexOf(_currentEd)];
+                selectedColor = Tools.StaticColors[headers.IndexOf(header)];
             }
             brdBorder.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(selectedColor));
         }

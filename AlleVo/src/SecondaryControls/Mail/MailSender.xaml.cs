@@ -61,8 +61,8 @@ namespace AlleVo.SecondaryControls.Mail
         {
             if (mailResult=="ok")
             {
-                var mess = P7DataCenter.PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", "mail-sent");
-                LogManager.TorravexMessageBox(mess, "Podosat 7", false);
+                var message = P7DataCenter.PodosatDataProvider.GetCaptionByFamilyAndCode(Tools.CurrentLanguage, "message", "mail-sent");
+                LogManager.TorravexMessageBox(message, "Podosat 7", false);
                 // The host window is passed in through Tag. Without one, the control stays open
                 // after a successful send.
                 if (Tag != null && Tag is Window)
@@ -220,9 +220,9 @@ namespace AlleVo.SecondaryControls.Mail
             grdModels.Visibility = Visibility.Visible;
             // The list is rebuilt on every open, so templates saved since the last open also
             // appear.
-            List<MailModels> _models = PodosatDataProvider.GetMailModels();
+            List<MailModels> models = PodosatDataProvider.GetMailModels();
             spModels.Children.Clear();
-            foreach (var item in _models)
+            foreach (var item in models)
             {
                 MailModel mp = new MailModel(item);
                 mp.Unloaded += Modelpresenter_Unloaded;
@@ -357,13 +357,13 @@ namespace AlleVo.SecondaryControls.Mail
             }
         }
 
-        private void AddAttachment(string pth)
+        private void AddAttachment(string path)
         {
-            AttachmentPresenter ae = new AttachmentPresenter(pth);
+            AttachmentPresenter attachment = new AttachmentPresenter(path);
             // Removing an attachment unloads its presenter, which triggers a recalculation of the
             // total.
-            ae.Unloaded += Attachment_Unloaded;
-            spAttachments.Children.Add(ae);
+            attachment.Unloaded += Attachment_Unloaded;
+            spAttachments.Children.Add(attachment);
         }
 
         private void Attachment_Unloaded(object sender, RoutedEventArgs e)
@@ -377,14 +377,14 @@ namespace AlleVo.SecondaryControls.Mail
         /// </summary>
         public void ShowTotalSize()
         {
-            double _siz = 0d;
-            string _unit = "";
+            double totalSize = 0d;
+            string unit = "";
             foreach (var item in spAttachments.Children)
             {
-                _siz += (item as AttachmentPresenter).FileSize;
-                _unit = (item as AttachmentPresenter).UnitOfMeasure;
+                totalSize += (item as AttachmentPresenter).FileSize;
+                unit = (item as AttachmentPresenter).UnitOfMeasure;
             }
-            tbAttachments.Text = string.Format("{0:N2}", _siz) + " " + _unit;
+            tbAttachments.Text = string.Format("{0:N2}", totalSize) + " " + unit;
         }
         #endregion
 

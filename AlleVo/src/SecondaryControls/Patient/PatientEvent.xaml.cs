@@ -75,13 +75,13 @@ namespace AlleVo.SecondaryControls.Patient
         /// Depth-first search that returns the first match, checking each child before going down
         /// into it.
         /// </summary>
-        private T FindVisualChild<T>(DependencyObject depencencyObject) where T : DependencyObject
+        private T FindVisualChild<T>(DependencyObject dependencyObject) where T : DependencyObject
         {
-            if (depencencyObject != null)
+            if (dependencyObject != null)
             {
-                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(depencencyObject); i++)
+                for (int i = 0; i < VisualTreeHelper.GetChildrenCount(dependencyObject); i++)
                 {
-                    DependencyObject child = VisualTreeHelper.GetChild(depencencyObject, i);
+                    DependencyObject child = VisualTreeHelper.GetChild(dependencyObject, i);
 
                     T typedChild = child as T ?? FindVisualChild<T>(child);
                     if (typedChild != null)
@@ -248,17 +248,17 @@ namespace AlleVo.SecondaryControls.Patient
 
         private void AddDocumentImage(string fileName)
         {
-            Image Img = new Image();
-            Img.Source = new BitmapImage(new Uri("/AlleVo;component/Images/document.png", UriKind.Relative));
-            Img.Tag = fileName;
-            Img.Height = 22;
-            Img.Width = 22;
-            Img.VerticalAlignment = VerticalAlignment.Center;
-            Img.Margin = new Thickness(0, 0, 5, 0);
-            Img.Cursor = Cursors.Hand;
-            Img.MouseLeftButtonUp += Img_MouseLeftButtonUp;
+            Image img = new Image();
+            img.Source = new BitmapImage(new Uri("/AlleVo;component/Images/document.png", UriKind.Relative));
+            img.Tag = fileName;
+            img.Height = 22;
+            img.Width = 22;
+            img.VerticalAlignment = VerticalAlignment.Center;
+            img.Margin = new Thickness(0, 0, 5, 0);
+            img.Cursor = Cursors.Hand;
+            img.MouseLeftButtonUp += Img_MouseLeftButtonUp;
             // Inserting at index 0 keeps imgPlus last; the newest file appears first.
-            spDocuments.Children.Insert(0, Img);
+            spDocuments.Children.Insert(0, img);
         }
 
         private void Img_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

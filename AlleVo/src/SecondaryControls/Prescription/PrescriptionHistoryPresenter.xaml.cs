@@ -33,9 +33,9 @@ namespace AlleVo.SecondaryControls.Prescription
             // none leaves spItems empty. A second load starts again from an empty list.
             spItems.Children.Clear();
             var prescriptions = PodosatDataProvider.GetPrescriptionsOfAppointment(CurrentAppointment.Appo_ID);
-            foreach (Prescriptions s in prescriptions)
+            foreach (Prescriptions prescription in prescriptions)
             {
-                PrescriptionCopyItemPresenter cip = new PrescriptionCopyItemPresenter(s);
+                PrescriptionCopyItemPresenter cip = new PrescriptionCopyItemPresenter(prescription);
                 // Child refresh requests are passed up with this presenter as sender, so the
                 // parent sees one source.
                 cip.NeedsRefresh += Cip_NeedsRefresh;

@@ -35,7 +35,7 @@ namespace AlleVo.SecondaryControls.Prescription
                 btnSave.Visibility = Visibility.Hidden;
                 txtComment.Text = "";
                 wpItems.Children.Clear();
-                List<PrescriptionLine> childs = PodosatDataProvider.GetPrescriptionLines(headerID);
+                List<PrescriptionLine> lines = PodosatDataProvider.GetPrescriptionLines(headerID);
                 currentHeader = PodosatDataProvider.GetPrescriptionHeaderByID(headerID);
                 // The big format has no back arrow or header, so the list moves up from a top
                 // margin of 60 to 10.
@@ -57,9 +57,9 @@ namespace AlleVo.SecondaryControls.Prescription
                     spHeader.Visibility = Visibility.Visible;
                 }
 
-                foreach (PrescriptionLine i in childs)
+                foreach (PrescriptionLine line in lines)
                 {
-                    PrescriptionChildPresenter cp = new PrescriptionChildPresenter(color, i);
+                    PrescriptionChildPresenter cp = new PrescriptionChildPresenter(color, line);
                     cp.Click += Cp_Click;
                     wpItems.Children.Add(cp);
                 }
@@ -107,18 +107,18 @@ namespace AlleVo.SecondaryControls.Prescription
             {
                 string desc = txtComment.Text;
                 // If no tile is active, the prescription is saved with an empty line ID.
-                string child = "";
+                string lineID = "";
                 foreach (PrescriptionChildPresenter pcp in wpItems.Children)
                 {
                     if (pcp.Active)
                     {
-                        child = pcp.CurrentChild.Prli_ID;
+                        lineID = pcp.CurrentChild.Prli_ID;
                         break;
                     }
                 }
                 // Days go through Convert.ToInt32, which rounds a fractional value to the nearest
                 // integer, ties to even: 2.5 gives 2.
-                P7DataCenter.PodosatDataProvider.InsertPrescription(Tools.CurrentAppointment.Appo_ID, Tools.CurrentPrat.Prac_ID, currentHeader.Prhe_ID,child, txtComment.Text,Convert.ToInt32(nuDays.Value));
+                P7DataCenter.PodosatDataProvider.InsertPrescription(Tools.CurrentAppointment.Appo_ID, Tools.CurrentPrat.Prac_ID, currentHeader.Prhe_ID,lineID, txtComment.Text,Convert.ToInt32(nuDays.Value));
                 if (Saved != null)
                 {
                     Saved(this);
