@@ -15,7 +15,7 @@ namespace AlleVo.SecondaryControls.Interrogatory
         /// Inactive colour. It matches the #FF535F7F set in the XAML, so deactivating restores the
         /// initial look.
         /// </summary>
-        private SolidColorBrush currentColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
+        private SolidColorBrush inactiveColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
         private bool _active;
         #endregion
 
@@ -40,7 +40,7 @@ namespace AlleVo.SecondaryControls.Interrogatory
                 }
                 else
                 {
-                    brdBorder.BorderBrush = currentColor;
+                    brdBorder.BorderBrush = inactiveColor;
                     tbDisplay.Foreground = brdBorder.BorderBrush;
                 }
             }

@@ -38,19 +38,19 @@ namespace AlleVo.SecondaryControls.Interrogatory
                 {
                     // Restores the same grey the XAML gives tbHeader, so inactive headers look
                     // unselected.
-                    tbHeader.Foreground = currentColor;
+                    tbHeader.Foreground = inactiveColor;
                     tbHeader.FontWeight = FontWeights.Normal;
                 }
             }
         }
 
-        private SolidColorBrush currentColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
+        private SolidColorBrush inactiveColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
 
-        public HeaderPresenter(string header, string colorCode)
+        public HeaderPresenter(string headerID, string colorCode)
         {
             InitializeComponent();
             ColorCode = colorCode;
-            CurrentHeader = PodosatDataProvider.GetInterrogatoryHeaderByID(header);
+            CurrentHeader = PodosatDataProvider.GetInterrogatoryHeaderByID(headerID);
         }
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)

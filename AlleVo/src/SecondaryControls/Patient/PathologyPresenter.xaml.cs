@@ -54,9 +54,9 @@ namespace AlleVo.SecondaryControls.Patient
         /// CurrentPathology is set before InitializeComponent; it may be null, which Loaded treats
         /// as a new, unnamed tag.
         /// </summary>
-        public PathologyPresenter(Pathology _pathologyID, bool readOnly = false)
+        public PathologyPresenter(Pathology _pathology, bool readOnly = false)
         {
-            this.CurrentPathology = _pathologyID;
+            this.CurrentPathology = _pathology;
             this.InitializeComponent();
             this.ReadOnly = readOnly;
 

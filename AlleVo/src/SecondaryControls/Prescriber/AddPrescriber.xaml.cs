@@ -36,9 +36,9 @@ namespace AlleVo.SecondaryControls.Prescriber
 			{
 				// The new view must be added before this control is removed, because Parent is
 				// null once it is removed.
-				string professionCode = (cmbProfessionelAddPrescriber.SelectedItem as CustomItem).Value;
+				string prescriberID = (cmbProfessionelAddPrescriber.SelectedItem as CustomItem).Value;
 				string titleCode = (cmbTitleAddPrescriber.SelectedItem as CaptionVM).Code;
-				(Parent as StackPanel).Children.Add(new PrescriberView(professionCode, titleCode));
+				(Parent as StackPanel).Children.Add(new PrescriberView(prescriberID, titleCode));
 				(Parent as StackPanel).Children.Remove(this);
 			}
 			else

@@ -12,7 +12,7 @@ namespace AlleVo.SecondaryControls.Prescription
 		/// <summary>
 		/// Brush for the inactive state.
 		/// </summary>
-		SolidColorBrush currentColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
+		SolidColorBrush inactiveColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
 		public string ActiveColor { get; set; }
 		bool _active;
 		public bool Active
@@ -34,7 +34,7 @@ namespace AlleVo.SecondaryControls.Prescription
 				}
 				else
 				{
-					brdBorder.BorderBrush = currentColor;
+					brdBorder.BorderBrush = inactiveColor;
 					tbDisplay.Foreground = brdBorder.BorderBrush;
 				}
 			}

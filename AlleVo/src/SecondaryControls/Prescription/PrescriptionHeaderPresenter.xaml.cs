@@ -12,7 +12,7 @@ namespace AlleVo.SecondaryControls.Prescription
 		public PrescriptionHeader CurrentHeader { get; set; }
 		public string ColorCode { get; set; }
 		public delegate void ClickEventHandler(object sender);
-		SolidColorBrush currentColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
+		SolidColorBrush inactiveColor = new SolidColorBrush(Color.FromArgb(255, 83, 95, 127));
 		public event ClickEventHandler Click;
 		bool _active;
 		public bool Active
@@ -34,7 +34,7 @@ namespace AlleVo.SecondaryControls.Prescription
 				}
 				else
 				{
-					tbHeader.Foreground = currentColor;
+					tbHeader.Foreground = inactiveColor;
 					tbHeader.FontWeight = FontWeights.Normal;
 				}
 			}
@@ -43,11 +43,11 @@ namespace AlleVo.SecondaryControls.Prescription
 		/// <summary>
 		/// colorCode must be a string ColorConverter can parse, or Loaded throws.
 		/// </summary>
-		public PrescriptionHeaderPresenter(string header, string colorCode)
+		public PrescriptionHeaderPresenter(string headerID, string colorCode)
 		{
 			this.InitializeComponent();
 			ColorCode = colorCode;
-			CurrentHeader = P7DataCenter.PodosatDataProvider.GetPrescriptionHeaderByID(header);
+			CurrentHeader = P7DataCenter.PodosatDataProvider.GetPrescriptionHeaderByID(headerID);
 		}
 
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)

@@ -15,10 +15,10 @@ namespace AlleVo.SecondaryControls.Prescription
         public P7DataCenter.Prescriptions CurrentPrescription { get; set; }
 
         public bool Open { get; set; } = false;
-        public PrescriptionPresenter(P7DataCenter.Prescriptions inter)
+        public PrescriptionPresenter(P7DataCenter.Prescriptions prescription)
         {
             InitializeComponent();
-            CurrentPrescription = inter;
+            CurrentPrescription = prescription;
             // The header is looked up once; its display text is shown upper-cased on load.
             CurrentHeader = PodosatDataProvider.GetPrescriptionHeaderByID(CurrentPrescription.Pres_HeaderID);
         }
@@ -39,13 +39,13 @@ namespace AlleVo.SecondaryControls.Prescription
             // The border color follows the header's position in the agency's header list: index 0
             // takes the first static color, and any index past the end of StaticColors falls back
             // to DodgerBlue.
-            List<PrescriptionHeader> list = PodosatDataProvider.GetPrescriptionHeaders(Tools.CurrentPrat.Prac_AgencyID);
+            List<PrescriptionHeader> headers = PodosatDataProvider.GetPrescriptionHeaders(Tools.CurrentPrat.Prac_AgencyID);
             // First throws if the header is not among the current agency's headers.
-            var iheader = list.First(ro => ro.Prhe_ID == CurrentHeader.Prhe_ID);
+            var header = headers.First(ro => ro.Prhe_ID == CurrentHeader.Prhe_ID);
             string color = "DodgerBlue";
-            if (list.IndexOf(iheader) < Tools.StaticColors.Count)
+            if (headers.IndexOf(header) < Tools.StaticColors.Count)
             {
-                color = Tools.StaticColors[list.IndexOf(iheader)];
+                color = Tools.StaticColors[headers.IndexOf(header)];
             }
             brdBorder.BorderBrush = new SolidColorBrush((Color)(ColorConverter.ConvertFromString(color)));
         }
