@@ -98,7 +98,7 @@ namespace AlleVo
                 }
             }
             else
-                Value = (double?)Minimum;
+                Value = Minimum;
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace AlleVo
                 }
             }
             else
-                Value = (double?)Minimum;
+                Value = Minimum;
         }
 
         private void RadNumericUpDown_MouseEnter(object sender, MouseEventArgs e)

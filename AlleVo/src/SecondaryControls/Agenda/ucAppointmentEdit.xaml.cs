@@ -258,7 +258,7 @@ namespace AlleVo.SecondaryControls.Agenda
                 // leaves the current duration unchanged.
                 var duration = 5;
                 if (Int32.TryParse(tag, out duration))
-                    nuDuration.Value = (double?)duration;
+                    nuDuration.Value = duration;
             }
         }
 

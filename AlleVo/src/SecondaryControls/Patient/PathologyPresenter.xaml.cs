@@ -75,7 +75,7 @@ namespace AlleVo.SecondaryControls.Patient
             // The height doubles as the open/closed flag: 40 is collapsed, 224 is expanded. The
             // parent panel grows or shrinks by 250 to make room, so the parent must be a WrapPanel
             // with an explicit height.
-            if ((this.Height == 40))
+            if (this.Height == 40)
             {
                 this.Height = 224;
                 brdOpenClose.Visibility = Visibility.Visible;
@@ -100,9 +100,9 @@ namespace AlleVo.SecondaryControls.Patient
         /// </summary>
         private void cpColor_SelectedColorChanged(object sender, RoutedPropertyChangedEventArgs<Color> e)
         {
-            CurrentPathology.Path_R = Convert.ToByte(cpColor.SelectedColor.R);
-            CurrentPathology.Path_G = Convert.ToByte(cpColor.SelectedColor.G);
-            CurrentPathology.Path_B = Convert.ToByte(cpColor.SelectedColor.B);
+            CurrentPathology.Path_R = cpColor.SelectedColor.R;
+            CurrentPathology.Path_G = cpColor.SelectedColor.G;
+            CurrentPathology.Path_B = cpColor.SelectedColor.B;
 
             if (On) tbPathology.Foreground = brdBorder.BorderBrush = new SolidColorBrush(cpColor.SelectedColor);
         }
@@ -158,7 +158,7 @@ namespace AlleVo.SecondaryControls.Patient
                     // Path_B must have values, or the catch below logs the failure.
                     cpColor.SelectedColor = new Color
                     {
-                        A = Byte.Parse("255"),
+                        A = 255,
                         R = CurrentPathology.Path_R.Value,
                         G = CurrentPathology.Path_G.Value,
                         B = CurrentPathology.Path_B.Value

@@ -105,7 +105,6 @@ namespace AlleVo.SecondaryControls.Prescription
             txtComment.BorderBrush = Tools.BorderInactiveBrush;
             if (txtComment.Text.Length > 0)
             {
-                string desc = txtComment.Text;
                 // If no tile is active, the prescription is saved with an empty line ID.
                 string lineID = "";
                 foreach (PrescriptionChildPresenter pcp in wpItems.Children)
