@@ -671,7 +671,7 @@ namespace NorbeTro
                             events.Add((item as PatientEvent).CurrentEvent);
                     }
                 }
-                PodosatDataProvider.AssocieteEvents(CurrentPatient.Pati_ID, events, Tools.CurrentPrat.Prac_ID);
+                PodosatDataProvider.AssociateEvents(CurrentPatient.Pati_ID, events, Tools.CurrentPrat.Prac_ID);
                 #endregion
 
                 #region Prescribers

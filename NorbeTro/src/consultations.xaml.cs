@@ -44,7 +44,7 @@ namespace NorbeTro
                 // Practitioners are limited to the agency of the logged-in practitioner.
                 cmbPractitioner.ItemsSource = PodosatDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
                 cmbPractitioner.SelectedIndex = 0;
-                cmbMotif.ItemsSource = PodosatDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
+                cmbMotif.ItemsSource = PodosatDataProvider.GetAppointmentTypes(Tools.CurrentLanguage);
                 cmbMotif.SelectedIndex = 0;
             }
             catch (Exception ex)

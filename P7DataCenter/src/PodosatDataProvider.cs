@@ -350,7 +350,7 @@ namespace P7DataCenter
             }
         }
 
-        public static MailConfiguration InserOrUpdateMailConfig(MailConfiguration currentConfig)
+        public static MailConfiguration InsertOrUpdateMailConfig(MailConfiguration currentConfig)
         {
             MailConfiguration conf;
             try
@@ -1066,7 +1066,7 @@ namespace P7DataCenter
             }
         }
 
-        public static void AssocieteEvents(string patientID, List<PatientEvents> events, string pracID)
+        public static void AssociateEvents(string patientID, List<PatientEvents> events, string pracID)
         {
             try
             {
@@ -1286,7 +1286,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 return m_mailBar;
             }
         }
-        public static List<CustomItem> GetAppoinmentTypes(string language)
+        public static List<CustomItem> GetAppointmentTypes(string language)
         {
             List<CustomItem> m_Motifs = new List<CustomItem>();
             try
@@ -1624,7 +1624,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         #region CONSULTATIONS
 
-        public static List<TeamStatusVM> GetTeamAvailibility(string pratID, string language)
+        public static List<TeamStatusVM> GetTeamAvailability(string pratID, string language)
         {
             List<TeamStatusVM> res = new List<TeamStatusVM>();
             try
@@ -2305,7 +2305,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static List<Appointment> GetAppointmensOfPatient(string patientID, string currentAppointmentID)
+        public static List<Appointment> GetAppointmentsOfPatient(string patientID, string currentAppointmentID)
         {
             List<Appointment> empty = new List<Appointment>();
             try
@@ -2364,7 +2364,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static void CloneInterrogatorries(string appointmentID, string mainAppointmentID, string pracID)
+        public static void CloneInterrogatories(string appointmentID, string mainAppointmentID, string pracID)
         {
             try
             {
@@ -2687,7 +2687,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         #endregion
 
 
-        public static Reminder getReminderOfAppointment(string appo_ID)
+        public static Reminder GetReminderOfAppointment(string appo_ID)
         {
             try
             {
@@ -2853,7 +2853,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             return results;
         }
 
-        public static List<ChartObject> ReturnByPathlogy(string language)
+        public static List<ChartObject> ReturnByPathology(string language)
         {
             using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> pairs = new List<KeyValuePair<int, string>>();

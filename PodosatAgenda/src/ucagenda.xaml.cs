@@ -75,7 +75,7 @@ namespace PodosatAgenda
         {
             try
             {
-                List<CustomItem> motifs = PodosatDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
+                List<CustomItem> motifs = PodosatDataProvider.GetAppointmentTypes(Tools.CurrentLanguage);
                 // Ids come from the full list, including the first entry. The colour index below
                 // is therefore the position in the full list, the same index MeetingAppointment
                 // uses, so a button and its appointments share a colour.

@@ -53,7 +53,7 @@ namespace PodosatAnamnesis
                 }
             }
 
-            PodosatDataProvider.AssocieteEvents(CurrentPatient.Pati_ID, theEvents,Tools.CurrentPrat.Prac_ID);
+            PodosatDataProvider.AssociateEvents(CurrentPatient.Pati_ID, theEvents,Tools.CurrentPrat.Prac_ID);
         }
         private void btnNewEvent_Click(object sender, RoutedEventArgs e)
         {

@@ -67,7 +67,7 @@ namespace PodosatConsultations
                 }
                 LoadInterrogatories();
                 spHistory.Children.Clear();
-                foreach (Appointment appo in PodosatDataProvider.GetAppointmensOfPatient(Tools.CurrentPatient.Pati_ID, Tools.CurrentAppointment.Appo_ID))
+                foreach (Appointment appo in PodosatDataProvider.GetAppointmentsOfPatient(Tools.CurrentPatient.Pati_ID, Tools.CurrentAppointment.Appo_ID))
                 {
                     HistoryItem hi = new HistoryItem(appo.Appo_ID);
                     hi.Opened += Hi_Opened;

@@ -131,7 +131,7 @@ namespace PodosatHome
         private void InitAvalability()
         {
             spAvailability.Children.Clear();
-            List<TeamStatusVM> teamStatusItems = PodosatDataProvider.GetTeamAvailibility(Tools.CurrentPrat.Prac_ID, Tools.CurrentLanguage);
+            List<TeamStatusVM> teamStatusItems = PodosatDataProvider.GetTeamAvailability(Tools.CurrentPrat.Prac_ID, Tools.CurrentLanguage);
             foreach (TeamStatusVM s in teamStatusItems)
             {
                 Availability a = new Availability(s);

@@ -84,7 +84,7 @@ namespace PodosatRecette
             LoadActes();
             // Also lists the payments and sets the nuAmount cap (FillPayments).
             LoadActeDetails();
-            CurrentReminder = PodosatDataProvider.getReminderOfAppointment(Tools.CurrentAppointment.Appo_ID);
+            CurrentReminder = PodosatDataProvider.GetReminderOfAppointment(Tools.CurrentAppointment.Appo_ID);
             if (CurrentReminder != null)
             {
                 this.dtReminderDate.SelectedDate = CurrentReminder.Remi_Date;

@@ -57,7 +57,7 @@ namespace PodosatStatistics
             }
 
             //Motifs
-            var lstMotifs = PodosatDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
+            var lstMotifs = PodosatDataProvider.GetAppointmentTypes(Tools.CurrentLanguage);
             // Retrait de la première valeur (Tous/ All)
             lstMotifs.Remove(lstMotifs[0]);
             foreach (var appType in lstMotifs)

@@ -87,7 +87,7 @@ namespace PodosatStatistics.Patients
             rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // The list is fetched again on every switch, so the chart reflects current data each
             // time a button is clicked.
-            List<ChartObject> l = PodosatDataProvider.ReturnByPathlogy(Tools.CurrentLanguage);
+            List<ChartObject> l = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
 
             rcPyramid.ItemsSource = l;
             spLegend.Children.Clear();
@@ -134,7 +134,7 @@ namespace PodosatStatistics.Patients
             rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
             rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
-            List<ChartObject> l = PodosatDataProvider.ReturnByPathlogy(Tools.CurrentLanguage);
+            List<ChartObject> l = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
 
             rcPyramid.ItemsSource = l;
             spLegend.Children.Clear();

@@ -68,7 +68,7 @@ namespace AlleVo.SecondaryControls.Agenda
                     cmbPractitioner.SelectedIndex = 0;
 
                 nuDuration.Value = 30;
-                cmbMotif.ItemsSource = PodosatDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
+                cmbMotif.ItemsSource = PodosatDataProvider.GetAppointmentTypes(Tools.CurrentLanguage);
                 cmbMotif.SelectedIndex = 0;
             }
             catch (Exception ex)

@@ -203,7 +203,7 @@ namespace AlleVo.SecondaryControls.Agenda
                 else
                     cmbPractitioner.SelectedIndex = 0;
 
-                cmbMotif.ItemsSource = PodosatDataProvider.GetAppoinmentTypes(Tools.CurrentLanguage);
+                cmbMotif.ItemsSource = PodosatDataProvider.GetAppointmentTypes(Tools.CurrentLanguage);
                 // Index 0 counts as no choice: both the duration handler and the save check
                 // require an index above 0.
                 cmbMotif.SelectedIndex = 0;

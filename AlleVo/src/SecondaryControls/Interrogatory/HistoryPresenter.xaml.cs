@@ -54,7 +54,7 @@ namespace AlleVo.SecondaryControls.Interrogatory
         /// </summary>
         private void imgClone_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            PodosatDataProvider.CloneInterrogatorries(CurrentAppointment.Appo_ID, Tools.CurrentAppointment.Appo_ID, Tools.CurrentPrat.Prac_ID);
+            PodosatDataProvider.CloneInterrogatories(CurrentAppointment.Appo_ID, Tools.CurrentAppointment.Appo_ID, Tools.CurrentPrat.Prac_ID);
             // Raised after the copy so the owner rebuilds its view with the new answers.
             NeedsRefresh?.Invoke(this);
         }

@@ -297,7 +297,7 @@ namespace AlleVo.SecondaryControls.Mail
                     CurrentConfig.Mai_Password = P7DataCenter.Helpers.PasswordEncyripter.Encrypt(txtPassword.Password);
                     // The provider's result replaces CurrentConfig. If it is null, the config
                     // panel stays open and Send remains hidden.
-                    CurrentConfig = PodosatDataProvider.InserOrUpdateMailConfig(CurrentConfig);
+                    CurrentConfig = PodosatDataProvider.InsertOrUpdateMailConfig(CurrentConfig);
                     if (CurrentConfig != null)
                     {
                         //Hide Config Stuff
