@@ -8,9 +8,9 @@ namespace PodosatTests
         [Fact]
         public void SmtpPasswordEncryptionRoundTripsAndHidesThePlainText()
         {
-            string encrypted = PasswordEncyripter.Encrypt("s3cret!");
+            string encrypted = PasswordEncrypter.Encrypt("s3cret!");
             Assert.NotEqual("s3cret!", encrypted);
-            Assert.Equal("s3cret!", PasswordEncyripter.Decrypt(encrypted));
+            Assert.Equal("s3cret!", PasswordEncrypter.Decrypt(encrypted));
         }
 
         [Fact]

@@ -31,7 +31,7 @@ namespace P7DataCenter.Helpers
                     using (SmtpClient client = new SmtpClient(config.Mail_OutgoingServer, config.Mail_Port ?? 25))
                     {
                         client.EnableSsl = config.Mail_SSL == true;
-                        client.Credentials = new NetworkCredential(config.Mail_Sender, PasswordEncyripter.Decrypt(config.Mai_Password));
+                        client.Credentials = new NetworkCredential(config.Mail_Sender, PasswordEncrypter.Decrypt(config.Mai_Password));
                         client.Send(message);
                     }
                 }

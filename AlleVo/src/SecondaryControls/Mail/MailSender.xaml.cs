@@ -125,7 +125,7 @@ namespace AlleVo.SecondaryControls.Mail
                 txtMailForConfig.Text = CurrentConfig.Mail_Sender;
                 // The password is stored encrypted and is decrypted here only to fill the
                 // PasswordBox. btnSaveConfig_Click encrypts it again.
-                txtPassword.Password= P7DataCenter.Helpers.PasswordEncyripter.Decrypt(CurrentConfig.Mai_Password);
+                txtPassword.Password= P7DataCenter.Helpers.PasswordEncrypter.Decrypt(CurrentConfig.Mai_Password);
                 if (CurrentConfig.Mail_SSL == true) cmbSSL.SelectedValue = "ssl-on"; else cmbSSL.SelectedValue = "ssl-off";
                 txtServer.Text = CurrentConfig.Mail_OutgoingServer;
                 txtTitle.Text = CurrentConfig.Mail_Title;
@@ -294,7 +294,7 @@ namespace AlleVo.SecondaryControls.Mail
                     if (ssl == "ssl-on") CurrentConfig.Mail_SSL = true;
                     else CurrentConfig.Mail_SSL = false;
                     CurrentConfig.Mail_Title = txtTitle.Text;
-                    CurrentConfig.Mai_Password = P7DataCenter.Helpers.PasswordEncyripter.Encrypt(txtPassword.Password);
+                    CurrentConfig.Mai_Password = P7DataCenter.Helpers.PasswordEncrypter.Encrypt(txtPassword.Password);
                     // The provider's result replaces CurrentConfig. If it is null, the config
                     // panel stays open and Send remains hidden.
                     CurrentConfig = PodosatDataProvider.InsertOrUpdateMailConfig(CurrentConfig);

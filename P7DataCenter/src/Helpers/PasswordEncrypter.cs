@@ -10,7 +10,7 @@ namespace P7DataCenter.Helpers
     /// Reversible encryption of the stored SMTP password: AES with a key derived from a fixed
     /// application key, a fresh IV put in front of the cipher text, all in Base64.
     /// </summary>
-    public static class PasswordEncyripter
+    public static class PasswordEncrypter
     {
         private static readonly byte[] Key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("P7DataCenter.MailConfiguration.Mai_Password"));
 
