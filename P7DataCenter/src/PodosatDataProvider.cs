@@ -1478,7 +1478,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     Appo_CreatedBy = model.CreatedBy,
                     Appo_CreatedDate = DateTime.Now,
                     Appo_AgencyID = model.Appo_AgencyID,
-                    Appo_PracticionnerID = model.Appo_PractionerId,
+                    Appo_PracticionnerID = model.Appo_PractitionerId,
                     Appo_Room = model.Appo_Room,
                 };
                 context.Appointment.Add(appoint);
@@ -1501,7 +1501,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     appoint.Appo_UpdatedBy = model.CreatedBy;
                     appoint.Appo_UpdatedDate = DateTime.Now;
                     appoint.Appo_AgencyID = model.Appo_AgencyID;
-                    appoint.Appo_PracticionnerID = model.Appo_PractionerId;
+                    appoint.Appo_PracticionnerID = model.Appo_PractitionerId;
                     appoint.Appo_Room = model.Appo_Room;
                     context.SaveChanges();
                 }

@@ -22,7 +22,7 @@ namespace P7DataCenter.CustomClasses
 
         public Nullable<DateTime> Appo_EndDate { get; set; }
         public string Appo_FullName { get; set; }
-        public string Appo_PractionerId { get; set; }
+        public string Appo_PractitionerId { get; set; }
         public string CreatedBy { get; set; }
         public int LabelId { get; set; }
         public int StatusId { get; set; }
