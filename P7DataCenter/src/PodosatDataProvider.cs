@@ -19,8 +19,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                string connString = context.Database.Connection.ConnectionString;
-                return connString;
+                return context.Database.Connection.ConnectionString;
             }
         }
         #region USERS
@@ -324,8 +323,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                List<CustomClasses.CaptionVM> result = GetCaptionsByFamily(currentLanguage, "country");
-                return result;
+                return GetCaptionsByFamily(currentLanguage, "country");
             }
 
         }
@@ -333,13 +331,11 @@ namespace P7DataCenter
 
         public static MailConfiguration GetMailConfig()
         {
-            MailConfiguration conf;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    conf = context.MailConfiguration.Select(ro => ro).FirstOrDefault();
-                    return conf;
+                    return context.MailConfiguration.Select(ro => ro).FirstOrDefault();
 
                 }
             }
@@ -449,8 +445,7 @@ namespace P7DataCenter
             using (Podosat7Entities context = new Podosat7Entities())
             {
                 string sql = "SELECT Pati_FirstName, Pati_LastName, Pati_ID, City_Name, Pati_BirthDate FROM Patient LEFT OUTER JOIN City ON Pati_CityID = City_ID WHERE Pati_Deleted IS NULL ORDER BY Pati_LastName, Pati_FirstName";
-                List<PatientVM> patients = context.Database.SqlQuery<PatientVM>(sql).ToList();
-                return patients;
+                return context.Database.SqlQuery<PatientVM>(sql).ToList();
             }
         }
 
@@ -476,8 +471,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                List<CustomItem> items = context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == pati_ID).Select(ro => new CustomItem { Value = ro.Papr_PrescriberID, Display = ro.Papr_Type }).ToList();
-                return items;
+                return context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == pati_ID).Select(ro => new CustomItem { Value = ro.Papr_PrescriberID, Display = ro.Papr_Type }).ToList();
             }
         }
 
@@ -509,13 +503,11 @@ namespace P7DataCenter
 
         public static Practitioner GetPractitionerByID(string id)
         {
-            Practitioner m_practitioner;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_practitioner = context.Practitioner.Where(ro => ro.Prac_ID == id).FirstOrDefault();
-                    return m_practitioner;
+                    return context.Practitioner.Where(ro => ro.Prac_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -527,7 +519,6 @@ namespace P7DataCenter
 
         public static VPrescriber GetPrescriberOfPatient(string patientID, string type)
         {
-            VPrescriber result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -535,8 +526,7 @@ namespace P7DataCenter
                     Patient_Prescriber link = context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == patientID && ro.Papr_Type == type).FirstOrDefault();
                     if (link != null)
                     {
-                        result = context.VPrescriber.Where(ro => ro.Pres_ID == link.Papr_PrescriberID).FirstOrDefault();
-                        return result;
+                        return context.VPrescriber.Where(ro => ro.Pres_ID == link.Papr_PrescriberID).FirstOrDefault();
                     }
                     else
                         return null;
@@ -588,20 +578,17 @@ namespace P7DataCenter
 
         public static City GetCityByID(string id)
         {
-            City city;
             try
             {
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
-                    city = ctx.City.Where(ro => ro.City_ID == id).FirstOrDefault();
-                    return city;
+                    return ctx.City.Where(ro => ro.City_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetCityByID", true);
-                city = new City() { City_ID = "", City_Name = "" };
-                return city;
+                return new City() { City_ID = "", City_Name = "" };
             }
         }
 
@@ -609,8 +596,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                Reminder reminder = context.Reminder.Where(ro => ro.Remi_ID == reminderID).FirstOrDefault();
-                return reminder;
+                return context.Reminder.Where(ro => ro.Remi_ID == reminderID).FirstOrDefault();
             }
         }
 
@@ -731,8 +717,7 @@ namespace P7DataCenter
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     string sql = "SELECT Pati_FirstName, Pati_LastName, Pati_ID, Pati_BirthDate FROM Patient WHERE Pati_Deleted IS NULL AND (Pati_FirstName LIKE @filter OR Pati_LastName LIKE @filter OR Pati_LastName + ' ' + Pati_FirstName LIKE @filter OR Pati_FirstName + ' ' + Pati_LastName LIKE @filter) ORDER BY Pati_LastName, Pati_FirstName";
-                    List<PatientVM> patients = context.Database.SqlQuery<PatientVM>(sql, new SqlParameter("@filter", "%" + filter + "%")).ToList();
-                    return patients;
+                    return context.Database.SqlQuery<PatientVM>(sql, new SqlParameter("@filter", "%" + filter + "%")).ToList();
                 }
             }
             catch (Exception ex)
@@ -762,13 +747,11 @@ namespace P7DataCenter
         }
         public static PatientEvents GetEventByID(string eventID)
         {
-            PatientEvents result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    result = context.PatientEvents.Where(ro => ro.Event_ID == eventID).FirstOrDefault();
-                    return result;
+                    return context.PatientEvents.Where(ro => ro.Event_ID == eventID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -803,20 +786,17 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                VPrescriber prescriber = context.VPrescriber.Where(ro => ro.Pres_ID == prescriberID).FirstOrDefault();
-                return prescriber;
+                return context.VPrescriber.Where(ro => ro.Pres_ID == prescriberID).FirstOrDefault();
             }
         }
 
         public static List<Pathology> GetPathologies(string agencyID)
         {
-            List<Pathology> res;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    res = context.Pathology.Where(ro => ro.Path_Deleted == null && ro.Path_AgencyID == agencyID).OrderBy(ro => ro.Path_Name).ToList();
-                    return res;
+                    return context.Pathology.Where(ro => ro.Path_Deleted == null && ro.Path_AgencyID == agencyID).OrderBy(ro => ro.Path_Name).ToList();
                 }
             }
             catch (Exception ex)
@@ -827,14 +807,12 @@ namespace P7DataCenter
         }
         public static List<Pathology> GetPathologiesOfPatient(string patientID)
         {
-            List<Pathology> res;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     List<string> pathologiIds = context.Patient_Pathology.Where(ro => ro.Papa_PatientID == patientID).Select(ro => ro.Papa_PathologyID).ToList();
-                    res = context.Pathology.Where(ro => pathologiIds.Contains(ro.Path_ID)).OrderBy(ro => ro.Path_Name).ToList();
-                    return res;
+                    return context.Pathology.Where(ro => pathologiIds.Contains(ro.Path_ID)).OrderBy(ro => ro.Path_Name).ToList();
                 }
             }
             catch (Exception ex)
@@ -847,8 +825,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                Pathology res = context.Pathology.Where(ro => ro.Path_ID == pathologyID).FirstOrDefault();
-                return res;
+                return context.Pathology.Where(ro => ro.Path_ID == pathologyID).FirstOrDefault();
             }
         }
 
@@ -947,10 +924,9 @@ namespace P7DataCenter
                     context.Database.ExecuteSqlCommand("DELETE FROM Patient_Pathology WHERE Papa_PatientID = {0}", patientID);
                     foreach (string pathology in pathologies)
                     {
-                        string id = Guid.NewGuid().ToString();
                         context.Patient_Pathology.Add(new Patient_Pathology
                         {
-                            Papa_ID = id,
+                            Papa_ID = Guid.NewGuid().ToString(),
                             Papa_PatientID = patientID,
                             Papa_PathologyID = pathology
                         });
@@ -1047,10 +1023,9 @@ namespace P7DataCenter
                     context.Database.ExecuteSqlCommand("DELETE FROM Patient_Prescriber WHERE Papr_PatientID = {0}", patientID);
                     foreach (VPrescriber p in prescribers)
                     {
-                        string id = Guid.NewGuid().ToString();
                         context.Patient_Prescriber.Add(new Patient_Prescriber
                         {
-                            Papr_ID = id,
+                            Papr_ID = Guid.NewGuid().ToString(),
                             Papr_PatientID = patientID,
                             Papr_PrescriberID = p.Pres_ID,
                             Papr_Type = p.Pres_Title
@@ -1214,8 +1189,7 @@ LEFT OUTER JOIN CustomCaption AS ccTitle ON p.Pati_Title = ccTitle.Capt_Code AND
 LEFT OUTER JOIN Practitioner AS prac ON p.Pati_PracticionerID = prac.Prac_ID
 LEFT OUTER JOIN Prescriber AS pres ON p.Pati_PrescriberID = pres.Pres_ID
 WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
-                    VPatient p = context.Database.SqlQuery<VPatient>(sql, new SqlParameter("@patientID", patientID ?? "")).First();
-                    return p;
+                    return context.Database.SqlQuery<VPatient>(sql, new SqlParameter("@patientID", patientID ?? "")).First();
                 }
             }
             catch (Exception ex)
@@ -1226,13 +1200,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
         public static Patient GetPatientByID(string patientID)
         {
-            Patient m_Patient;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_Patient = context.Patient.Where(ro => ro.Pati_ID == patientID).FirstOrDefault();
-                    return m_Patient;
+                    return context.Patient.Where(ro => ro.Pati_ID == patientID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1385,8 +1357,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Appointment m_Appointment = context.Appointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
-                    return m_Appointment;
+                    return context.Appointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1403,8 +1374,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    VAppointment m_Appointment = context.VAppointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
-                    return m_Appointment;
+                    return context.VAppointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1456,11 +1426,10 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                List<CustomItem> result = context.Acte
+                return context.Acte
                         .Select(x => new CustomItem
                         { Value = x.Acte_ID, Display = x.Acte_Description })
                         .ToList();
-                return result;
             }
         }
 
@@ -1529,8 +1498,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Parameter prm = context.Parameter.Where(ro => ro.Param_Deleted == null && ro.Param_PractitionerID == pratID && ro.Param_Name == name).FirstOrDefault();
-                    return prm;
+                    return context.Parameter.Where(ro => ro.Param_Deleted == null && ro.Param_PractitionerID == pratID && ro.Param_Name == name).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1898,13 +1866,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static PrescriptionHeader GetPrescriptionHeaderByID(string id)
         {
-            PrescriptionHeader m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.PrescriptionHeader.Where(ro => ro.Prhe_ID == id).FirstOrDefault();
-                    return m_result;
+                    return context.PrescriptionHeader.Where(ro => ro.Prhe_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1941,13 +1907,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<PrescriptionLine> GetPrescriptionLines(string headerID)
         {
-            List<PrescriptionLine> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.PrescriptionLine.Where(ro => ro.Prli_HeaderID == headerID).OrderBy(ro => ro.Prli_Order).ToList();
-                    return m_result;
+                    return context.PrescriptionLine.Where(ro => ro.Prli_HeaderID == headerID).OrderBy(ro => ro.Prli_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -1959,13 +1923,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<PrescriptionHeader> GetPrescriptionHeaders(string agencyCode)
         {
-            List<PrescriptionHeader> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyCode).OrderBy(ro => ro.Prhe_Order).ToList();
-                    return m_result;
+                    return context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyCode).OrderBy(ro => ro.Prhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2037,8 +1999,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    int prescriptionsCount = context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appoID).Count();
-                    return prescriptionsCount.ToString();
+                    return context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appoID).Count().ToString();
                 }
             }
             catch (Exception ex)
@@ -2128,8 +2089,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    List<Appointment> res = context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
-                    return res;
+                    return context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
                 }
             }
             catch (Exception ex)
@@ -2141,13 +2101,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static InterrogatoryHeader GetInterrogatoryHeaderByID(string id)
         {
-            InterrogatoryHeader m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.InterrogatoryHeader.Where(ro => ro.Inhe_ID == id).FirstOrDefault();
-                    return m_result;
+                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2159,13 +2117,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static Interrogatory GetInterrogatory(string appointmentID, string headerID)
         {
-            Interrogatory m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appointmentID && ro.Inter_HeaderID == headerID).FirstOrDefault();
-                    return m_result;
+                    return context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appointmentID && ro.Inter_HeaderID == headerID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2177,13 +2133,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<InterrogatoryHeader> GetInterrogatoryHeaders(string agencyCode)
         {
-            List<InterrogatoryHeader> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyCode).OrderBy(ro => ro.Inhe_Order).ToList();
-                    return m_result;
+                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyCode).OrderBy(ro => ro.Inhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2195,13 +2149,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<InterrogatoryChild> GetInterrogatoryChildren(string headerID)
         {
-            List<InterrogatoryChild> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.InterrogatoryChild.Where(ro => ro.Inch_HeaderID == headerID).OrderBy(ro => ro.Inch_Order).ToList();
-                    return m_result;
+                    return context.InterrogatoryChild.Where(ro => ro.Inch_HeaderID == headerID).OrderBy(ro => ro.Inch_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2253,13 +2205,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static Interrogatory GetInterrogatoryByID(string id)
         {
-            Interrogatory m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.Interrogatory.Where(ro => ro.Inter_ID == id).FirstOrDefault();
-                    return m_result;
+                    return context.Interrogatory.Where(ro => ro.Inter_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2312,8 +2262,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<Appointment> existing = context.Appointment.Where(ro => ro.Appo_Deleted == null && ro.Appo_PatientID == patientID && ro.Appo_ID != currentAppointmentID).OrderBy(ro => ro.Appo_StartDate).ToList();
-                    return existing;
+                    return context.Appointment.Where(ro => ro.Appo_Deleted == null && ro.Appo_PatientID == patientID && ro.Appo_ID != currentAppointmentID).OrderBy(ro => ro.Appo_StartDate).ToList();
                 }
             }
             catch (Exception ex)
@@ -2329,8 +2278,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    int prescriptionsCount = context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appoID).Count();
-                    return prescriptionsCount.ToString();
+                    return context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appoID).Count().ToString();
                 }
             }
             catch (Exception ex)
@@ -2482,13 +2430,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Acte> GetActeList()
         {
-            List<Acte> res;
             try
             {
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
-                    res = ctx.Acte.Where(ro => ro.Acte_Deleted == null).OrderBy(ro => ro.Acte_Description).ToList();
-                    return res;
+                    return ctx.Acte.Where(ro => ro.Acte_Deleted == null).OrderBy(ro => ro.Acte_Description).ToList();
                 }
             }
             catch (Exception ex)
@@ -2590,13 +2536,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Payments> GetPaymentsOfAppointment(string appo_ID)
         {
-            List<Payments> m_payments;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_payments = context.Payments.Where(ro => ro.Paym_AppointmentID == appo_ID).OrderBy(ro => ro.Paym_Date).ToList();
-                    return m_payments;
+                    return context.Payments.Where(ro => ro.Paym_AppointmentID == appo_ID).OrderBy(ro => ro.Paym_Date).ToList();
                 }
             }
             catch (Exception ex)
@@ -2693,8 +2637,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Reminder rem = context.Reminder.Where(ro => ro.Remi_Deleted == null && ro.Remi_AppointmentID == appo_ID).FirstOrDefault();
-                    return rem;
+                    return context.Reminder.Where(ro => ro.Remi_Deleted == null && ro.Remi_AppointmentID == appo_ID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
