@@ -811,8 +811,8 @@ namespace P7DataCenter
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<string> pathologiIds = context.Patient_Pathology.Where(ro => ro.Papa_PatientID == patientID).Select(ro => ro.Papa_PathologyID).ToList();
-                    return context.Pathology.Where(ro => pathologiIds.Contains(ro.Path_ID)).OrderBy(ro => ro.Path_Name).ToList();
+                    List<string> pathologyIds = context.Patient_Pathology.Where(ro => ro.Papa_PatientID == patientID).Select(ro => ro.Papa_PathologyID).ToList();
+                    return context.Pathology.Where(ro => pathologyIds.Contains(ro.Path_ID)).OrderBy(ro => ro.Path_Name).ToList();
                 }
             }
             catch (Exception ex)
@@ -1216,7 +1216,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static MailBarVM GetMailBarOfPatient(string pati_ID)
         {
-            MailBarVM m_mailBar = new MailBarVM();
+            MailBarVM mailBar = new MailBarVM();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -1225,7 +1225,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     if (!string.IsNullOrEmpty(patient.Pati_MailAddress))
                     {
                         if (UserMethods.IsMailAddress(patient.Pati_MailAddress.Trim()))
-                            m_mailBar.PatientMail = patient.Pati_MailAddress.ToLower().Trim();
+                            mailBar.PatientMail = patient.Pati_MailAddress.ToLower().Trim();
                     }
                     if (!string.IsNullOrEmpty(patient.Pati_PrescriberID))
                     {
@@ -1233,7 +1233,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         if (!string.IsNullOrEmpty(prescriber.Pres_MailAddress))
                         {
                             if (UserMethods.IsMailAddress(prescriber.Pres_MailAddress.Trim()))
-                                m_mailBar.PrescriberMail = prescriber.Pres_MailAddress.Trim().ToLower();
+                                mailBar.PrescriberMail = prescriber.Pres_MailAddress.Trim().ToLower();
                         }
                     }
                     Patient_Prescriber sentBy = context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == pati_ID && ro.Papr_Type == "sentby").FirstOrDefault();
@@ -1245,37 +1245,37 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                             if (!string.IsNullOrEmpty(prescriber.Pres_MailAddress))
                             {
                                 if (UserMethods.IsMailAddress(prescriber.Pres_MailAddress.Trim()))
-                                    m_mailBar.SentByMail = prescriber.Pres_MailAddress.Trim().ToLower();
+                                    mailBar.SentByMail = prescriber.Pres_MailAddress.Trim().ToLower();
                             }
                         }
                     }
                 }
-                return m_mailBar;
+                return mailBar;
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetmailBarOfPatient", true);
-                return m_mailBar;
+                return mailBar;
             }
         }
         public static List<CustomItem> GetAppointmentTypes(string language)
         {
-            List<CustomItem> m_Motifs = new List<CustomItem>();
+            List<CustomItem> motifs = new List<CustomItem>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    m_Motifs = context.AppointmentType.Where(ro => ro.Apty_Deleted == null).OrderBy(ro => ro.Apty_Label).Select(ro => new CustomItem { Display = ro.Apty_Label, Value = ro.Apty_ID, Tag = ro.Apty_Duration.ToString() }).ToList();
+                    motifs = context.AppointmentType.Where(ro => ro.Apty_Deleted == null).OrderBy(ro => ro.Apty_Label).Select(ro => new CustomItem { Display = ro.Apty_Label, Value = ro.Apty_ID, Tag = ro.Apty_Duration.ToString() }).ToList();
                     CaptionVM noneCaption = ContentHelper.GetCurrentContentByFamilyAndCode(language, "display", "none");
-                    m_Motifs.Insert(0, new CustomItem("none", noneCaption.Display));
+                    motifs.Insert(0, new CustomItem("none", noneCaption.Display));
                 }
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetAppoinmentTypes", true);
             }
-            return m_Motifs;
+            return motifs;
         }
 
         public static List<AppointmentVM> GetAppointments(Filters.AppointmentFilter filter)
@@ -2550,13 +2550,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static bool DeletePayment(string Paym_ID)
+        public static bool DeletePayment(string paym_ID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Payments p = context.Payments.Where(ro => ro.Paym_ID == Paym_ID).FirstOrDefault();
+                    Payments p = context.Payments.Where(ro => ro.Paym_ID == paym_ID).FirstOrDefault();
                     context.Payments.Remove(p);
                     context.SaveChanges();
                     // The act lines take back the method of the latest remaining payment, or none.
@@ -2674,30 +2674,30 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 result.Add(new ChartObject { Text = "71-80", Value = 0 });
                 result.Add(new ChartObject { Text = "81-90", Value = 0 });
                 result.Add(new ChartObject { Text = ">91", Value = 0 });
-                foreach (KeyValuePair<int, int> page in res)
+                foreach (KeyValuePair<int, int> ageCount in res)
                 {
-                    if (page.Value <= 10)
-                        result[0].Value += page.Key;
-                    else if (page.Value > 10 && page.Value <= 20)
-                        result[1].Value += page.Key;
-                    else if (page.Value > 20 && page.Value <= 30)
-                        result[2].Value += page.Key;
-                    else if (page.Value > 30 && page.Value <= 40)
-                        result[3].Value += page.Key;
-                    else if (page.Value > 40 && page.Value <= 50)
-                        result[4].Value += page.Key;
-                    else if (page.Value > 50 && page.Value <= 60)
-                        result[5].Value += page.Key;
-                    else if (page.Value > 60 && page.Value <= 70)
-                        result[6].Value += page.Key;
-                    else if (page.Value > 70 && page.Value <= 80)
-                        result[7].Value += page.Key;
-                    else if (page.Value > 80 && page.Value <= 90)
-                        result[8].Value += page.Key;
-                    else if (page.Value > 90)
-                        result[9].Value += page.Key;
+                    if (ageCount.Value <= 10)
+                        result[0].Value += ageCount.Key;
+                    else if (ageCount.Value > 10 && ageCount.Value <= 20)
+                        result[1].Value += ageCount.Key;
+                    else if (ageCount.Value > 20 && ageCount.Value <= 30)
+                        result[2].Value += ageCount.Key;
+                    else if (ageCount.Value > 30 && ageCount.Value <= 40)
+                        result[3].Value += ageCount.Key;
+                    else if (ageCount.Value > 40 && ageCount.Value <= 50)
+                        result[4].Value += ageCount.Key;
+                    else if (ageCount.Value > 50 && ageCount.Value <= 60)
+                        result[5].Value += ageCount.Key;
+                    else if (ageCount.Value > 60 && ageCount.Value <= 70)
+                        result[6].Value += ageCount.Key;
+                    else if (ageCount.Value > 70 && ageCount.Value <= 80)
+                        result[7].Value += ageCount.Key;
+                    else if (ageCount.Value > 80 && ageCount.Value <= 90)
+                        result[8].Value += ageCount.Key;
+                    else if (ageCount.Value > 90)
+                        result[9].Value += ageCount.Key;
                     else
-                        result[11].Value += page.Key;
+                        result[11].Value += ageCount.Key;
                 }
                 foreach (ChartObject item in result)
                 {
@@ -2888,16 +2888,16 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
 
 
-        public static List<ChartObject> ReturnConsultations(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> motifs)
+        public static List<ChartObject> ReturnConsultations(string language, DateTime? startDate, DateTime? endDate, List<string> practitioners, List<string> motifs)
         {
             using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             string consultation = GetCaptionByFamilyAndCode(language, "statistics", "consultations");
             string prac = GetCaptionByFamilyAndCode(language, "statistics", "by");
             StringBuilder sbPrac = new StringBuilder();
-            if (practitions.Count > 0)
+            if (practitioners.Count > 0)
             {
-                foreach (string item in practitions)
+                foreach (string item in practitioners)
                 {
                     if (sbPrac.Length == 0)
                         sbPrac.Append("'" + EscapeSql(item) + "'");
@@ -2922,7 +2922,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
                 (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sb + ")" : " ") +
-                (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
+                (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(realSql).ToList();
@@ -2944,14 +2944,14 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
 
 
-        public static List<ChartObject> ReturnRecetteStat(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> modes)
+        public static List<ChartObject> ReturnRecetteStat(string language, DateTime? startDate, DateTime? endDate, List<string> practitioners, List<string> modes)
         {
             using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             StringBuilder sbPrac = new StringBuilder();
-            if (practitions.Count > 0)
+            if (practitioners.Count > 0)
             {
-                foreach (string item in practitions)
+                foreach (string item in practitioners)
                 {
                     if (sbPrac.Length == 0)
                         sbPrac.Append("'" + EscapeSql(item) + "'");
@@ -2975,7 +2975,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 (startDate.HasValue ? "AND AppointmentDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND AppointmentDate <= '{1}' " : " ") +
                 (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sb + ")" : " ") +
-                (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
+                (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(realSql).ToList();
@@ -2996,15 +2996,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             return results;
         }
 
-        public static List<ActeListVM> ReturnRecetteList(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> modes)
+        public static List<ActeListVM> ReturnRecetteList(string language, DateTime? startDate, DateTime? endDate, List<string> practitioners, List<string> modes)
         {
             List<ActeListVM> results = new List<ActeListVM>();
             try
             {
                 StringBuilder sbPrac = new StringBuilder();
-                if (practitions.Count > 0)
+                if (practitioners.Count > 0)
                 {
-                    foreach (string item in practitions)
+                    foreach (string item in practitioners)
                     {
                         if (sbPrac.Length == 0)
                             sbPrac.Append("'" + EscapeSql(item) + "'");
@@ -3042,7 +3042,7 @@ WHERE Appo_ID IS NOT NULL AND Acde_Deleted IS NULL " +
                     (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                     (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
                     (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sb + ")" : " ") +
-                    (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
+                    (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
                     string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
                     results = context.Database.SqlQuery<ActeListVM>(realSql).ToList();
                 }
