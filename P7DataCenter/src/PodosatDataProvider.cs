@@ -178,9 +178,7 @@ namespace P7DataCenter
 
         public static List<CustomItem> GetAvailableLanguages()
         {
-            {
-                return ContentHelper.GetDisponibleLanguages();
-            }
+            return ContentHelper.GetDisponibleLanguages();
         }
 
         public static List<CustomClasses.CaptionVM> GetCaptionsByFamily(string language, string family)
@@ -566,7 +564,7 @@ namespace P7DataCenter
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     string sql = "SELECT City_Name AS Display, City_ID AS Value, City_PostCode AS Tag FROM City WHERE City_PostCode LIKE @CP ORDER BY City_Name";
-                    res = context.Database.SqlQuery<CustomItem>(sql, new SqlParameter("@CP", postCode + "%")).ToList(); ;
+                    res = context.Database.SqlQuery<CustomItem>(sql, new SqlParameter("@CP", postCode + "%")).ToList();
                 }
             }
             catch (Exception ex)
@@ -1836,24 +1834,21 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
         public static List<ImpressionConsultationVM> GetConsultationsFrom(DateTime fromDate)
         {
+            List<ImpressionConsultationVM> res = new List<ImpressionConsultationVM>();
+            try
             {
-                List<ImpressionConsultationVM> res = new List<ImpressionConsultationVM>();
-                try
+                using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    using (Podosat7Entities context = new Podosat7Entities())
-                    {
-                        DateTime toDate = DateTime.Now.AddHours(1);
-                        res = context.VAppointment.Where(ro => ro.Appo_Duration != null && ro.Appo_StartDate != null && ro.Appo_StartDate >= fromDate && ro.Appo_StartDate < toDate).OrderBy(ro => ro.Appo_StartDate).Select(ro => new ImpressionConsultationVM { AppointmentID = ro.Appo_ID, PatientID = ro.Appo_PatientID, Start = ro.Appo_StartDate.Value, Duration = ro.Appo_Duration.Value, Patient = ro.Pati_FullName, BirthDate = ro.Pati_BirthDate }).ToList();
-                    }
-
+                    DateTime toDate = DateTime.Now.AddHours(1);
+                    res = context.VAppointment.Where(ro => ro.Appo_Duration != null && ro.Appo_StartDate != null && ro.Appo_StartDate >= fromDate && ro.Appo_StartDate < toDate).OrderBy(ro => ro.Appo_StartDate).Select(ro => new ImpressionConsultationVM { AppointmentID = ro.Appo_ID, PatientID = ro.Appo_PatientID, Start = ro.Appo_StartDate.Value, Duration = ro.Appo_Duration.Value, Patient = ro.Pati_FullName, BirthDate = ro.Pati_BirthDate }).ToList();
                 }
-                catch (Exception ex)
-                {
-                    ex.ParseError("GetConsultationsFrom", true);
-                }
-                return res;
 
             }
+            catch (Exception ex)
+            {
+                ex.ParseError("GetConsultationsFrom", true);
+            }
+            return res;
         }
 
         public static List<InterrogatoryHeader> GetInterrogatoryFields(string agencyID)
@@ -2660,7 +2655,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     List< AgeStatisticsObject> ages = context.Database.SqlQuery<AgeStatisticsObject>(sql).ToList();
                     foreach (AgeStatisticsObject age in ages)
                     {
-                        res.Add(new KeyValuePair<int, int>(age.Quantity, Convert.ToInt32(age.Display)));
+                        res.Add(new KeyValuePair<int, int>(age.Quantity, age.Display));
                     }
                 }
                 List<ChartObject> result = new List<ChartObject>();
