@@ -137,14 +137,14 @@ GO
 -- Not list items, so Capt_Order is 0.
 INSERT INTO dbo.CustomCaption (Capt_ID, Capt_Family, Capt_Code, Capt_Order, Capt_FR, Capt_EN)
 SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
--- Login (002 MainWindow)
+-- Login (Podosat7_UIUX MainWindow)
 (N'display', N'hello', 0, N'Bonjour', N'Hello'),
 (N'display', N'welcome_text', 0, N'Bienvenue dans Podosat 7', N'Welcome to Podosat 7'),
 (N'display', N'welcome_description', 0, N'Connectez-vous avec votre adresse e-mail et votre mot de passe.', N'Log in with your e-mail address and password.'),
 (N'display', N'identification', 0, N'Identification', N'Sign in'),
 (N'display', N'connect', 0, N'Se connecter', N'Log in'),
 (N'display', N'lost_password', 0, N'Mot de passe oublié ?', N'Forgotten password?'),
--- Menu bar and user menu (002 Navigation)
+-- Menu bar and user menu (Podosat7_UIUX Navigation)
 (N'display', N'btnUserOptions', 0, N'Options', N'Options'),
 (N'display', N'btnEditProfil', 0, N'Mon profil', N'My profile'),
 (N'display', N'btnLogOff', 0, N'Se déconnecter', N'Log off'),
@@ -152,12 +152,12 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'want-to-logoff', 0, N'Voulez-vous vous déconnecter ?', N'Do you want to log off?'),
 (N'display', N'no-consultation-caption', 0, N'Consultation', N'Consultation'),
 (N'display', N'no-consultation-text', 0, N'Choisissez d''abord un patient pour ouvrir une consultation.', N'Choose a patient first to open a consultation.'),
--- Settings menu (002 Settings)
+-- Settings menu (Podosat7_UIUX Settings)
 (N'display', N'btnAccount', 0, N'Mon compte', N'My account'),
 (N'display', N'btnPersonnalisation', 0, N'Personnalisation', N'Customisation'),
 (N'display', N'btnBackup', 0, N'Sauvegarde', N'Backup'),
 (N'display', N'btnAbout', 0, N'À propos', N'About'),
--- Acquisitions (003)
+-- Acquisitions (SelsaLia)
 (N'display', N'tbAcquisitions', 0, N'Acquisitions', N'Acquisitions'),
 (N'display', N'tbSigma', 0, N'Sigma', N'Sigma'),
 (N'display', N'tbPodograph', 0, N'Podographe', N'Podograph'),
@@ -165,13 +165,13 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tbAnatool3D', 0, N'Anatool 3D', N'Anatool 3D'),
 (N'display', N'tbImportation', 0, N'Importation', N'Import'),
 (N'display', N'tbSource', 0, N'Source', N'Source'),
--- Agenda (004)
+-- Agenda (PodosatAgenda)
 (N'display', N'tbAgenda', 0, N'Agenda', N'Calendar'),
 (N'display', N'tbDisplay', 0, N'Affichage', N'Display'),
 (N'display', N'tbByMotif', 0, N'Par motif', N'By reason'),
 (N'display', N'btnFindSlot', 0, N'Rechercher un créneau', N'Find a slot'),
 (N'display', N'btnToday', 0, N'Aujourd''hui', N'Today'),
--- Anamnesis (005; the lbl* labels also on the patient file)
+-- Anamnesis (PodosatAnamnesis; the lbl* labels also on the patient file)
 (N'display', N'tbLivingEnvironment', 0, N'Cadre de vie', N'Living environment'),
 (N'display', N'tbLivingEnvironment1', 0, N'Cadre de vie', N'Living environment'),
 (N'display', N'lblHeight1', 0, N'Taille', N'Height'),
@@ -198,7 +198,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'lblConre_Copy', 0, N'Précautions', N'Precautions'),
 (N'display', N'btnEdit', 0, N'Modifier', N'Edit'),
 (N'display', N'btnSave', 0, N'Enregistrer', N'Save'),
--- Appointment view, edit and slot finder (006 Agenda)
+-- Appointment view, edit and slot finder (AlleVo Agenda)
 (N'display', N'tbConsultation', 0, N'Consultation', N'Consultation'),
 (N'display', N'tbMotif', 0, N'Motif', N'Reason'),
 (N'display', N'tbPatientLastName', 0, N'Nom', N'Last name'),
@@ -216,7 +216,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tbSlotFinder', 0, N'Rechercher un créneau', N'Find a slot'),
 (N'display', N'btnSearch', 0, N'Rechercher', N'Search'),
 (N'display', N'btnClose', 0, N'Fermer', N'Close'),
--- Home reminders and notes (006 Home)
+-- Home reminders and notes (AlleVo Home)
 (N'display', N'tbReminderEdit', 0, N'Rappel', N'Reminder'),
 (N'display', N'btnCancelReminder', 0, N'Annuler', N'Cancel'),
 (N'display', N'btnSaveReminder', 0, N'Enregistrer', N'Save'),
@@ -225,14 +225,14 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'btnDeleteNote', 0, N'Supprimer', N'Delete'),
 (N'display', N'btnEditReminder', 0, N'Modifier', N'Edit'),
 (N'display', N'chkCompleted', 0, N'Fait', N'Done'),
--- List editor (006 wndContentManager)
+-- List editor (AlleVo wndContentManager)
 (N'display', N'tbContentManager', 0, N'Modifier la liste', N'Edit the list'),
 (N'display', N'btnUp', 0, N'▲', N'▲'),
 (N'display', N'btnDown', 0, N'▼', N'▼'),
 (N'display', N'btnNewCaption', 0, N'+', N'+'),
 (N'display', N'btnDeleteCaption', 0, N'✕', N'✕'),
 (N'display', N'btnSaveCaption', 0, N'Enregistrer', N'Save'),
--- Mail (006 MailSender, MailAddressBar)
+-- Mail (AlleVo MailSender, MailAddressBar)
 (N'display', N'tbSendMail', 0, N'Envoyer un e-mail', N'Send an e-mail'),
 (N'display', N'btnSaveAsModel', 0, N'Enregistrer comme modèle', N'Save as template'),
 (N'display', N'btnModels', 0, N'Modèles', N'Templates'),
@@ -249,12 +249,12 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tbPatientMail', 0, N'Patient', N'Patient'),
 (N'display', N'tbPrescriptorMail', 0, N'Médecin traitant', N'Family doctor'),
 (N'display', N'tbSentByMail', 0, N'Adressé par', N'Referred by'),
--- Patient events header (006)
+-- Patient events header (AlleVo)
 (N'display', N'tbEventEvent', 0, N'Événement', N'Event'),
 (N'display', N'tbEventType', 0, N'Type', N'Type'),
 (N'display', N'tbEventInfo', 0, N'Informations', N'Information'),
 (N'display', N'tbDocuments', 0, N'Documents', N'Documents'),
--- Practitioner and prescriber cards (006)
+-- Practitioner and prescriber cards (AlleVo)
 (N'display', N'tbTitle', 0, N'Praticien', N'Practitioner'),
 (N'display', N'tbPratLastName', 0, N'Nom', N'Last name'),
 (N'display', N'tbPatFirstName', 0, N'Prénom', N'First name'),
@@ -278,7 +278,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tbRPPS', 0, N'RPPS', N'RPPS'),
 (N'display', N'tbADELI', 0, N'ADELI', N'ADELI'),
 (N'display', N'tbCountry', 0, N'Pays', N'Country'),
--- Home (007)
+-- Home (PodosatHome)
 (N'display', N'tbHome', 0, N'Accueil', N'Home'),
 (N'display', N'btnAgenda', 0, N'Agenda', N'Calendar'),
 (N'display', N'btnNewReminder', 0, N'Nouveau rappel', N'New reminder'),
@@ -291,14 +291,14 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tbAppointments', 0, N'Rendez-vous', N'Appointments'),
 (N'display', N'tbYesterday', 0, N'Par rapport à hier', N'Compared to yesterday'),
 (N'display', N'tbNewPatients', 0, N'Nouveaux patients', N'New patients'),
--- Home availability line (001 PodosatDataProvider)
+-- Home availability line (P7DataCenter PodosatDataProvider)
 (N'display', N'available', 0, N'Disponible', N'Available'),
 (N'display', N'busy-until', 0, N'Occupé jusqu''à', N'Busy until'),
 (N'display', N'consultation-type', 0, N'Motif :', N'Reason:'),
 (N'display', N'room', 0, N'Salle :', N'Room:'),
 (N'display', N'next-consultation', 0, N'Prochain rendez-vous à', N'Next appointment at'),
 (N'display', N'no-appointment-today', 0, N'Aucun rendez-vous aujourd''hui', N'No appointment today'),
--- Letters designer (008)
+-- Letters designer (SelsaTo)
 (N'display', N'btnBack', 0, N'Retour', N'Back'),
 (N'display', N'lblFields', 0, N'Champs', N'Fields'),
 (N'display', N'lblImages', 0, N'Images', N'Images'),
@@ -308,7 +308,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'btnDeleteMail', 0, N'Supprimer', N'Delete'),
 (N'display', N'btnNewModel', 0, N'Nouveau', N'New'),
 (N'display', N'btnDeleteModel', 0, N'Supprimer', N'Delete'),
--- Patient list (009 PatientsMain)
+-- Patient list (NorbeTro PatientsMain)
 (N'display', N'patients', 0, N'Patients', N'Patients'),
 (N'display', N'tbSearchText', 0, N'Rechercher', N'Search'),
 (N'display', N'patient_list', 0, N'Liste des patients', N'Patient list'),
@@ -317,7 +317,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'Birth date', 0, N'Date de naissance', N'Birth date'),
 (N'display', N'City', 0, N'Ville', N'City'),
 (N'display', N'btnNewPatient', 0, N'Nouveau patient', N'New patient'),
--- Patient file (009 PatientView, PatientEdit)
+-- Patient file (NorbeTro PatientView, PatientEdit)
 (N'display', N'tb_GeneralInformations', 0, N'Informations générales', N'General information'),
 (N'display', N'tb_OtherInformations', 0, N'Autres informations', N'Other information'),
 (N'display', N'tb_Anamnese', 0, N'Anamnèse', N'Anamnesis'),
@@ -367,7 +367,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'btnConsultations', 0, N'Consultations', N'Consultations'),
 (N'display', N'tb', 0, N'Enregistrer', N'Save'),
 (N'display', N'btnSaveAndGo', 0, N'Enregistrer et consulter', N'Save and start consultation'),
--- Patient consultations (009 consultations)
+-- Patient consultations (NorbeTro consultations)
 (N'display', N'tbAddNewAppointment', 0, N'Ajouter un rendez-vous', N'Add an appointment'),
 (N'display', N'btnNewAppointment', 0, N'Nouveau rendez-vous', N'New appointment'),
 (N'display', N'btnCloneAppointment', 0, N'Dupliquer', N'Duplicate'),
@@ -379,7 +379,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'Reason', 0, N'Motif', N'Reason'),
 (N'display', N'Practitioner', 0, N'Praticien', N'Practitioner'),
 (N'display', N'Comment', 0, N'Commentaire', N'Comment'),
--- Receipt (010 RecetteMain)
+-- Receipt (PodosatRecette RecetteMain)
 (N'display', N'tbActList', 0, N'Actes', N'Procedures'),
 (N'display', N'tbActe', 0, N'Acte', N'Procedure'),
 (N'display', N'tbPriceTTC', 0, N'Prix TTC', N'Price incl. VAT'),
@@ -399,7 +399,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tbPayments', 0, N'Rappel', N'Reminder'),
 (N'display', N'btnTeleTransmission', 0, N'Télétransmission', N'Teletransmission'),
 (N'display', N'tbInsuranceCard', 0, N'Carte Vitale', N'Health insurance card'),
--- About, backup and restore (011)
+-- About, backup and restore (PodosatSettings)
 (N'display', N'tbHelp', 0, N'Aide', N'Help'),
 (N'display', N'tbAbout', 0, N'À propos', N'About'),
 (N'display', N'tbSoftware', 0, N'Logiciel', N'Software'),
@@ -420,7 +420,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'chkDb', 0, N'Restaurer la base de données', N'Restore the database'),
 (N'display', N'btnBrowse2', 0, N'...', N'...'),
 (N'display', N'btnStartRestore', 0, N'Restaurer', N'Restore'),
--- Statistics (012)
+-- Statistics (PodosatStatistics)
 (N'display', N'tbStatistics', 0, N'Statistiques', N'Statistics'),
 (N'display', N'tab_Patients', 0, N'Patients', N'Patients'),
 (N'display', N'Tab_Consultations', 0, N'Consultations', N'Consultations'),
@@ -460,7 +460,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'Label', 0, N'Libellé', N'Label'),
 (N'display', N'Amount', 0, N'Montant', N'Amount'),
 (N'display', N'Payment mode', 0, N'Mode de paiement', N'Payment method'),
--- Consultation (014 ConsultationTray)
+-- Consultation (PodosatConsultations ConsultationTray)
 (N'display', N'tab_Anamnesis', 0, N'Anamnèse', N'Anamnesis'),
 (N'display', N'tab_Symptoms', 0, N'Symptômes', N'Symptoms'),
 (N'display', N'tab_Prescription', 0, N'Prescription', N'Prescription'),
@@ -468,7 +468,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'display', N'tab_Recette', 0, N'Recette', N'Receipt'),
 (N'display', N'btnResetInterrogatory', 0, N'Réinitialiser', N'Reset'),
 (N'display', N'btnResetPrescription', 0, N'Réinitialiser', N'Reset'),
--- Top menu (006 PodosatHorizontalMenu)
+-- Top menu (AlleVo PodosatHorizontalMenu)
 (N'menu-button', N'home', 0, N'Accueil', N'Home'),
 (N'menu-button', N'patients', 0, N'Patients', N'Patients'),
 (N'menu-button', N'consultation', 0, N'Consultation', N'Consultation'),
@@ -476,17 +476,17 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'menu-button', N'printing', 0, N'Impressions', N'Printing'),
 (N'menu-button', N'statistics', 0, N'Statistiques', N'Statistics'),
 (N'menu-button', N'settings', 0, N'Paramètres', N'Settings'),
--- Consultation history and prescriptions (006)
+-- Consultation history and prescriptions (AlleVo)
 (N'captions', N'InterrogatoryOf', 0, N'Interrogatoire du', N'Interview of'),
 (N'captions', N'symptomes', 0, N'symptômes', N'symptoms'),
 (N'captions', N'PrescriptionOf', 0, N'Prescription du', N'Prescription of'),
 (N'captions', N'prescriptions', 0, N'prescriptions', N'prescriptions'),
 (N'captions', N'quantity', 0, N'Quantité :', N'Quantity:'),
--- Receipt (010)
+-- Receipt (PodosatRecette)
 (N'captions', N'newacte', 0, N'Nouvel acte', N'New procedure'),
 (N'captions', N'enterchecknumber', 0, N'Saisissez le numéro du chèque.', N'Enter the check number.'),
 (N'captions', N'enterremindertext', 0, N'Saisissez le texte du rappel.', N'Enter the reminder text.'),
--- Letters designer: image sections, file dialogs (008 ImpressionConfigurator)
+-- Letters designer: image sections, file dialogs (SelsaTo ImpressionConfigurator)
 (N'captions', N'Examen', 0, N'Examen', N'Examination'),
 (N'captions', N'Visio', 0, N'Visio', N'Visio'),
 (N'captions', N'TelderexTouch', 0, N'Podosat Touch', N'Podosat Touch'),
@@ -503,7 +503,7 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'captions', N'AllFiles', 0, N'Tous les fichiers', N'All files'),
 (N'captions', N'BrowseForFolder', 0, N'Choisissez un dossier', N'Choose a folder'),
 (N'captions', N'MergedDocument', 0, N'Document fusionné', N'Merged document'),
--- Letters designer texts (008 Core.Resources; without a row the French text in the code is used)
+-- Letters designer texts (SelsaTo Core.Resources; without a row the French text in the code is used)
 (N'captions', N'CONTEXTMENU_FRAME_NAME', 0, N'Nom du cadre', N'Frame name'),
 (N'captions', N'MSG_FILE_DOES_NOT_EXIST', 0, N'Le fichier {0} n''existe pas.', N'The file {0} does not exist.'),
 (N'captions', N'EXC_ONLY_ABS_PATH_SUPORTED', 0, N'Seuls les chemins absolus sont acceptés.', N'Only absolute paths are accepted.'),
@@ -522,17 +522,17 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'captions', N'STATUSBAR_SECTION', 0, N'Section', N'Section'),
 (N'captions', N'TXITEM_Field_Properties', 0, N'Propriétés du champ', N'Field properties'),
 (N'captions', N'TXITEM_Field_Delete', 0, N'Supprimer le champ', N'Delete field'),
--- Password reset mail (002 MainWindow; XXXXXXXXX is replaced by the new password)
+-- Password reset mail (Podosat7_UIUX MainWindow; XXXXXXXXX is replaced by the new password)
 (N'mail-content', N'password-reset-subject', 0, N'Podosat 7 : votre nouveau mot de passe', N'Podosat 7: your new password'),
 (N'mail-content', N'password-reminder', 0, N'Bonjour, votre nouveau mot de passe Podosat 7 est : XXXXXXXXX', N'Hello, your new Podosat 7 password is: XXXXXXXXX'),
--- Login (002 MainWindow)
+-- Login (Podosat7_UIUX MainWindow)
 (N'message', N'user-not-found', 0, N'Adresse e-mail ou mot de passe incorrect.', N'Wrong e-mail address or password.'),
 (N'message', N'inactive-user', 0, N'Ce compte est désactivé.', N'This account is inactive.'),
 (N'message', N'fill-mail-address', 0, N'Saisissez votre adresse e-mail.', N'Enter your e-mail address.'),
 (N'message', N'mail-not-found', 0, N'Aucun compte n''utilise cette adresse e-mail.', N'No account uses this e-mail address.'),
 (N'message', N'password-reset', 0, N'Un nouveau mot de passe va vous être envoyé par e-mail. Continuer ?', N'A new password will be sent to you by e-mail. Continue?'),
 (N'message', N'password-reset-complete', 0, N'Votre nouveau mot de passe vous a été envoyé par e-mail.', N'Your new password has been sent to you by e-mail.'),
--- Shared (006 Tools, WaitMessage, mail)
+-- Shared (AlleVo Tools, WaitMessage, mail)
 (N'message', N'wanttodelete', 0, N'Voulez-vous vraiment supprimer cet élément ?', N'Do you really want to delete this item?'),
 (N'message', N'unexpected-error', 0, N'Une erreur inattendue s''est produite.', N'An unexpected error occurred.'),
 (N'message', N'please-wait', 0, N'Veuillez patienter...', N'Please wait...'),
@@ -540,19 +540,19 @@ SELECT CONVERT(nvarchar(50), NEWID()), f, c, o, fr, en FROM (VALUES
 (N'message', N'mail-sent', 0, N'Le message a été envoyé.', N'The message has been sent.'),
 (N'message', N'wrong-mail-format', 0, N'L''adresse e-mail n''est pas valide.', N'The e-mail address is not valid.'),
 (N'message', N'kb', 0, N'Ko', N'KB'),
--- Patients and appointments (001, 009)
+-- Patients and appointments (P7DataCenter, NorbeTro)
 (N'message', N'patient-exists', 0, N'Un patient avec ces nom, prénom et date de naissance existe déjà.', N'A patient with this last name, first name and birth date already exists.'),
 (N'message', N'cannot-delete-pathology', 0, N'Cette pathologie est attribuée à des patients : elle ne peut pas être supprimée.', N'This condition is assigned to patients, so it cannot be deleted.'),
 (N'message', N'empty-fields', 0, N'Renseignez la date, l''heure, le motif et le praticien.', N'Fill in the date, time, reason and practitioner.'),
--- Backup and restore (011)
+-- Backup and restore (PodosatSettings)
 (N'message', N'empty-destination', 0, N'Choisissez le dossier où enregistrer la sauvegarde.', N'Choose the folder to save the backup in.'),
 (N'message', N'empty-source', 0, N'Choisissez le fichier de sauvegarde à restaurer.', N'Choose the backup file to restore.'),
 (N'message', N'restore-question', 0, N'La restauration remplace les données actuelles. Continuer ?', N'Restoring replaces the current data. Continue?'),
 (N'message', N'backup-manager-not-found', 0, N'L''outil de sauvegarde PodosatBackupRestoreManager.exe est introuvable.', N'The backup tool PodosatBackupRestoreManager.exe was not found.'),
--- Appointments and receipt (001, 010)
+-- Appointments and receipt (P7DataCenter, PodosatRecette)
 (N'messages', N'appointment-exists', 0, N'Un rendez-vous existe déjà à cette heure pour ce patient ou ce praticien.', N'An appointment already exists at this time for this patient or practitioner.'),
 (N'messages', N'choosepaymenttype', 0, N'Choisissez un mode de paiement.', N'Choose a payment method.'),
--- Statistics charts (001 PodosatDataProvider: gender and reason queries give Femme, Homme or none)
+-- Statistics charts (P7DataCenter PodosatDataProvider: gender and reason queries give Femme, Homme or none)
 (N'Statistics', N'Femme', 0, N'Femmes', N'Women'),
 (N'Statistics', N'Homme', 0, N'Hommes', N'Men'),
 (N'Statistics', N'none', 0, N'Non renseigné', N'Not given'),
