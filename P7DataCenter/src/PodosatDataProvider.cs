@@ -19,8 +19,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                string connString = context.Database.Connection.ConnectionString;
-                return connString;
+                return context.Database.Connection.ConnectionString;
             }
         }
         #region USERS
@@ -179,9 +178,7 @@ namespace P7DataCenter
 
         public static List<CustomItem> GetAvailableLanguages()
         {
-            {
-                return ContentHelper.GetDisponibleLanguages();
-            }
+            return ContentHelper.GetDisponibleLanguages();
         }
 
         public static List<CustomClasses.CaptionVM> GetCaptionsByFamily(string language, string family)
@@ -324,8 +321,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                List<CustomClasses.CaptionVM> result = GetCaptionsByFamily(currentLanguage, "country");
-                return result;
+                return GetCaptionsByFamily(currentLanguage, "country");
             }
 
         }
@@ -333,13 +329,11 @@ namespace P7DataCenter
 
         public static MailConfiguration GetMailConfig()
         {
-            MailConfiguration conf;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    conf = context.MailConfiguration.Select(ro => ro).FirstOrDefault();
-                    return conf;
+                    return context.MailConfiguration.Select(ro => ro).FirstOrDefault();
 
                 }
             }
@@ -350,7 +344,7 @@ namespace P7DataCenter
             }
         }
 
-        public static MailConfiguration InserOrUpdateMailConfig(MailConfiguration currentConfig)
+        public static MailConfiguration InsertOrUpdateMailConfig(MailConfiguration currentConfig)
         {
             MailConfiguration conf;
             try
@@ -449,8 +443,7 @@ namespace P7DataCenter
             using (Podosat7Entities context = new Podosat7Entities())
             {
                 string sql = "SELECT Pati_FirstName, Pati_LastName, Pati_ID, City_Name, Pati_BirthDate FROM Patient LEFT OUTER JOIN City ON Pati_CityID = City_ID WHERE Pati_Deleted IS NULL ORDER BY Pati_LastName, Pati_FirstName";
-                List<PatientVM> patients = context.Database.SqlQuery<PatientVM>(sql).ToList();
-                return patients;
+                return context.Database.SqlQuery<PatientVM>(sql).ToList();
             }
         }
 
@@ -476,8 +469,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                List<CustomItem> items = context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == pati_ID).Select(ro => new CustomItem { Value = ro.Papr_PrescriberID, Display = ro.Papr_Type }).ToList();
-                return items;
+                return context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == pati_ID).Select(ro => new CustomItem { Value = ro.Papr_PrescriberID, Display = ro.Papr_Type }).ToList();
             }
         }
 
@@ -509,13 +501,11 @@ namespace P7DataCenter
 
         public static Practitioner GetPractitionerByID(string id)
         {
-            Practitioner m_practitioner;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_practitioner = context.Practitioner.Where(ro => ro.Prac_ID == id).FirstOrDefault();
-                    return m_practitioner;
+                    return context.Practitioner.Where(ro => ro.Prac_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -527,7 +517,6 @@ namespace P7DataCenter
 
         public static VPrescriber GetPrescriberOfPatient(string patientID, string type)
         {
-            VPrescriber result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -535,8 +524,7 @@ namespace P7DataCenter
                     Patient_Prescriber link = context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == patientID && ro.Papr_Type == type).FirstOrDefault();
                     if (link != null)
                     {
-                        result = context.VPrescriber.Where(ro => ro.Pres_ID == link.Papr_PrescriberID).FirstOrDefault();
-                        return result;
+                        return context.VPrescriber.Where(ro => ro.Pres_ID == link.Papr_PrescriberID).FirstOrDefault();
                     }
                     else
                         return null;
@@ -576,7 +564,7 @@ namespace P7DataCenter
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     string sql = "SELECT City_Name AS Display, City_ID AS Value, City_PostCode AS Tag FROM City WHERE City_PostCode LIKE @CP ORDER BY City_Name";
-                    res = context.Database.SqlQuery<CustomItem>(sql, new SqlParameter("@CP", postCode + "%")).ToList(); ;
+                    res = context.Database.SqlQuery<CustomItem>(sql, new SqlParameter("@CP", postCode + "%")).ToList();
                 }
             }
             catch (Exception ex)
@@ -588,20 +576,17 @@ namespace P7DataCenter
 
         public static City GetCityByID(string id)
         {
-            City city;
             try
             {
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
-                    city = ctx.City.Where(ro => ro.City_ID == id).FirstOrDefault();
-                    return city;
+                    return ctx.City.Where(ro => ro.City_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetCityByID", true);
-                city = new City() { City_ID = "", City_Name = "" };
-                return city;
+                return new City() { City_ID = "", City_Name = "" };
             }
         }
 
@@ -609,8 +594,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                Reminder reminder = context.Reminder.Where(ro => ro.Remi_ID == reminderID).FirstOrDefault();
-                return reminder;
+                return context.Reminder.Where(ro => ro.Remi_ID == reminderID).FirstOrDefault();
             }
         }
 
@@ -731,8 +715,7 @@ namespace P7DataCenter
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
                     string sql = "SELECT Pati_FirstName, Pati_LastName, Pati_ID, Pati_BirthDate FROM Patient WHERE Pati_Deleted IS NULL AND (Pati_FirstName LIKE @filter OR Pati_LastName LIKE @filter OR Pati_LastName + ' ' + Pati_FirstName LIKE @filter OR Pati_FirstName + ' ' + Pati_LastName LIKE @filter) ORDER BY Pati_LastName, Pati_FirstName";
-                    List<PatientVM> patients = context.Database.SqlQuery<PatientVM>(sql, new SqlParameter("@filter", "%" + filter + "%")).ToList();
-                    return patients;
+                    return context.Database.SqlQuery<PatientVM>(sql, new SqlParameter("@filter", "%" + filter + "%")).ToList();
                 }
             }
             catch (Exception ex)
@@ -762,13 +745,11 @@ namespace P7DataCenter
         }
         public static PatientEvents GetEventByID(string eventID)
         {
-            PatientEvents result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    result = context.PatientEvents.Where(ro => ro.Event_ID == eventID).FirstOrDefault();
-                    return result;
+                    return context.PatientEvents.Where(ro => ro.Event_ID == eventID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -803,20 +784,17 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                VPrescriber prescriber = context.VPrescriber.Where(ro => ro.Pres_ID == prescriberID).FirstOrDefault();
-                return prescriber;
+                return context.VPrescriber.Where(ro => ro.Pres_ID == prescriberID).FirstOrDefault();
             }
         }
 
         public static List<Pathology> GetPathologies(string agencyID)
         {
-            List<Pathology> res;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    res = context.Pathology.Where(ro => ro.Path_Deleted == null && ro.Path_AgencyID == agencyID).OrderBy(ro => ro.Path_Name).ToList();
-                    return res;
+                    return context.Pathology.Where(ro => ro.Path_Deleted == null && ro.Path_AgencyID == agencyID).OrderBy(ro => ro.Path_Name).ToList();
                 }
             }
             catch (Exception ex)
@@ -827,14 +805,12 @@ namespace P7DataCenter
         }
         public static List<Pathology> GetPathologiesOfPatient(string patientID)
         {
-            List<Pathology> res;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<string> pathologiIds = context.Patient_Pathology.Where(ro => ro.Papa_PatientID == patientID).Select(ro => ro.Papa_PathologyID).ToList();
-                    res = context.Pathology.Where(ro => pathologiIds.Contains(ro.Path_ID)).OrderBy(ro => ro.Path_Name).ToList();
-                    return res;
+                    List<string> pathologyIds = context.Patient_Pathology.Where(ro => ro.Papa_PatientID == patientID).Select(ro => ro.Papa_PathologyID).ToList();
+                    return context.Pathology.Where(ro => pathologyIds.Contains(ro.Path_ID)).OrderBy(ro => ro.Path_Name).ToList();
                 }
             }
             catch (Exception ex)
@@ -847,8 +823,7 @@ namespace P7DataCenter
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                Pathology res = context.Pathology.Where(ro => ro.Path_ID == pathologyID).FirstOrDefault();
-                return res;
+                return context.Pathology.Where(ro => ro.Path_ID == pathologyID).FirstOrDefault();
             }
         }
 
@@ -947,10 +922,9 @@ namespace P7DataCenter
                     context.Database.ExecuteSqlCommand("DELETE FROM Patient_Pathology WHERE Papa_PatientID = {0}", patientID);
                     foreach (string pathology in pathologies)
                     {
-                        string id = Guid.NewGuid().ToString();
                         context.Patient_Pathology.Add(new Patient_Pathology
                         {
-                            Papa_ID = id,
+                            Papa_ID = Guid.NewGuid().ToString(),
                             Papa_PatientID = patientID,
                             Papa_PathologyID = pathology
                         });
@@ -1047,10 +1021,9 @@ namespace P7DataCenter
                     context.Database.ExecuteSqlCommand("DELETE FROM Patient_Prescriber WHERE Papr_PatientID = {0}", patientID);
                     foreach (VPrescriber p in prescribers)
                     {
-                        string id = Guid.NewGuid().ToString();
                         context.Patient_Prescriber.Add(new Patient_Prescriber
                         {
-                            Papr_ID = id,
+                            Papr_ID = Guid.NewGuid().ToString(),
                             Papr_PatientID = patientID,
                             Papr_PrescriberID = p.Pres_ID,
                             Papr_Type = p.Pres_Title
@@ -1066,7 +1039,7 @@ namespace P7DataCenter
             }
         }
 
-        public static void AssocieteEvents(string patientID, List<PatientEvents> events, string pracID)
+        public static void AssociateEvents(string patientID, List<PatientEvents> events, string pracID)
         {
             try
             {
@@ -1214,8 +1187,7 @@ LEFT OUTER JOIN CustomCaption AS ccTitle ON p.Pati_Title = ccTitle.Capt_Code AND
 LEFT OUTER JOIN Practitioner AS prac ON p.Pati_PracticionerID = prac.Prac_ID
 LEFT OUTER JOIN Prescriber AS pres ON p.Pati_PrescriberID = pres.Pres_ID
 WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
-                    VPatient p = context.Database.SqlQuery<VPatient>(sql, new SqlParameter("@patientID", patientID ?? "")).First();
-                    return p;
+                    return context.Database.SqlQuery<VPatient>(sql, new SqlParameter("@patientID", patientID ?? "")).First();
                 }
             }
             catch (Exception ex)
@@ -1226,13 +1198,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
         public static Patient GetPatientByID(string patientID)
         {
-            Patient m_Patient;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_Patient = context.Patient.Where(ro => ro.Pati_ID == patientID).FirstOrDefault();
-                    return m_Patient;
+                    return context.Patient.Where(ro => ro.Pati_ID == patientID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1244,7 +1214,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static MailBarVM GetMailBarOfPatient(string pati_ID)
         {
-            MailBarVM m_mailBar = new MailBarVM();
+            MailBarVM mailBar = new MailBarVM();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -1253,7 +1223,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     if (!string.IsNullOrEmpty(patient.Pati_MailAddress))
                     {
                         if (UserMethods.IsMailAddress(patient.Pati_MailAddress.Trim()))
-                            m_mailBar.PatientMail = patient.Pati_MailAddress.ToLower().Trim();
+                            mailBar.PatientMail = patient.Pati_MailAddress.ToLower().Trim();
                     }
                     if (!string.IsNullOrEmpty(patient.Pati_PrescriberID))
                     {
@@ -1261,7 +1231,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         if (!string.IsNullOrEmpty(prescriber.Pres_MailAddress))
                         {
                             if (UserMethods.IsMailAddress(prescriber.Pres_MailAddress.Trim()))
-                                m_mailBar.PrescriberMail = prescriber.Pres_MailAddress.Trim().ToLower();
+                                mailBar.PrescriberMail = prescriber.Pres_MailAddress.Trim().ToLower();
                         }
                     }
                     Patient_Prescriber sentBy = context.Patient_Prescriber.Where(ro => ro.Papr_PatientID == pati_ID && ro.Papr_Type == "sentby").FirstOrDefault();
@@ -1273,37 +1243,37 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                             if (!string.IsNullOrEmpty(prescriber.Pres_MailAddress))
                             {
                                 if (UserMethods.IsMailAddress(prescriber.Pres_MailAddress.Trim()))
-                                    m_mailBar.SentByMail = prescriber.Pres_MailAddress.Trim().ToLower();
+                                    mailBar.SentByMail = prescriber.Pres_MailAddress.Trim().ToLower();
                             }
                         }
                     }
                 }
-                return m_mailBar;
+                return mailBar;
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetmailBarOfPatient", true);
-                return m_mailBar;
+                return mailBar;
             }
         }
-        public static List<CustomItem> GetAppoinmentTypes(string language)
+        public static List<CustomItem> GetAppointmentTypes(string language)
         {
-            List<CustomItem> m_Motifs = new List<CustomItem>();
+            List<CustomItem> motifs = new List<CustomItem>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    m_Motifs = context.AppointmentType.Where(ro => ro.Apty_Deleted == null).OrderBy(ro => ro.Apty_Label).Select(ro => new CustomItem { Display = ro.Apty_Label, Value = ro.Apty_ID, Tag = ro.Apty_Duration.ToString() }).ToList();
+                    motifs = context.AppointmentType.Where(ro => ro.Apty_Deleted == null).OrderBy(ro => ro.Apty_Label).Select(ro => new CustomItem { Display = ro.Apty_Label, Value = ro.Apty_ID, Tag = ro.Apty_Duration.ToString() }).ToList();
                     CaptionVM noneCaption = ContentHelper.GetCurrentContentByFamilyAndCode(language, "display", "none");
-                    m_Motifs.Insert(0, new CustomItem("none", noneCaption.Display));
+                    motifs.Insert(0, new CustomItem("none", noneCaption.Display));
                 }
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetAppoinmentTypes", true);
             }
-            return m_Motifs;
+            return motifs;
         }
 
         public static List<AppointmentVM> GetAppointments(Filters.AppointmentFilter filter)
@@ -1385,8 +1355,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Appointment m_Appointment = context.Appointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
-                    return m_Appointment;
+                    return context.Appointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1403,8 +1372,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    VAppointment m_Appointment = context.VAppointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
-                    return m_Appointment;
+                    return context.VAppointment.Where(ro => ro.Appo_ID == appo_ID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1456,11 +1424,10 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         {
             using (Podosat7Entities context = new Podosat7Entities())
             {
-                List<CustomItem> result = context.Acte
+                return context.Acte
                         .Select(x => new CustomItem
                         { Value = x.Acte_ID, Display = x.Acte_Description })
                         .ToList();
-                return result;
             }
         }
 
@@ -1478,7 +1445,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     Appo_CreatedBy = model.CreatedBy,
                     Appo_CreatedDate = DateTime.Now,
                     Appo_AgencyID = model.Appo_AgencyID,
-                    Appo_PracticionnerID = model.Appo_PractionerId,
+                    Appo_PracticionnerID = model.Appo_PractitionerId,
                     Appo_Room = model.Appo_Room,
                 };
                 context.Appointment.Add(appoint);
@@ -1501,7 +1468,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     appoint.Appo_UpdatedBy = model.CreatedBy;
                     appoint.Appo_UpdatedDate = DateTime.Now;
                     appoint.Appo_AgencyID = model.Appo_AgencyID;
-                    appoint.Appo_PracticionnerID = model.Appo_PractionerId;
+                    appoint.Appo_PracticionnerID = model.Appo_PractitionerId;
                     appoint.Appo_Room = model.Appo_Room;
                     context.SaveChanges();
                 }
@@ -1529,8 +1496,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Parameter prm = context.Parameter.Where(ro => ro.Param_Deleted == null && ro.Param_PractitionerID == pratID && ro.Param_Name == name).FirstOrDefault();
-                    return prm;
+                    return context.Parameter.Where(ro => ro.Param_Deleted == null && ro.Param_PractitionerID == pratID && ro.Param_Name == name).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1624,7 +1590,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         #region CONSULTATIONS
 
-        public static List<TeamStatusVM> GetTeamAvailibility(string pratID, string language)
+        public static List<TeamStatusVM> GetTeamAvailability(string pratID, string language)
         {
             List<TeamStatusVM> res = new List<TeamStatusVM>();
             try
@@ -1868,24 +1834,21 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
         public static List<ImpressionConsultationVM> GetConsultationsFrom(DateTime fromDate)
         {
+            List<ImpressionConsultationVM> res = new List<ImpressionConsultationVM>();
+            try
             {
-                List<ImpressionConsultationVM> res = new List<ImpressionConsultationVM>();
-                try
+                using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    using (Podosat7Entities context = new Podosat7Entities())
-                    {
-                        DateTime toDate = DateTime.Now.AddHours(1);
-                        res = context.VAppointment.Where(ro => ro.Appo_Duration != null && ro.Appo_StartDate != null && ro.Appo_StartDate >= fromDate && ro.Appo_StartDate < toDate).OrderBy(ro => ro.Appo_StartDate).Select(ro => new ImpressionConsultationVM { AppointmentID = ro.Appo_ID, PatientID = ro.Appo_PatientID, Start = ro.Appo_StartDate.Value, Duration = ro.Appo_Duration.Value, Patient = ro.Pati_FullName, BirthDate = ro.Pati_BirthDate }).ToList();
-                    }
-
+                    DateTime toDate = DateTime.Now.AddHours(1);
+                    res = context.VAppointment.Where(ro => ro.Appo_Duration != null && ro.Appo_StartDate != null && ro.Appo_StartDate >= fromDate && ro.Appo_StartDate < toDate).OrderBy(ro => ro.Appo_StartDate).Select(ro => new ImpressionConsultationVM { AppointmentID = ro.Appo_ID, PatientID = ro.Appo_PatientID, Start = ro.Appo_StartDate.Value, Duration = ro.Appo_Duration.Value, Patient = ro.Pati_FullName, BirthDate = ro.Pati_BirthDate }).ToList();
                 }
-                catch (Exception ex)
-                {
-                    ex.ParseError("GetConsultationsFrom", true);
-                }
-                return res;
 
             }
+            catch (Exception ex)
+            {
+                ex.ParseError("GetConsultationsFrom", true);
+            }
+            return res;
         }
 
         public static List<InterrogatoryHeader> GetInterrogatoryFields(string agencyID)
@@ -1898,13 +1861,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static PrescriptionHeader GetPrescriptionHeaderByID(string id)
         {
-            PrescriptionHeader m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.PrescriptionHeader.Where(ro => ro.Prhe_ID == id).FirstOrDefault();
-                    return m_result;
+                    return context.PrescriptionHeader.Where(ro => ro.Prhe_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -1941,13 +1902,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<PrescriptionLine> GetPrescriptionLines(string headerID)
         {
-            List<PrescriptionLine> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.PrescriptionLine.Where(ro => ro.Prli_HeaderID == headerID).OrderBy(ro => ro.Prli_Order).ToList();
-                    return m_result;
+                    return context.PrescriptionLine.Where(ro => ro.Prli_HeaderID == headerID).OrderBy(ro => ro.Prli_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -1959,13 +1918,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<PrescriptionHeader> GetPrescriptionHeaders(string agencyCode)
         {
-            List<PrescriptionHeader> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyCode).OrderBy(ro => ro.Prhe_Order).ToList();
-                    return m_result;
+                    return context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyCode).OrderBy(ro => ro.Prhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2037,8 +1994,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    int prescriptionsCount = context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appoID).Count();
-                    return prescriptionsCount.ToString();
+                    return context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appoID).Count().ToString();
                 }
             }
             catch (Exception ex)
@@ -2128,8 +2084,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    List<Appointment> res = context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
-                    return res;
+                    return context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
                 }
             }
             catch (Exception ex)
@@ -2141,13 +2096,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static InterrogatoryHeader GetInterrogatoryHeaderByID(string id)
         {
-            InterrogatoryHeader m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.InterrogatoryHeader.Where(ro => ro.Inhe_ID == id).FirstOrDefault();
-                    return m_result;
+                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2159,13 +2112,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static Interrogatory GetInterrogatory(string appointmentID, string headerID)
         {
-            Interrogatory m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appointmentID && ro.Inter_HeaderID == headerID).FirstOrDefault();
-                    return m_result;
+                    return context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appointmentID && ro.Inter_HeaderID == headerID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2177,13 +2128,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<InterrogatoryHeader> GetInterrogatoryHeaders(string agencyCode)
         {
-            List<InterrogatoryHeader> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyCode).OrderBy(ro => ro.Inhe_Order).ToList();
-                    return m_result;
+                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyCode).OrderBy(ro => ro.Inhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2195,13 +2144,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<InterrogatoryChild> GetInterrogatoryChildren(string headerID)
         {
-            List<InterrogatoryChild> m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.InterrogatoryChild.Where(ro => ro.Inch_HeaderID == headerID).OrderBy(ro => ro.Inch_Order).ToList();
-                    return m_result;
+                    return context.InterrogatoryChild.Where(ro => ro.Inch_HeaderID == headerID).OrderBy(ro => ro.Inch_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2253,13 +2200,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static Interrogatory GetInterrogatoryByID(string id)
         {
-            Interrogatory m_result;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_result = context.Interrogatory.Where(ro => ro.Inter_ID == id).FirstOrDefault();
-                    return m_result;
+                    return context.Interrogatory.Where(ro => ro.Inter_ID == id).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2305,15 +2250,14 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static List<Appointment> GetAppointmensOfPatient(string patientID, string currentAppointmentID)
+        public static List<Appointment> GetAppointmentsOfPatient(string patientID, string currentAppointmentID)
         {
             List<Appointment> empty = new List<Appointment>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<Appointment> existing = context.Appointment.Where(ro => ro.Appo_Deleted == null && ro.Appo_PatientID == patientID && ro.Appo_ID != currentAppointmentID).OrderBy(ro => ro.Appo_StartDate).ToList();
-                    return existing;
+                    return context.Appointment.Where(ro => ro.Appo_Deleted == null && ro.Appo_PatientID == patientID && ro.Appo_ID != currentAppointmentID).OrderBy(ro => ro.Appo_StartDate).ToList();
                 }
             }
             catch (Exception ex)
@@ -2329,8 +2273,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    int prescriptionsCount = context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appoID).Count();
-                    return prescriptionsCount.ToString();
+                    return context.Interrogatory.Where(ro => ro.Inter_AppointmentID == appoID).Count().ToString();
                 }
             }
             catch (Exception ex)
@@ -2364,7 +2307,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static void CloneInterrogatorries(string appointmentID, string mainAppointmentID, string pracID)
+        public static void CloneInterrogatories(string appointmentID, string mainAppointmentID, string pracID)
         {
             try
             {
@@ -2482,13 +2425,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Acte> GetActeList()
         {
-            List<Acte> res;
             try
             {
                 using (Podosat7Entities ctx = new Podosat7Entities())
                 {
-                    res = ctx.Acte.Where(ro => ro.Acte_Deleted == null).OrderBy(ro => ro.Acte_Description).ToList();
-                    return res;
+                    return ctx.Acte.Where(ro => ro.Acte_Deleted == null).OrderBy(ro => ro.Acte_Description).ToList();
                 }
             }
             catch (Exception ex)
@@ -2590,13 +2531,11 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Payments> GetPaymentsOfAppointment(string appo_ID)
         {
-            List<Payments> m_payments;
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    m_payments = context.Payments.Where(ro => ro.Paym_AppointmentID == appo_ID).OrderBy(ro => ro.Paym_Date).ToList();
-                    return m_payments;
+                    return context.Payments.Where(ro => ro.Paym_AppointmentID == appo_ID).OrderBy(ro => ro.Paym_Date).ToList();
                 }
             }
             catch (Exception ex)
@@ -2606,13 +2545,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static bool DeletePayment(string Paym_ID)
+        public static bool DeletePayment(string paym_ID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Payments p = context.Payments.Where(ro => ro.Paym_ID == Paym_ID).FirstOrDefault();
+                    Payments p = context.Payments.Where(ro => ro.Paym_ID == paym_ID).FirstOrDefault();
                     context.Payments.Remove(p);
                     context.SaveChanges();
                     // The act lines take back the method of the latest remaining payment, or none.
@@ -2687,14 +2626,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         #endregion
 
 
-        public static Reminder getReminderOfAppointment(string appo_ID)
+        public static Reminder GetReminderOfAppointment(string appo_ID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Reminder rem = context.Reminder.Where(ro => ro.Remi_Deleted == null && ro.Remi_AppointmentID == appo_ID).FirstOrDefault();
-                    return rem;
+                    return context.Reminder.Where(ro => ro.Remi_Deleted == null && ro.Remi_AppointmentID == appo_ID).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -2717,7 +2655,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                     List< AgeStatisticsObject> ages = context.Database.SqlQuery<AgeStatisticsObject>(sql).ToList();
                     foreach (AgeStatisticsObject age in ages)
                     {
-                        res.Add(new KeyValuePair<int, int>(age.Quantity, Convert.ToInt32(age.Display)));
+                        res.Add(new KeyValuePair<int, int>(age.Quantity, age.Display));
                     }
                 }
                 List<ChartObject> result = new List<ChartObject>();
@@ -2731,30 +2669,30 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 result.Add(new ChartObject { Text = "71-80", Value = 0 });
                 result.Add(new ChartObject { Text = "81-90", Value = 0 });
                 result.Add(new ChartObject { Text = ">91", Value = 0 });
-                foreach (KeyValuePair<int, int> page in res)
+                foreach (KeyValuePair<int, int> ageCount in res)
                 {
-                    if (page.Value <= 10)
-                        result[0].Value += page.Key;
-                    else if (page.Value > 10 && page.Value <= 20)
-                        result[1].Value += page.Key;
-                    else if (page.Value > 20 && page.Value <= 30)
-                        result[2].Value += page.Key;
-                    else if (page.Value > 30 && page.Value <= 40)
-                        result[3].Value += page.Key;
-                    else if (page.Value > 40 && page.Value <= 50)
-                        result[4].Value += page.Key;
-                    else if (page.Value > 50 && page.Value <= 60)
-                        result[5].Value += page.Key;
-                    else if (page.Value > 60 && page.Value <= 70)
-                        result[6].Value += page.Key;
-                    else if (page.Value > 70 && page.Value <= 80)
-                        result[7].Value += page.Key;
-                    else if (page.Value > 80 && page.Value <= 90)
-                        result[8].Value += page.Key;
-                    else if (page.Value > 90)
-                        result[9].Value += page.Key;
+                    if (ageCount.Value <= 10)
+                        result[0].Value += ageCount.Key;
+                    else if (ageCount.Value > 10 && ageCount.Value <= 20)
+                        result[1].Value += ageCount.Key;
+                    else if (ageCount.Value > 20 && ageCount.Value <= 30)
+                        result[2].Value += ageCount.Key;
+                    else if (ageCount.Value > 30 && ageCount.Value <= 40)
+                        result[3].Value += ageCount.Key;
+                    else if (ageCount.Value > 40 && ageCount.Value <= 50)
+                        result[4].Value += ageCount.Key;
+                    else if (ageCount.Value > 50 && ageCount.Value <= 60)
+                        result[5].Value += ageCount.Key;
+                    else if (ageCount.Value > 60 && ageCount.Value <= 70)
+                        result[6].Value += ageCount.Key;
+                    else if (ageCount.Value > 70 && ageCount.Value <= 80)
+                        result[7].Value += ageCount.Key;
+                    else if (ageCount.Value > 80 && ageCount.Value <= 90)
+                        result[8].Value += ageCount.Key;
+                    else if (ageCount.Value > 90)
+                        result[9].Value += ageCount.Key;
                     else
-                        result[11].Value += page.Key;
+                        result[11].Value += ageCount.Key;
                 }
                 foreach (ChartObject item in result)
                 {
@@ -2853,7 +2791,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             return results;
         }
 
-        public static List<ChartObject> ReturnByPathlogy(string language)
+        public static List<ChartObject> ReturnByPathology(string language)
         {
             using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> pairs = new List<KeyValuePair<int, string>>();
@@ -2945,16 +2883,16 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
 
 
-        public static List<ChartObject> ReturnConsultations(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> motifs)
+        public static List<ChartObject> ReturnConsultations(string language, DateTime? startDate, DateTime? endDate, List<string> practitioners, List<string> motifs)
         {
             using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             string consultation = GetCaptionByFamilyAndCode(language, "statistics", "consultations");
             string prac = GetCaptionByFamilyAndCode(language, "statistics", "by");
             StringBuilder sbPrac = new StringBuilder();
-            if (practitions.Count > 0)
+            if (practitioners.Count > 0)
             {
-                foreach (string item in practitions)
+                foreach (string item in practitioners)
                 {
                     if (sbPrac.Length == 0)
                         sbPrac.Append("'" + EscapeSql(item) + "'");
@@ -2979,7 +2917,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
                 (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sb + ")" : " ") +
-                (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
+                (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(realSql).ToList();
@@ -3001,14 +2939,14 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
         }
 
 
-        public static List<ChartObject> ReturnRecetteStat(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> modes)
+        public static List<ChartObject> ReturnRecetteStat(string language, DateTime? startDate, DateTime? endDate, List<string> practitioners, List<string> modes)
         {
             using Podosat7Entities context = new Podosat7Entities();
             List<KeyValuePair<int, string>> data = new List<KeyValuePair<int, string>>();
             StringBuilder sbPrac = new StringBuilder();
-            if (practitions.Count > 0)
+            if (practitioners.Count > 0)
             {
-                foreach (string item in practitions)
+                foreach (string item in practitioners)
                 {
                     if (sbPrac.Length == 0)
                         sbPrac.Append("'" + EscapeSql(item) + "'");
@@ -3032,7 +2970,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 (startDate.HasValue ? "AND AppointmentDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND AppointmentDate <= '{1}' " : " ") +
                 (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sb + ")" : " ") +
-                (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
+                (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
             List<ChartItem> res = context.Database.SqlQuery<ChartItem>(realSql).ToList();
@@ -3053,15 +2991,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             return results;
         }
 
-        public static List<ActeListVM> ReturnRecetteList(string language, DateTime? startDate, DateTime? endDate, List<string> practitions, List<string> modes)
+        public static List<ActeListVM> ReturnRecetteList(string language, DateTime? startDate, DateTime? endDate, List<string> practitioners, List<string> modes)
         {
             List<ActeListVM> results = new List<ActeListVM>();
             try
             {
                 StringBuilder sbPrac = new StringBuilder();
-                if (practitions.Count > 0)
+                if (practitioners.Count > 0)
                 {
-                    foreach (string item in practitions)
+                    foreach (string item in practitioners)
                     {
                         if (sbPrac.Length == 0)
                             sbPrac.Append("'" + EscapeSql(item) + "'");
@@ -3099,7 +3037,7 @@ WHERE Appo_ID IS NOT NULL AND Acde_Deleted IS NULL " +
                     (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                     (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
                     (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sb + ")" : " ") +
-                    (practitions.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
+                    (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
                     string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
                     results = context.Database.SqlQuery<ActeListVM>(realSql).ToList();
                 }
