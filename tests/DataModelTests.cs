@@ -10,7 +10,7 @@ using Xunit;
 namespace PodosatTests
 {
     /// <summary>
-    /// The embedded model (001 Podosat7Model.edmx) against the entity classes and the schema script.
+    /// The embedded model (P7DataCenter Podosat7Model.edmx) against the entity classes and the schema script.
     /// No server is needed: EF builds the SQL of a query without running it.
     /// </summary>
     public class DataModelTests

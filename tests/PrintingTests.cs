@@ -5,7 +5,7 @@ using Xunit;
 namespace PodosatTests
 {
     /// <summary>
-    /// Letter designer (008): the file extension chooses the format a letter is opened and saved in.
+    /// Letter designer (SelsaTo): the file extension chooses the format a letter is opened and saved in.
     /// </summary>
     public class PrintingTests
     {
