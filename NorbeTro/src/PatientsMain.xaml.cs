@@ -139,20 +139,20 @@ namespace NorbeTro
                 // The where clause parses as (city match) || birth date || full name || reverse
                 // name, so a null City_Name only skips the city test. BirthDateString and the name
                 // properties are never null.
-                List<PatientVM> tempLisrt = (from ro in this.PatientList
+                List<PatientVM> foundPatients = (from ro in this.PatientList
                                      where ro.City_Name != null && ro.City_Name.ToLower().Contains(searchText) ||
                                      ro.BirthDateString.Contains(searchText) || ro.FullName.ToLower().Contains(searchText) ||
                                      ro.ReverseFullName.ToLower().Contains(searchText)
                                      select ro).ToList();
 
-                this.grdPatients.ItemsSource = tempLisrt;
-                if (Tools.CurrentPatient != null && tempLisrt.Any(ro => ro.Pati_ID == Tools.CurrentPatient.Pati_ID))
+                this.grdPatients.ItemsSource = foundPatients;
+                if (Tools.CurrentPatient != null && foundPatients.Any(ro => ro.Pati_ID == Tools.CurrentPatient.Pati_ID))
                 {
                     // Scrolling to the last row and forcing a layout pass before selecting brings
                     // the selected row into view when it lies further down the list.
                     this.grdPatients.ScrollIntoView(this.grdPatients.Items[this.grdPatients.Items.Count - 1]);
                     this.grdPatients.UpdateLayout();
-                    this.grdPatients.SelectedItem = tempLisrt.First(ro => ro.Pati_ID == Tools.CurrentPatient.Pati_ID);
+                    this.grdPatients.SelectedItem = foundPatients.First(ro => ro.Pati_ID == Tools.CurrentPatient.Pati_ID);
                     if (this.grdPatients.SelectedItem != null)
                         this.grdPatients.ScrollIntoView(this.grdPatients.SelectedItem);
                     this.grdPatients.UpdateLayout();
