@@ -239,8 +239,8 @@ namespace NorbeTro
         private void btnEdit_Click(object sender, RoutedEventArgs e)
         {
             ((PatientsMain)Tools.MainWindow).ActiveMode = PatientsMain.Mode.Edit;
-            Patient temp = PodosatDataProvider.GetPatientByID(CurrentPatient.Pati_ID);
-            ((Grid)Parent).Children.Add(new PatientEdit(temp, tcTabs.SelectedIndex));
+            Patient patient = PodosatDataProvider.GetPatientByID(CurrentPatient.Pati_ID);
+            ((Grid)Parent).Children.Add(new PatientEdit(patient, tcTabs.SelectedIndex));
             ((Grid)Parent).Children.Remove(this);
         }
               
@@ -257,16 +257,16 @@ namespace NorbeTro
         {
             // The "as" cast gives null when the last child is not a PatientReminderEdit, and the
             // next line then throws.
-            PatientReminderEdit temp = grdNewReminder.Children[grdNewReminder.Children.Count - 1] as PatientReminderEdit;
-            if (temp.CanSaveReminder())
+            PatientReminderEdit reminderEdit = grdNewReminder.Children[grdNewReminder.Children.Count - 1] as PatientReminderEdit;
+            if (reminderEdit.CanSaveReminder())
             {
-                Reminder tempReminder = temp.CurrentReminder;
+                Reminder reminder = reminderEdit.CurrentReminder;
                 grdNewReminder.Visibility = Visibility.Hidden;
-                grdNewReminder.Children.Remove(temp);
+                grdNewReminder.Children.Remove(reminderEdit);
                 // The reminder view is added to the list before the reminder is stored. If storing
                 // throws, the view still stays on screen.
-                spReminders.Children.Add(new PatientReminderView(tempReminder, CurrentPatient.Pati_ID));
-                PodosatDataProvider.AddReminderToPatient(tempReminder, CurrentPatient.Pati_ID, Tools.CurrentPrat.Prac_ID);
+                spReminders.Children.Add(new PatientReminderView(reminder, CurrentPatient.Pati_ID));
+                PodosatDataProvider.AddReminderToPatient(reminder, CurrentPatient.Pati_ID, Tools.CurrentPrat.Prac_ID);
             }
         }
 
