@@ -389,7 +389,7 @@ namespace NorbeTro
         {
             grdNewReminder.Visibility = Visibility.Visible;
             // The bottom margin keeps the Cancel/Validate buttons uncovered.
-            grdNewReminder.Children.Add(new PatientReminderEdit((string)null) { Margin = new Thickness(0, 0, 0, 45) });
+            grdNewReminder.Children.Add(new PatientReminderEdit(null) { Margin = new Thickness(0, 0, 0, 45) });
         }
 
         private void btnValidate_Click(object sender, RoutedEventArgs e)
@@ -418,7 +418,7 @@ namespace NorbeTro
         {
             // Events added here are persisted only when the patient is saved, and only if their
             // CurrentEvent is not null.
-            lbxEvents.Items.Add(new PatientEvent((string)null, false));
+            lbxEvents.Items.Add(new PatientEvent(null, false));
         }
 
         private void grdAnamnesis_Loaded(object sender, RoutedEventArgs e)
