@@ -332,8 +332,7 @@ namespace NorbeTro
 
                 if (txtPostCode.Text.Length > 2)
                 {
-                    List<P7DataCenter.CustomClasses.CustomItem> results = new List<P7DataCenter.CustomClasses.CustomItem>();
-                    results = PodosatDataProvider.GetCitiesByPostcode(txtPostCode.Text);
+                    List<P7DataCenter.CustomClasses.CustomItem> results = PodosatDataProvider.GetCitiesByPostcode(txtPostCode.Text);
 
                     cmbCity.ItemsSource = results;
                     cmbCity.IsDropDownOpen = true;
