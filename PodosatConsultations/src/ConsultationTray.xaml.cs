@@ -168,9 +168,9 @@ namespace PodosatConsultations
         private void Hi_Opened(object sender)
         {
             HistoryItem hi = sender as HistoryItem;
-            HistoryPresenter hp = new HistoryPresenter(hi.CurrentAppointment.Appo_ID);
-            hp.NeedsRefresh += (s) => LoadInterrogatories();
-            spHistory.Children.Insert(spHistory.Children.IndexOf(hi), hp);
+            HistoryPresenter presenter = new HistoryPresenter(hi.CurrentAppointment.Appo_ID);
+            presenter.NeedsRefresh += (s) => LoadInterrogatories();
+            spHistory.Children.Insert(spHistory.Children.IndexOf(hi), presenter);
             spHistory.Children.Remove(hi);
         }
 
@@ -215,9 +215,9 @@ namespace PodosatConsultations
         private void Phi_Opened(object sender)
         {
             PrescriptionHistoryItem phi = sender as PrescriptionHistoryItem;
-            PrescriptionHistoryPresenter php = new PrescriptionHistoryPresenter(phi.CurrentAppointment.Appo_ID);
-            php.NeedsRefresh += (s) => LoadPrescriptions();
-            spPrescriptionHistory.Children.Insert(spPrescriptionHistory.Children.IndexOf(phi), php);
+            PrescriptionHistoryPresenter presenter = new PrescriptionHistoryPresenter(phi.CurrentAppointment.Appo_ID);
+            presenter.NeedsRefresh += (s) => LoadPrescriptions();
+            spPrescriptionHistory.Children.Insert(spPrescriptionHistory.Children.IndexOf(phi), presenter);
             spPrescriptionHistory.Children.Remove(phi);
         }
 
