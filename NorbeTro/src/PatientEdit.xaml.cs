@@ -212,7 +212,7 @@ namespace NorbeTro
             txtContre.Text = CurrentPatient.Pati_Contrindications;
             txtMemoAnamnesis.Text = CurrentPatient.Pati_AnamnesisMemo;
 
-            // Selecting the prescriber raises cmbPrescriptor_SelectionChanged, which shows its card.
+            // Selecting the prescriber raises cmbPrescriber_SelectionChanged, which shows its card.
             if (!string.IsNullOrEmpty(CurrentPatient.Pati_PrescriberID))
             {
                 foreach (P7DataCenter.CustomClasses.CustomItem item in cmbPrescriber.Items)
@@ -436,7 +436,7 @@ namespace NorbeTro
                 wpPathologies.Width = grdMain.ActualWidth - 100;
         }
 
-        private void cmbPrescriptor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void cmbPrescriber_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             grdPrescriptorContainer.Children.Clear();
             // Index 0 counts as no prescriber, so the container is left empty.
