@@ -212,7 +212,7 @@ namespace NorbeTro
             txtContre.Text = CurrentPatient.Pati_Contrindications;
             txtMemoAnamnesis.Text = CurrentPatient.Pati_AnamnesisMemo;
 
-            // Selecting the prescriber raises cmbPrescriptor_SelectionChanged, which shows its card.
+            // Selecting the prescriber raises cmbPrescriber_SelectionChanged, which shows its card.
             if (!string.IsNullOrEmpty(CurrentPatient.Pati_PrescriberID))
             {
                 foreach (P7DataCenter.CustomClasses.CustomItem item in cmbPrescriber.Items)
@@ -332,8 +332,7 @@ namespace NorbeTro
 
                 if (txtPostCode.Text.Length > 2)
                 {
-                    List<P7DataCenter.CustomClasses.CustomItem> results = new List<P7DataCenter.CustomClasses.CustomItem>();
-                    results = PodosatDataProvider.GetCitiesByPostcode(txtPostCode.Text);
+                    List<P7DataCenter.CustomClasses.CustomItem> results = PodosatDataProvider.GetCitiesByPostcode(txtPostCode.Text);
 
                     cmbCity.ItemsSource = results;
                     cmbCity.IsDropDownOpen = true;
@@ -389,7 +388,7 @@ namespace NorbeTro
         {
             grdNewReminder.Visibility = Visibility.Visible;
             // The bottom margin keeps the Cancel/Validate buttons uncovered.
-            grdNewReminder.Children.Add(new PatientReminderEdit((string)null) { Margin = new Thickness(0, 0, 0, 45) });
+            grdNewReminder.Children.Add(new PatientReminderEdit(null) { Margin = new Thickness(0, 0, 0, 45) });
         }
 
         private void btnValidate_Click(object sender, RoutedEventArgs e)
@@ -418,7 +417,7 @@ namespace NorbeTro
         {
             // Events added here are persisted only when the patient is saved, and only if their
             // CurrentEvent is not null.
-            lbxEvents.Items.Add(new PatientEvent((string)null, false));
+            lbxEvents.Items.Add(new PatientEvent(null, false));
         }
 
         private void grdAnamnesis_Loaded(object sender, RoutedEventArgs e)
@@ -437,7 +436,7 @@ namespace NorbeTro
                 wpPathologies.Width = grdMain.ActualWidth - 100;
         }
 
-        private void cmbPrescriptor_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        private void cmbPrescriber_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             grdPrescriptorContainer.Children.Clear();
             // Index 0 counts as no prescriber, so the container is left empty.
