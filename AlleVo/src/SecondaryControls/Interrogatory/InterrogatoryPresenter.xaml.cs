@@ -35,14 +35,14 @@ namespace AlleVo.SecondaryControls.Interrogatory
 
             List<InterrogatoryHeader> headers = PodosatDataProvider.GetInterrogatoryHeaders(Tools.CurrentPrat.Prac_AgencyID);
             // First throws if the header is not among the agency's headers.
-            InterrogatoryHeader inhe = headers.First(ro => ro.Inhe_ID == CurrentHeader.Inhe_ID);
+            InterrogatoryHeader header = headers.First(ro => ro.Inhe_ID == CurrentHeader.Inhe_ID);
 
             string color = "DodgerBlue";
             // Headers beyond the palette fall back to DodgerBlue; with 5 static colours, the sixth
             // header (index 5) gets DodgerBlue.
-            if (headers.IndexOf(inhe) < Tools.StaticColors.Count)
+            if (headers.IndexOf(header) < Tools.StaticColors.Count)
             {
-                color = Tools.StaticColors[headers.IndexOf(inhe)];
+                color = Tools.StaticColors[headers.IndexOf(header)];
             }
 
             brdBorder.BorderBrush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color));
