@@ -335,16 +335,16 @@ namespace AlleVo.SecondaryControls.Mail
         #region Attachments
         private void imgAddAttachment_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            Microsoft.Win32.OpenFileDialog diag = new Microsoft.Win32.OpenFileDialog();
-            diag.Multiselect = true;
+            Microsoft.Win32.OpenFileDialog openDialog = new Microsoft.Win32.OpenFileDialog();
+            openDialog.Multiselect = true;
              // The dialog result is ignored. After a cancel, FileNames is empty, so nothing is
              // added.
-             diag.ShowDialog();
+             openDialog.ShowDialog();
             try
             {
-                if(diag.FileNames.Length>0)
+                if(openDialog.FileNames.Length>0)
                 {
-                    foreach (var item in diag.FileNames)
+                    foreach (var item in openDialog.FileNames)
                     {
                         AddAttachment(item);
                     }

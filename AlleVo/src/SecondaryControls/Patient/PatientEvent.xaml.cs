@@ -213,18 +213,18 @@ namespace AlleVo.SecondaryControls.Patient
         {
             try
             {
-                OpenFileDialog openf = new OpenFileDialog();
+                OpenFileDialog openDialog = new OpenFileDialog();
 
-                openf.Title = "Podosat 7";
-                openf.Multiselect = true;
+                openDialog.Title = "Podosat 7";
+                openDialog.Multiselect = true;
 
-                openf.ShowDialog();
+                openDialog.ShowDialog();
                 // FileNames is empty when the dialog is cancelled, so nothing is added. Each file is
                 // copied at once into the event's folder of the patient.
-                if (openf.FileNames.Length > 0)
+                if (openDialog.FileNames.Length > 0)
                 {
                     Directory.CreateDirectory(DocumentFolder);
-                    foreach (string fileName in openf.FileNames)
+                    foreach (string fileName in openDialog.FileNames)
                     {
                         NewDocumentList.Add(fileName);
                         File.Copy(fileName, Path.Combine(DocumentFolder, Path.GetFileName(fileName)), true);
