@@ -55,11 +55,9 @@ namespace AlleVo.SecondaryControls.Agenda
             // The tick stops the timer first so one pause in typing gives exactly one search.
             Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() =>
             {
-                {
-                    timer.Stop();
-                    prgWait.Visibility = Visibility.Hidden;
-                    StartSearch();
-                }
+                timer.Stop();
+                prgWait.Visibility = Visibility.Hidden;
+                StartSearch();
             }));
         }
         public delegate void RefreshNeededEventHandler(object sender);
