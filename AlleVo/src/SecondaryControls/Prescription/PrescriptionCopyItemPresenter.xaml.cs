@@ -14,18 +14,18 @@ namespace AlleVo.SecondaryControls.Prescription
 	public partial class PrescriptionCopyItemPresenter : UserControl
 	{
 		public PrescriptionHeader CurrentHeader { get; set; }
-		public Prescriptions CurrentPrescriptions{ get; set; }
+		public Prescriptions CurrentPrescription{ get; set; }
 
 		public delegate void NeedsRefreshEventHandler(object sender);
 		public event NeedsRefreshEventHandler NeedsRefresh;
 		/// <summary>
 		/// The header is resolved once from the prescription's header ID.
 		/// </summary>
-		public PrescriptionCopyItemPresenter(Prescriptions pres)
+		public PrescriptionCopyItemPresenter(Prescriptions prescription)
 		{
 			this.InitializeComponent();
-			CurrentPrescriptions = pres;
-			CurrentHeader = P7DataCenter.PodosatDataProvider.GetPrescriptionHeaderByID(CurrentPrescriptions.Pres_HeaderID);
+			CurrentPrescription = prescription;
+			CurrentHeader = P7DataCenter.PodosatDataProvider.GetPrescriptionHeaderByID(CurrentPrescription.Pres_HeaderID);
 		}
 
 		private void btnClose_Click(object sender, RoutedEventArgs e)
@@ -39,7 +39,7 @@ namespace AlleVo.SecondaryControls.Prescription
 		/// </summary>
 		private void btnClone_Click(object sender, RoutedEventArgs e)
 		{
-			P7DataCenter.PodosatDataProvider.ClonePrescriptionLine(CurrentPrescriptions, Tools.CurrentAppointment.Appo_ID, Tools.CurrentPrat.Prac_ID);
+			P7DataCenter.PodosatDataProvider.ClonePrescriptionLine(CurrentPrescription, Tools.CurrentAppointment.Appo_ID, Tools.CurrentPrat.Prac_ID);
 			btnClose_Click(btnClose, null);
 			if (NeedsRefresh != null)
 				NeedsRefresh(this);
@@ -56,7 +56,7 @@ namespace AlleVo.SecondaryControls.Prescription
 		private void UserControl_Loaded(object sender, RoutedEventArgs e)
 		{
 			tbHeader.Text = CurrentHeader.Prhe_Display.ToUpper();
-			tbDisplay.Text = CurrentPrescriptions.Prit_Posology;
+			tbDisplay.Text = CurrentPrescription.Prit_Posology;
 			// The border colour follows the header's position in the agency list. Position 2 takes
 			// StaticColors[2], and positions past the palette fall back to DodgerBlue.
 			List<PrescriptionHeader> prescriptionHeaders = PodosatDataProvider.GetPrescriptionHeaders(Tools.CurrentPrat.Prac_AgencyID);
