@@ -679,8 +679,8 @@ namespace P7DataCenter
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Reminder completeReminderObject = context.Reminder.Where(ro => ro.Remi_ID == reminderObj.Remi_ID).FirstOrDefault();
-                    if (completeReminderObject == null)
+                    Reminder dbReminder = context.Reminder.Where(ro => ro.Remi_ID == reminderObj.Remi_ID).FirstOrDefault();
+                    if (dbReminder == null)
                         context.Reminder.Add(new Reminder
                         {
                             Remi_CreatedBy = userID,
@@ -693,11 +693,11 @@ namespace P7DataCenter
                         });
                     else
                     {
-                        completeReminderObject.Remi_UpdatedBy = userID;
-                        completeReminderObject.Remi_UpdatedDate = DateTime.Now;
-                        completeReminderObject.Remi_Date = reminderObj.Remi_Date;
-                        completeReminderObject.Remi_Message = reminderObj.Remi_Message;
-                        completeReminderObject.Remi_PractitionerID = reminderObj.Remi_PractitionerID;
+                        dbReminder.Remi_UpdatedBy = userID;
+                        dbReminder.Remi_UpdatedDate = DateTime.Now;
+                        dbReminder.Remi_Date = reminderObj.Remi_Date;
+                        dbReminder.Remi_Message = reminderObj.Remi_Message;
+                        dbReminder.Remi_PractitionerID = reminderObj.Remi_PractitionerID;
                     }
                     context.SaveChanges();
 
@@ -2065,8 +2065,8 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<Prescriptions> rem = context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appo_ID).ToList();
-                    context.Prescriptions.RemoveRange(rem);
+                    List<Prescriptions> prescriptions = context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appo_ID).ToList();
+                    context.Prescriptions.RemoveRange(prescriptions);
                     context.SaveChanges();
                 }
             }
@@ -2084,7 +2084,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    return context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
+                    return context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (appointment, pres) => new { appointment, pres }).Where(ro => ro.appointment.Appo_Deleted == null && ro.appointment.Appo_PatientID == patientID && ro.appointment.Appo_ID != currentAppointmentID).Select(ro => ro.appointment).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
                 }
             }
             catch (Exception ex)
@@ -2340,8 +2340,8 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<Interrogatory> rem = context.Interrogatory.Where(ro => ro.Inter_Deleted == null && ro.Inter_AppointmentID == appo_ID).ToList();
-                    context.Interrogatory.RemoveRange(rem);
+                    List<Interrogatory> interrogatories = context.Interrogatory.Where(ro => ro.Inter_Deleted == null && ro.Inter_AppointmentID == appo_ID).ToList();
+                    context.Interrogatory.RemoveRange(interrogatories);
                     context.SaveChanges();
                 }
             }
