@@ -1916,13 +1916,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static List<PrescriptionHeader> GetPrescriptionHeaders(string agencyCode)
+        public static List<PrescriptionHeader> GetPrescriptionHeaders(string agencyID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    return context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyCode).OrderBy(ro => ro.Prhe_Order).ToList();
+                    return context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyID).OrderBy(ro => ro.Prhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2126,13 +2126,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static List<InterrogatoryHeader> GetInterrogatoryHeaders(string agencyCode)
+        public static List<InterrogatoryHeader> GetInterrogatoryHeaders(string agencyID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyCode).OrderBy(ro => ro.Inhe_Order).ToList();
+                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyID).OrderBy(ro => ro.Inhe_Order).ToList();
                 }
             }
             catch (Exception ex)
