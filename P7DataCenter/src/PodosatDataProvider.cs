@@ -2078,7 +2078,6 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Appointment> GetPrescriptionHistory(string patientID, string currentAppointmentID)
         {
-            List<Appointment> empty = new List<Appointment>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -2091,7 +2090,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 ex.ParseError("GetPrescriptionHistory", true);
             }
-            return empty;
+            return new List<Appointment>();
         }
 
         public static InterrogatoryHeader GetInterrogatoryHeaderByID(string id)
@@ -2252,7 +2251,6 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Appointment> GetAppointmentsOfPatient(string patientID, string currentAppointmentID)
         {
-            List<Appointment> empty = new List<Appointment>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -2264,7 +2262,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 ex.ParseError("GetAppointmentsOfPatient", true);
             }
-            return empty;
+            return new List<Appointment>();
         }
 
         public static string GetSymptomesCount(string appoID)
@@ -2353,7 +2351,6 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static string GetExamRemark(string exam, string appointmentID)
         {
-            string res = "";
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -2415,7 +2412,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 ex.ParseError("GetExamenRemark", true);
             }
-            return res;
+            return "";
         }
         #endregion
 
