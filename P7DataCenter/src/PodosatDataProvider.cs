@@ -2897,15 +2897,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         sbPrac.Append(",'" + EscapeSql(item) + "'");
                 }
             }
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sbMotif = new StringBuilder();
             if (motifs.Count > 0)
             {
                 foreach (string item in motifs)
                 {
-                    if (sb.Length == 0)
-                        sb.Append("'" + EscapeSql(item) + "'");
+                    if (sbMotif.Length == 0)
+                        sbMotif.Append("'" + EscapeSql(item) + "'");
                     else
-                        sb.Append(",'" + EscapeSql(item) + "'");
+                        sbMotif.Append(",'" + EscapeSql(item) + "'");
                 }
             }
 
@@ -2913,7 +2913,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             string sql = "SELECT Prac_FullName AS Display, COUNT(Prac_FullName) AS Quantity FROM VAppointment WHERE Appo_ID IS NOT NULL " +
                 (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
-                (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sb + ")" : " ") +
+                (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sbMotif + ")" : " ") +
                 (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
@@ -2951,22 +2951,22 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         sbPrac.Append(",'" + EscapeSql(item) + "'");
                 }
             }
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sbMode = new StringBuilder();
             if (modes.Count > 0)
             {
                 foreach (string item in modes)
                 {
-                    if (sb.Length == 0)
-                        sb.Append("'" + EscapeSql(item) + "'");
+                    if (sbMode.Length == 0)
+                        sbMode.Append("'" + EscapeSql(item) + "'");
                     else
-                        sb.Append(",'" + EscapeSql(item) + "'");
+                        sbMode.Append(",'" + EscapeSql(item) + "'");
                 }
             }
 
             string sql = "SELECT Prac_FullName AS Display, COUNT(Prac_FullName) AS Quantity FROM VActeDetails WHERE ID IS NOT NULL " +
                 (startDate.HasValue ? "AND AppointmentDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND AppointmentDate <= '{1}' " : " ") +
-                (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sb + ")" : " ") +
+                (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sbMode + ")" : " ") +
                 (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
@@ -3004,15 +3004,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                             sbPrac.Append(",'" + EscapeSql(item) + "'");
                     }
                 }
-                StringBuilder sb = new StringBuilder();
+                StringBuilder sbMode = new StringBuilder();
                 if (modes.Count > 0)
                 {
                     foreach (string item in modes)
                     {
-                        if (sb.Length == 0)
-                            sb.Append("'" + EscapeSql(item) + "'");
+                        if (sbMode.Length == 0)
+                            sbMode.Append("'" + EscapeSql(item) + "'");
                         else
-                            sb.Append(",'" + EscapeSql(item) + "'");
+                            sbMode.Append(",'" + EscapeSql(item) + "'");
                     }
                 }
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -3033,7 +3033,7 @@ LEFT OUTER JOIN CustomCaption AS ccP ON ccP.Capt_Code = Acde_PaymentMode AND ccP
 WHERE Appo_ID IS NOT NULL AND Acde_Deleted IS NULL " +
                     (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                     (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
-                    (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sb + ")" : " ") +
+                    (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sbMode + ")" : " ") +
                     (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
                     string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
                     results = context.Database.SqlQuery<ActeListVM>(realSql).ToList();
