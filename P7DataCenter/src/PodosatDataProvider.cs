@@ -333,7 +333,7 @@ namespace P7DataCenter
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    return context.MailConfiguration.Select(ro => ro).FirstOrDefault();
+                    return context.MailConfiguration.FirstOrDefault();
 
                 }
             }
