@@ -333,7 +333,7 @@ namespace P7DataCenter
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    return context.MailConfiguration.Select(ro => ro).FirstOrDefault();
+                    return context.MailConfiguration.FirstOrDefault();
 
                 }
             }
@@ -679,8 +679,8 @@ namespace P7DataCenter
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    Reminder completeReminderObject = context.Reminder.Where(ro => ro.Remi_ID == reminderObj.Remi_ID).FirstOrDefault();
-                    if (completeReminderObject == null)
+                    Reminder dbReminder = context.Reminder.Where(ro => ro.Remi_ID == reminderObj.Remi_ID).FirstOrDefault();
+                    if (dbReminder == null)
                         context.Reminder.Add(new Reminder
                         {
                             Remi_CreatedBy = userID,
@@ -693,11 +693,11 @@ namespace P7DataCenter
                         });
                     else
                     {
-                        completeReminderObject.Remi_UpdatedBy = userID;
-                        completeReminderObject.Remi_UpdatedDate = DateTime.Now;
-                        completeReminderObject.Remi_Date = reminderObj.Remi_Date;
-                        completeReminderObject.Remi_Message = reminderObj.Remi_Message;
-                        completeReminderObject.Remi_PractitionerID = reminderObj.Remi_PractitionerID;
+                        dbReminder.Remi_UpdatedBy = userID;
+                        dbReminder.Remi_UpdatedDate = DateTime.Now;
+                        dbReminder.Remi_Date = reminderObj.Remi_Date;
+                        dbReminder.Remi_Message = reminderObj.Remi_Message;
+                        dbReminder.Remi_PractitionerID = reminderObj.Remi_PractitionerID;
                     }
                     context.SaveChanges();
 
@@ -1916,13 +1916,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static List<PrescriptionHeader> GetPrescriptionHeaders(string agencyCode)
+        public static List<PrescriptionHeader> GetPrescriptionHeaders(string agencyID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    return context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyCode).OrderBy(ro => ro.Prhe_Order).ToList();
+                    return context.PrescriptionHeader.Where(ro => ro.Prhe_AgencyID == agencyID).OrderBy(ro => ro.Prhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2065,8 +2065,8 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<Prescriptions> rem = context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appo_ID).ToList();
-                    context.Prescriptions.RemoveRange(rem);
+                    List<Prescriptions> prescriptions = context.Prescriptions.Where(ro => ro.Pres_AppointmentID == appo_ID).ToList();
+                    context.Prescriptions.RemoveRange(prescriptions);
                     context.SaveChanges();
                 }
             }
@@ -2078,20 +2078,19 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Appointment> GetPrescriptionHistory(string patientID, string currentAppointmentID)
         {
-            List<Appointment> empty = new List<Appointment>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
 
-                    return context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (ro, pres) => new { ro, pres }).Where(ro => ro.ro.Appo_Deleted == null && ro.ro.Appo_PatientID == patientID && ro.ro.Appo_ID != currentAppointmentID).Select(ro => ro.ro).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
+                    return context.Appointment.Join(context.Prescriptions, ro => ro.Appo_ID, pres => pres.Pres_AppointmentID, (appointment, pres) => new { appointment, pres }).Where(ro => ro.appointment.Appo_Deleted == null && ro.appointment.Appo_PatientID == patientID && ro.appointment.Appo_ID != currentAppointmentID).Select(ro => ro.appointment).Distinct().OrderBy(ro => ro.Appo_StartDate).ToList();
                 }
             }
             catch (Exception ex)
             {
                 ex.ParseError("GetPrescriptionHistory", true);
             }
-            return empty;
+            return new List<Appointment>();
         }
 
         public static InterrogatoryHeader GetInterrogatoryHeaderByID(string id)
@@ -2126,13 +2125,13 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             }
         }
 
-        public static List<InterrogatoryHeader> GetInterrogatoryHeaders(string agencyCode)
+        public static List<InterrogatoryHeader> GetInterrogatoryHeaders(string agencyID)
         {
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyCode).OrderBy(ro => ro.Inhe_Order).ToList();
+                    return context.InterrogatoryHeader.Where(ro => ro.Inhe_AgencyID == agencyID).OrderBy(ro => ro.Inhe_Order).ToList();
                 }
             }
             catch (Exception ex)
@@ -2252,7 +2251,6 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static List<Appointment> GetAppointmentsOfPatient(string patientID, string currentAppointmentID)
         {
-            List<Appointment> empty = new List<Appointment>();
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -2264,7 +2262,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 ex.ParseError("GetAppointmentsOfPatient", true);
             }
-            return empty;
+            return new List<Appointment>();
         }
 
         public static string GetSymptomesCount(string appoID)
@@ -2340,8 +2338,8 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 using (Podosat7Entities context = new Podosat7Entities())
                 {
-                    List<Interrogatory> rem = context.Interrogatory.Where(ro => ro.Inter_Deleted == null && ro.Inter_AppointmentID == appo_ID).ToList();
-                    context.Interrogatory.RemoveRange(rem);
+                    List<Interrogatory> interrogatories = context.Interrogatory.Where(ro => ro.Inter_Deleted == null && ro.Inter_AppointmentID == appo_ID).ToList();
+                    context.Interrogatory.RemoveRange(interrogatories);
                     context.SaveChanges();
                 }
             }
@@ -2353,7 +2351,6 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
 
         public static string GetExamRemark(string exam, string appointmentID)
         {
-            string res = "";
             try
             {
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -2415,7 +2412,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             {
                 ex.ParseError("GetExamenRemark", true);
             }
-            return res;
+            return "";
         }
         #endregion
 
@@ -2900,15 +2897,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         sbPrac.Append(",'" + EscapeSql(item) + "'");
                 }
             }
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sbMotif = new StringBuilder();
             if (motifs.Count > 0)
             {
                 foreach (string item in motifs)
                 {
-                    if (sb.Length == 0)
-                        sb.Append("'" + EscapeSql(item) + "'");
+                    if (sbMotif.Length == 0)
+                        sbMotif.Append("'" + EscapeSql(item) + "'");
                     else
-                        sb.Append(",'" + EscapeSql(item) + "'");
+                        sbMotif.Append(",'" + EscapeSql(item) + "'");
                 }
             }
 
@@ -2916,7 +2913,7 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
             string sql = "SELECT Prac_FullName AS Display, COUNT(Prac_FullName) AS Quantity FROM VAppointment WHERE Appo_ID IS NOT NULL " +
                 (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
-                (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sb + ")" : " ") +
+                (motifs.Count > 0 ? "AND Appo_TypeID IN ( " + sbMotif + ")" : " ") +
                 (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
@@ -2954,22 +2951,22 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                         sbPrac.Append(",'" + EscapeSql(item) + "'");
                 }
             }
-            StringBuilder sb = new StringBuilder();
+            StringBuilder sbMode = new StringBuilder();
             if (modes.Count > 0)
             {
                 foreach (string item in modes)
                 {
-                    if (sb.Length == 0)
-                        sb.Append("'" + EscapeSql(item) + "'");
+                    if (sbMode.Length == 0)
+                        sbMode.Append("'" + EscapeSql(item) + "'");
                     else
-                        sb.Append(",'" + EscapeSql(item) + "'");
+                        sbMode.Append(",'" + EscapeSql(item) + "'");
                 }
             }
 
             string sql = "SELECT Prac_FullName AS Display, COUNT(Prac_FullName) AS Quantity FROM VActeDetails WHERE ID IS NOT NULL " +
                 (startDate.HasValue ? "AND AppointmentDate >= '{0}' " : " ") +
                 (endDate.HasValue ? "AND AppointmentDate <= '{1}' " : " ") +
-                (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sb + ")" : " ") +
+                (modes.Count > 0 ? "AND AcdePaymentMode IN ( " + sbMode + ")" : " ") +
                 (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ") +
                 " GROUP BY Prac_FullName  ORDER BY Prac_FullName";
             string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
@@ -3007,15 +3004,15 @@ WHERE Pati_ID = @patientID", SqlIdentifier(currentLanguage));
                             sbPrac.Append(",'" + EscapeSql(item) + "'");
                     }
                 }
-                StringBuilder sb = new StringBuilder();
+                StringBuilder sbMode = new StringBuilder();
                 if (modes.Count > 0)
                 {
                     foreach (string item in modes)
                     {
-                        if (sb.Length == 0)
-                            sb.Append("'" + EscapeSql(item) + "'");
+                        if (sbMode.Length == 0)
+                            sbMode.Append("'" + EscapeSql(item) + "'");
                         else
-                            sb.Append(",'" + EscapeSql(item) + "'");
+                            sbMode.Append(",'" + EscapeSql(item) + "'");
                     }
                 }
                 using (Podosat7Entities context = new Podosat7Entities())
@@ -3036,7 +3033,7 @@ LEFT OUTER JOIN CustomCaption AS ccP ON ccP.Capt_Code = Acde_PaymentMode AND ccP
 WHERE Appo_ID IS NOT NULL AND Acde_Deleted IS NULL " +
                     (startDate.HasValue ? "AND Appo_StartDate >= '{0}' " : " ") +
                     (endDate.HasValue ? "AND Appo_StartDate <= '{1}' " : " ") +
-                    (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sb + ")" : " ") +
+                    (modes.Count > 0 ? "AND Acde_PaymentMode IN ( " + sbMode + ")" : " ") +
                     (practitioners.Count > 0 ? "AND Appo_PracticionnerID IN ( " + sbPrac + ")" : " ");
                     string realSql = string.Format(sql, startDate.HasValue ? startDate.Value.Date.ToString("s") : "", endDate.HasValue ? endDate.Value.Date.AddDays(1).AddSeconds(-1).ToString("s") : "");
                     results = context.Database.SqlQuery<ActeListVM>(realSql).ToList();
