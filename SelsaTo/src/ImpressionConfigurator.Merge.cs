@@ -154,13 +154,13 @@ namespace SelsaTo
                     {
                         // "INTER_12" gives the questionnaire id "12". Only the text between the
                         // first and second underscore is used.
-                        string idinter = item.Parameters[0].Split('_')[1];
-                        InterrogatoryHeader inter = PodosatDataProvider.GetInterrogatoryHeaderByID(idinter);
-                        Interrogatory interbypatient = PodosatDataProvider.GetInterrogatory(appointmentID, idinter);
+                        string interrogatoryID = item.Parameters[0].Split('_')[1];
+                        InterrogatoryHeader header = PodosatDataProvider.GetInterrogatoryHeaderByID(interrogatoryID);
+                        Interrogatory answer = PodosatDataProvider.GetInterrogatory(appointmentID, interrogatoryID);
                         // The field is emptied when either the question or this appointment's
                         // answer is missing, so no placeholder text is printed.
-                        if (inter != null && interbypatient != null)
-                            item.Text = inter.Inhe_Text + ":" + System.Environment.NewLine + interbypatient.Inter_Comment;
+                        if (header != null && answer != null)
+                            item.Text = header.Inhe_Text + ":" + System.Environment.NewLine + answer.Inter_Comment;
                         else item.Text = string.Empty;
                     }
                     else if (item.TypeName == "MERGEFIELD")
@@ -254,12 +254,12 @@ namespace SelsaTo
             }
         }
 
-        private void InsertMergedImages(Image img, string imagesExamen)
+        private void InsertMergedImages(Image img, string imagePath)
         {
 
             // Nothing happens when the resolved path is empty or no such file exists, so the
             // template's placeholder picture is kept.
-            if (!string.IsNullOrEmpty(imagesExamen) && System.IO.File.Exists(imagesExamen))
+            if (!string.IsNullOrEmpty(imagePath) && System.IO.File.Exists(imagePath))
             {
 
                 try
@@ -273,7 +273,7 @@ namespace SelsaTo
                     // When a height is given, each scale is the placeholder's displayed size over
                     // the new picture's size. A placeholder 3000 wide at 50 and a picture 6000
                     // wide give 3000 * 50 / 6000 = 25 for the horizontal value.
-                    InsertImg(System.IO.Path.GetDirectoryName(imagesExamen), System.IO.Path.GetFileName(imagesExamen), ImageSaveMode.SaveAsFileReference, img.Location.X, img.Location.Y, img.HorizontalScaling, img.VerticalScaling, img.Size.Width, img.Size.Height);
+                    InsertImg(System.IO.Path.GetDirectoryName(imagePath), System.IO.Path.GetFileName(imagePath), ImageSaveMode.SaveAsFileReference, img.Location.X, img.Location.Y, img.HorizontalScaling, img.VerticalScaling, img.Size.Width, img.Size.Height);
                     // The placeholder is queued for deletion only when the insert returns. If it
                     // throws, the placeholder stays in the document. The Contains checks keep a
                     // placeholder from being queued twice.
