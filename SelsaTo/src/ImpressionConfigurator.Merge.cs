@@ -287,15 +287,15 @@ namespace SelsaTo
 
         }
 
-        private void InsertImg(string path, string FileName, ImageSaveMode SaveMode = ImageSaveMode.SaveAsFileReference, double H = 0, double V = 0, double imgHScale=0,double imgVScale=0,double imgWidth=0,double imgHeight=0)
+        private void InsertImg(string path, string fileName, ImageSaveMode saveMode = ImageSaveMode.SaveAsFileReference, double x = 0, double y = 0, double imgHScale=0,double imgVScale=0,double imgWidth=0,double imgHeight=0)
         {
 
 
             Image img = new Image();
-            int FilterIndex = -1;
+            int filterIndex = -1;
 
             // With no file name, the user picks one. FilterIndex 5 preselects the JPEG entry.
-            if (FileName == null)
+            if (fileName == null)
             {
 
                 System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
@@ -306,8 +306,8 @@ namespace SelsaTo
                 if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
 
-                    FileName = dlg.FileName;
-                    FilterIndex = dlg.FilterIndex;
+                    fileName = dlg.FileName;
+                    filterIndex = dlg.FilterIndex;
                 }
             }
 
@@ -318,35 +318,35 @@ namespace SelsaTo
                 if (path.Substring(path.Length - 1, 1) != "\\")
                     path = path + "\\";
 
-                FileName = path + FileName;
+                fileName = path + fileName;
 
                 // These indexes follow the order of the dialog filter above, counted from 1. An
                 // unknown extension leaves -1.
-                switch (System.IO.Path.GetExtension(FileName).ToUpper())
+                switch (System.IO.Path.GetExtension(fileName).ToUpper())
                 {
 
-                    case ".BMP": FilterIndex = 1; break;
-                    case ".TIF": FilterIndex = 2; break;
-                    case ".WMF": FilterIndex = 3; break;
-                    case ".PNG": FilterIndex = 4; break;
-                    case ".JPEG": FilterIndex = 5; break;
-                    case ".JPG": FilterIndex = 5; break;
-                    case ".GIF": FilterIndex = 6; break;
+                    case ".BMP": filterIndex = 1; break;
+                    case ".TIF": filterIndex = 2; break;
+                    case ".WMF": filterIndex = 3; break;
+                    case ".PNG": filterIndex = 4; break;
+                    case ".JPEG": filterIndex = 5; break;
+                    case ".JPG": filterIndex = 5; break;
+                    case ".GIF": filterIndex = 6; break;
                 }
             }
 
-            if (FileName != null)
+            if (fileName != null)
             {
 
-                img.FileName = FileName;
-                img.FilterIndex = FilterIndex;
-                img.SaveMode = SaveMode;
+                img.FileName = fileName;
+                img.FilterIndex = filterIndex;
+                img.SaveMode = saveMode;
                 img.InsertionMode = ImageInsertionMode.AsCharacter;
                 try
                 {
                     img.Sizeable = true;
                     // The picture is placed on the caret's page at the placeholder's location.
-                    m_textControl.Images.Add(img, m_textControl.InputPosition.Page, new System.Drawing.Point((int)H, (int)V), ImageInsertionMode.FixedOnPage);
+                    m_textControl.Images.Add(img, m_textControl.InputPosition.Page, new System.Drawing.Point((int)x, (int)y), ImageInsertionMode.FixedOnPage);
 
                     if (imgHeight != 0)
                     {
