@@ -484,20 +484,20 @@ namespace SelsaTo
       // Assumes the sender is an ImpressionImagePresenter. Any other sender leaves ip null, and
       // the next line throws.
       var ip = sender as ImpressionImagePresenter;
-      var imgName = ip.ImagePath;
+      var imagePath = ip.ImagePath;
 
       m_textControl.Focus();
-      InsertImg(imgName);
+      InsertImg(imagePath);
     }
 
     private void Iip_ImageClicked(object sender) {
       var ip = sender as ImpressionImagePresenter;
 
-      var imgName = ip.ImagePath;
+      var imagePath = ip.ImagePath;
 
       // new Uri(string) needs an absolute path, so PatientsRoot and AnatoolRoot must be absolute.
       // A relative root yields relative file paths and a UriFormatException here.
-      imgBigImage.Source = new BitmapImage(new Uri(imgName));
+      imgBigImage.Source = new BitmapImage(new Uri(imagePath));
       brdBigImage.Visibility = Visibility.Visible;
     }
 
