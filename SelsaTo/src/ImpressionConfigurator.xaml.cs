@@ -2470,7 +2470,7 @@ namespace SelsaTo
             string valueField,
             Patient pat,
             Practitioner pracOfPatient,
-            Practitioner PracOfAppo,
+            Practitioner pracOfAppo,
             VPrescriber doctor1,
             VPrescriber sentBy)
         {
@@ -2518,7 +2518,7 @@ namespace SelsaTo
                     case "PRATICIEN":
                     case "PractitionerFull":
                         // Uses the currently logged-in practitioner, not the pracOfPatient or
-                        // PracOfAppo arguments.
+                        // pracOfAppo arguments.
                         var prac = Tools.CurrentPrat;
                         string cityName = "";
                         // The city is looked up only when a city ID is set. Without one, the
@@ -2673,66 +2673,66 @@ namespace SelsaTo
                         return "";
 
                     case "CIVILITE_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
+                        if (pracOfAppo != null)
                             return PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage,
-                                PracOfAppo.Prac_Title,
+                                pracOfAppo.Prac_Title,
                                 "Prac_Title");
                         return "";
                     case "NOM_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_LastName;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_LastName;
                         return "";
                     case "PRENOM_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_FirstName;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_FirstName;
                         return "";
                     case "ADRESSE1_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_Address1;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_Address1;
                         return "";
                     case "ADRESSE2_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_Address2;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_Address2;
                         return "";
                     case "Code_Postal_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_PostCode;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_PostCode;
                         return "";
 
                     case "VILLE_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
+                        if (pracOfAppo != null)
                         {
                             string city = "";
-                            if (!string.IsNullOrEmpty(PracOfAppo.Prac_CityID))
+                            if (!string.IsNullOrEmpty(pracOfAppo.Prac_CityID))
                             {
-                                var c = PodosatDataProvider.GetCityByID(PracOfAppo.Prac_CityID);
+                                var c = PodosatDataProvider.GetCityByID(pracOfAppo.Prac_CityID);
                                 if (c != null) city = c.City_Name;
                             }
                             return city;
                         }
                         return "";
                     case "TELEPHONE_1_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_PhoneNumber;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_PhoneNumber;
                         return "";
                     case "TELEPHONE_2_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_MobileNumber;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_MobileNumber;
                         return "";
                     case "FAX_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_Fax;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_Fax;
                         return "";
                     case "EMAIL_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_MailAddress;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_MailAddress;
                         return "";
                     case "AGREEMENT_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_IDNumber;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_IDNumber;
                         return "";
                     case "PractOfRDFull":
-                        var practitioner = PracOfAppo;
+                        var practitioner = pracOfAppo;
                         if (practitioner == null) return "";
                         string cityNameForRDV = "";
                         if (!string.IsNullOrEmpty(practitioner.Prac_CityID))
