@@ -3421,22 +3421,22 @@ namespace SelsaTo
 
         private bool SaveDocument(string SavedPath, StreamType streamType)
         {
-            string Path = "";
+            string initialDirectory = "";
             StreamType st = 0;
             var settings = new SaveSettings();
 
             settings.PageMargins = m_textControl.PageMargins;
             settings.PageSize = m_textControl.PageSize;
 
-            string tempPath = m_fileHandler.DocumentFileName;
-            string MyFileName = tempPath != null ? System.IO.Path.GetFileName(tempPath) : null;
-            string FullPath = tempPath;
+            string documentPath = m_fileHandler.DocumentFileName;
+            string documentFileName = documentPath != null ? System.IO.Path.GetFileName(documentPath) : null;
+            string FullPath = documentPath;
             string outputFile = null;
             bool doSetTitle = false;
 
             // The title merge happens only when saving into the mail root from a document under a
             // "modeles" folder, by Save or SaveAs.
-            if (SavedPath == mailRoot & (tempPath ?? "").IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
+            if (SavedPath == mailRoot & (documentPath ?? "").IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
 
             if (SaveType == TypeSaveFile.Save)
             {
@@ -3444,11 +3444,11 @@ namespace SelsaTo
                 // shown.
                 if (System.IO.File.Exists(FullPath))
                 {
-                    st = GetStreamType(MyFileName);
+                    st = GetStreamType(documentFileName);
                 }
                 else
                 {
-                    outputFile = SaveWithDialog(Path);
+                    outputFile = SaveWithDialog(initialDirectory);
                     // A cancelled dialog returns false before anything is written or reloaded.
                     if (string.IsNullOrEmpty(outputFile)) return false;
                     st = GetStreamType(System.IO.Path.GetFileName(outputFile));
@@ -3457,7 +3457,7 @@ namespace SelsaTo
 
             if (SaveType == TypeSaveFile.SaveAs)
             {
-                outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(initialDirectory, documentFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
@@ -3466,7 +3466,7 @@ namespace SelsaTo
             // name, and its extension sets the format.
             if (SaveType == TypeSaveFile.SaveAsModele)
             {
-                outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(initialDirectory, documentFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
