@@ -3430,7 +3430,6 @@ namespace SelsaTo
 
             string documentPath = m_fileHandler.DocumentFileName;
             string documentFileName = documentPath != null ? System.IO.Path.GetFileName(documentPath) : null;
-            string FullPath = documentPath;
             string outputFile = null;
             bool doSetTitle = false;
 
@@ -3442,7 +3441,7 @@ namespace SelsaTo
             {
                 // An existing file keeps the format given by its own extension, and no dialog is
                 // shown.
-                if (System.IO.File.Exists(FullPath))
+                if (System.IO.File.Exists(documentPath))
                 {
                     st = GetStreamType(documentFileName);
                 }
@@ -3473,7 +3472,7 @@ namespace SelsaTo
 
             try
             {
-                if (doSetTitle) Merge(FullPath);
+                if (doSetTitle) Merge(documentPath);
 
                 // The file written is the one chosen in the dialog, else the handler's document
                 // name.
