@@ -484,20 +484,20 @@ namespace SelsaTo
       // Assumes the sender is an ImpressionImagePresenter. Any other sender leaves ip null, and
       // the next line throws.
       var ip = sender as ImpressionImagePresenter;
-      var imgName = ip.ImagePath;
+      var imagePath = ip.ImagePath;
 
       m_textControl.Focus();
-      InsertImg(imgName);
+      InsertImg(imagePath);
     }
 
     private void Iip_ImageClicked(object sender) {
       var ip = sender as ImpressionImagePresenter;
 
-      var imgName = ip.ImagePath;
+      var imagePath = ip.ImagePath;
 
       // new Uri(string) needs an absolute path, so PatientsRoot and AnatoolRoot must be absolute.
       // A relative root yields relative file paths and a UriFormatException here.
-      imgBigImage.Source = new BitmapImage(new Uri(imgName));
+      imgBigImage.Source = new BitmapImage(new Uri(imagePath));
       brdBigImage.Visibility = Visibility.Visible;
     }
 
@@ -2470,7 +2470,7 @@ namespace SelsaTo
             string valueField,
             Patient pat,
             Practitioner pracOfPatient,
-            Practitioner PracOfAppo,
+            Practitioner pracOfAppo,
             VPrescriber doctor1,
             VPrescriber sentBy)
         {
@@ -2518,7 +2518,7 @@ namespace SelsaTo
                     case "PRATICIEN":
                     case "PractitionerFull":
                         // Uses the currently logged-in practitioner, not the pracOfPatient or
-                        // PracOfAppo arguments.
+                        // pracOfAppo arguments.
                         var prac = Tools.CurrentPrat;
                         string cityName = "";
                         // The city is looked up only when a city ID is set. Without one, the
@@ -2673,66 +2673,66 @@ namespace SelsaTo
                         return "";
 
                     case "CIVILITE_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
+                        if (pracOfAppo != null)
                             return PodosatDataProvider.GetCaptionByCodeAndFamily(Tools.CurrentLanguage,
-                                PracOfAppo.Prac_Title,
+                                pracOfAppo.Prac_Title,
                                 "Prac_Title");
                         return "";
                     case "NOM_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_LastName;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_LastName;
                         return "";
                     case "PRENOM_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_FirstName;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_FirstName;
                         return "";
                     case "ADRESSE1_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_Address1;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_Address1;
                         return "";
                     case "ADRESSE2_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_Address2;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_Address2;
                         return "";
                     case "Code_Postal_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_PostCode;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_PostCode;
                         return "";
 
                     case "VILLE_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
+                        if (pracOfAppo != null)
                         {
                             string city = "";
-                            if (!string.IsNullOrEmpty(PracOfAppo.Prac_CityID))
+                            if (!string.IsNullOrEmpty(pracOfAppo.Prac_CityID))
                             {
-                                var c = PodosatDataProvider.GetCityByID(PracOfAppo.Prac_CityID);
+                                var c = PodosatDataProvider.GetCityByID(pracOfAppo.Prac_CityID);
                                 if (c != null) city = c.City_Name;
                             }
                             return city;
                         }
                         return "";
                     case "TELEPHONE_1_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_PhoneNumber;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_PhoneNumber;
                         return "";
                     case "TELEPHONE_2_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_MobileNumber;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_MobileNumber;
                         return "";
                     case "FAX_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_Fax;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_Fax;
                         return "";
                     case "EMAIL_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_MailAddress;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_MailAddress;
                         return "";
                     case "AGREEMENT_DU_PRATICIEN_DU_RDV":
-                        if (PracOfAppo != null)
-                            return PracOfAppo.Prac_IDNumber;
+                        if (pracOfAppo != null)
+                            return pracOfAppo.Prac_IDNumber;
                         return "";
                     case "PractOfRDFull":
-                        var practitioner = PracOfAppo;
+                        var practitioner = pracOfAppo;
                         if (practitioner == null) return "";
                         string cityNameForRDV = "";
                         if (!string.IsNullOrEmpty(practitioner.Prac_CityID))
@@ -3421,34 +3421,33 @@ namespace SelsaTo
 
         private bool SaveDocument(string SavedPath, StreamType streamType)
         {
-            string Path = "";
+            string initialDirectory = "";
             StreamType st = 0;
             var settings = new SaveSettings();
 
             settings.PageMargins = m_textControl.PageMargins;
             settings.PageSize = m_textControl.PageSize;
 
-            string tempPath = m_fileHandler.DocumentFileName;
-            string MyFileName = tempPath != null ? System.IO.Path.GetFileName(tempPath) : null;
-            string FullPath = tempPath;
+            string documentPath = m_fileHandler.DocumentFileName;
+            string documentFileName = documentPath != null ? System.IO.Path.GetFileName(documentPath) : null;
             string outputFile = null;
             bool doSetTitle = false;
 
             // The title merge happens only when saving into the mail root from a document under a
             // "modeles" folder, by Save or SaveAs.
-            if (SavedPath == mailRoot & (tempPath ?? "").IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
+            if (SavedPath == mailRoot & (documentPath ?? "").IndexOf(@"\modeles\") != -1 & (SaveType == TypeSaveFile.Save | SaveType == TypeSaveFile.SaveAs)) doSetTitle = true;
 
             if (SaveType == TypeSaveFile.Save)
             {
                 // An existing file keeps the format given by its own extension, and no dialog is
                 // shown.
-                if (System.IO.File.Exists(FullPath))
+                if (System.IO.File.Exists(documentPath))
                 {
-                    st = GetStreamType(MyFileName);
+                    st = GetStreamType(documentFileName);
                 }
                 else
                 {
-                    outputFile = SaveWithDialog(Path);
+                    outputFile = SaveWithDialog(initialDirectory);
                     // A cancelled dialog returns false before anything is written or reloaded.
                     if (string.IsNullOrEmpty(outputFile)) return false;
                     st = GetStreamType(System.IO.Path.GetFileName(outputFile));
@@ -3457,7 +3456,7 @@ namespace SelsaTo
 
             if (SaveType == TypeSaveFile.SaveAs)
             {
-                outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(initialDirectory, documentFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
@@ -3466,14 +3465,14 @@ namespace SelsaTo
             // name, and its extension sets the format.
             if (SaveType == TypeSaveFile.SaveAsModele)
             {
-                outputFile = SaveWithDialog(Path, MyFileName);
+                outputFile = SaveWithDialog(initialDirectory, documentFileName);
                 if (string.IsNullOrEmpty(outputFile)) return false;
                 st = GetStreamType(System.IO.Path.GetFileName(outputFile));
             }
 
             try
             {
-                if (doSetTitle) Merge(FullPath);
+                if (doSetTitle) Merge(documentPath);
 
                 // The file written is the one chosen in the dialog, else the handler's document
                 // name.
