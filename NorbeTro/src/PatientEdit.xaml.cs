@@ -28,11 +28,11 @@ namespace NorbeTro
         /// tabIndex of -1 or less keeps the tab that the XAML selects by default; any other value
         /// is applied as given.
         /// </summary>
-        public PatientEdit(Patient _patient, int tabIndex = -1)
+        public PatientEdit(Patient patient, int tabIndex = -1)
         {
             this.InitializeComponent();
 
-            CurrentPatient = _patient;           
+            CurrentPatient = patient;           
 
             if (tabIndex > -1)
                 tcTabs.SelectedIndex = tabIndex;                
@@ -278,14 +278,14 @@ namespace NorbeTro
         {
             try
             {
-                List<Pathology> tempList = PodosatDataProvider.GetPathologies(Tools.CurrentPrat.Prac_AgencyID);
+                List<Pathology> pathologies = PodosatDataProvider.GetPathologies(Tools.CurrentPrat.Prac_AgencyID);
 
-                foreach (Pathology item in tempList)
+                foreach (Pathology item in pathologies)
                 {
-                    PathologyPresenter p = new PathologyPresenter(item, false);
-                    p.VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                    p.Margin = new Thickness(5, 2.5, 10, 2.5);
-                    wpPathologies.Children.Insert(0, p);
+                    PathologyPresenter presenter = new PathologyPresenter(item, false);
+                    presenter.VerticalAlignment = System.Windows.VerticalAlignment.Top;
+                    presenter.Margin = new Thickness(5, 2.5, 10, 2.5);
+                    wpPathologies.Children.Insert(0, presenter);
                 }
             }
             catch (Exception ex)
@@ -395,15 +395,15 @@ namespace NorbeTro
         {
             // The editor is always the last child, because it is added after the Cancel/Validate
             // panel that the XAML declares. Validate and Cancel both depend on this.
-            PatientReminderEdit reminder = grdNewReminder.Children[grdNewReminder.Children.Count - 1] as PatientReminderEdit;
-            if (reminder.CanSaveReminder())
+            PatientReminderEdit reminderEdit = grdNewReminder.Children[grdNewReminder.Children.Count - 1] as PatientReminderEdit;
+            if (reminderEdit.CanSaveReminder())
             {
-                Reminder r = reminder.CurrentReminder;
+                Reminder reminder = reminderEdit.CurrentReminder;
                 grdNewReminder.Visibility = Visibility.Collapsed;
-                grdNewReminder.Children.Remove(reminder);
+                grdNewReminder.Children.Remove(reminderEdit);
                 // The reminder is only shown here, with a null patient ID. It is stored by
                 // ManageSubEntities when the patient is saved.
-                spReminders.Children.Add(new PatientReminderView(r, null));
+                spReminders.Children.Add(new PatientReminderView(reminder, null));
             }
         }
 
@@ -442,8 +442,8 @@ namespace NorbeTro
             // Index 0 counts as no prescriber, so the container is left empty.
             if (cmbPrescriber.SelectedIndex > 0)
             {
-                string prescriber_ID = (cmbPrescriber.SelectedItem as P7DataCenter.CustomClasses.CustomItem).Value;
-                grdPrescriptorContainer.Children.Add(new PrescriberView(prescriber_ID, ""));
+                string prescriberID = (cmbPrescriber.SelectedItem as P7DataCenter.CustomClasses.CustomItem).Value;
+                grdPrescriptorContainer.Children.Add(new PrescriberView(prescriberID, ""));
             }
         }
 
@@ -582,16 +582,16 @@ namespace NorbeTro
                 // "success#<id>" result carries the new ID, which must be stored before
                 // ManageSubEntities so the associations use it. A plain "success" is an update.
                 // Any other string is shown to the user as the error.
-                string SaveResult = PodosatDataProvider.SavePatient(CurrentPatient, Tools.CurrentLanguage, CurrentPatient.Pati_ID == null);
+                string saveResult = PodosatDataProvider.SavePatient(CurrentPatient, Tools.CurrentLanguage, CurrentPatient.Pati_ID == null);
 
-                if (SaveResult.StartsWith("success#"))
+                if (saveResult.StartsWith("success#"))
                 {
-                    CurrentPatient.Pati_ID = SaveResult.Split('#')[1];
+                    CurrentPatient.Pati_ID = saveResult.Split('#')[1];
                     ManageSubEntities();
                     (Tools.MainWindow as PatientsMain).LoadPatients();
                     (Tools.MainWindow as PatientsMain).SelectPatient(CurrentPatient.Pati_ID);                    
                 }
-                else if (SaveResult == "success")
+                else if (saveResult == "success")
                 {
                     ManageSubEntities();
                     (Tools.MainWindow as PatientsMain).LoadPatients();
@@ -599,9 +599,9 @@ namespace NorbeTro
                 }
                 else
                 {
-                    LogManager.TorravexMessageBox(SaveResult, "Podosat 7", true);
+                    LogManager.TorravexMessageBox(saveResult, "Podosat 7", true);
                 }
-                if (startConsultation && SaveResult.StartsWith("success"))
+                if (startConsultation && saveResult.StartsWith("success"))
                     (Tools.MainWindow as PatientsMain).Navigate("consultation");
                 
             }
@@ -629,13 +629,13 @@ namespace NorbeTro
             {
                 #region Pathologies
                 List<string> pathologies = new List<string>();
-                foreach (var items in wpPathologies.Children)
+                foreach (var item in wpPathologies.Children)
                 {
-                    if (items is PathologyPresenter)
+                    if (item is PathologyPresenter)
                     {
-                        if ((items as PathologyPresenter).On)
+                        if ((item as PathologyPresenter).On)
                         {
-                            pathologies.Add((items as PathologyPresenter).CurrentPathology.Path_ID);
+                            pathologies.Add((item as PathologyPresenter).CurrentPathology.Path_ID);
                         }
                     }
                 }
@@ -679,11 +679,11 @@ namespace NorbeTro
                 {
                     if (item is PrescriberView)
                     {
-                        P7DataCenter.VPrescriber p = (item as PrescriberView).CurrentPrescriber;
+                        P7DataCenter.VPrescriber prescriber = (item as PrescriberView).CurrentPrescriber;
                         // The title chosen in the view is copied onto the prescriber before
                         // association, so the saved record carries it.
-                        p.Pres_Title = (item as PrescriberView).TitleCode;
-                        prescribers.Add(p);
+                        prescriber.Pres_Title = (item as PrescriberView).TitleCode;
+                        prescribers.Add(prescriber);
                     }
                 }
                 PodosatDataProvider.AssociatePrescribers(CurrentPatient.Pati_ID, prescribers);
@@ -701,23 +701,23 @@ namespace NorbeTro
         {
             // The new pathology is stored at once with a placeholder name and black colour,
             // independently of saving the patient.
-            Pathology newPath = new Pathology();            
-            newPath.Path_CreatedBy = Tools.CurrentPrat.Prac_ID;
-            newPath.Path_AgencyID = Tools.CurrentPrat.Prac_AgencyID;
-            newPath.Path_R = 0;
-            newPath.Path_G = 0;
-            newPath.Path_B = 0;
-            newPath.Path_CreatedDate = DateTime.Now;
-            newPath.Path_Name = "-";
+            Pathology newPathology = new Pathology();            
+            newPathology.Path_CreatedBy = Tools.CurrentPrat.Prac_ID;
+            newPathology.Path_AgencyID = Tools.CurrentPrat.Prac_AgencyID;
+            newPathology.Path_R = 0;
+            newPathology.Path_G = 0;
+            newPathology.Path_B = 0;
+            newPathology.Path_CreatedDate = DateTime.Now;
+            newPathology.Path_Name = "-";
 
-            if(PodosatDataProvider.InsertPathology(newPath))
+            if(PodosatDataProvider.InsertPathology(newPathology))
             {
-                PathologyPresenter p = new PathologyPresenter(newPath, false);
-                p.VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                p.Margin = new Thickness(5, 2.5, 10, 2.5);
+                PathologyPresenter presenter = new PathologyPresenter(newPathology, false);
+                presenter.VerticalAlignment = System.Windows.VerticalAlignment.Top;
+                presenter.Margin = new Thickness(5, 2.5, 10, 2.5);
                 // It is inserted just before the last child so imgNewPathologie stays last in the
                 // panel.
-                wpPathologies.Children.Insert(wpPathologies.Children.Count-1, p);
+                wpPathologies.Children.Insert(wpPathologies.Children.Count-1, presenter);
             }
             
         }

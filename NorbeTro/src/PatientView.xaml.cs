@@ -47,16 +47,16 @@ namespace NorbeTro
             try
             {
                 wpPathologies.Children.Clear();
-                List<Pathology> PathologyList = PodosatDataProvider.GetPathologiesOfPatient(CurrentPatient.Pati_ID);
-                foreach (Pathology pathology in PathologyList)
+                List<Pathology> pathologies = PodosatDataProvider.GetPathologiesOfPatient(CurrentPatient.Pati_ID);
+                foreach (Pathology pathology in pathologies)
                 {
-                    PathologyPresenter tempPP = new PathologyPresenter(pathology, true);
-                    tempPP.On = true;
-                    tempPP.VerticalAlignment = VerticalAlignment.Top;
-                    tempPP.Margin = new Thickness(5, 2.5, 10, 2.5);
+                    PathologyPresenter presenter = new PathologyPresenter(pathology, true);
+                    presenter.On = true;
+                    presenter.VerticalAlignment = VerticalAlignment.Top;
+                    presenter.Margin = new Thickness(5, 2.5, 10, 2.5);
                     // Each pathology is inserted at the front, so the panel shows them in reverse
                     // of the provider's order: a list A, B, C is displayed C, B, A.
-                    wpPathologies.Children.Insert(0, tempPP);
+                    wpPathologies.Children.Insert(0, presenter);
                 }
             }
             catch(Exception ex)
@@ -325,11 +325,11 @@ namespace NorbeTro
         {
             imgMailOff.Visibility = Visibility.Hidden;
             imgMailOn.Visibility = Visibility.Visible;
-            MailSender tempMailSender = new MailSender(CurrentPatient, "");
+            MailSender mailSender = new MailSender(CurrentPatient, "");
             // Unloaded restores the mail icons when the editor is closed from elsewhere, not only
             // through imgMailOn.
-            tempMailSender.Unloaded += MailSender_Unloaded;
-            ((PatientsMain)Tools.MainWindow).ShowMailEditor(tempMailSender);
+            mailSender.Unloaded += MailSender_Unloaded;
+            ((PatientsMain)Tools.MainWindow).ShowMailEditor(mailSender);
                
         }
 
