@@ -36,8 +36,8 @@ namespace PodosatStatistics
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             //chart options
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
-            SolidBrushes = rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            SolidBrushes = rcChart.DefaultView.ChartArea.PaletteBrushes.ToList();
             
             // FillBars runs before the checkboxes are built. At that point both panels are empty,
             // so the first load is unfiltered.
@@ -231,10 +231,10 @@ namespace PodosatStatistics
         /// </summary>
         private void FillBars()
         {
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
             // Mappings are cleared on every refresh so that repeated calls replace the single bar
             // series rather than adding another one.
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.SeriesMappings.Clear();
 
             var pseudoStackedHorizontalBarDefinition = new Telerik.Windows.Controls.Charting.HorizontalBarSeriesDefinition();
             var pseudoStackedHorizontalBarMapping = new Telerik.Windows.Controls.Charting.SeriesMapping();
@@ -245,17 +245,17 @@ namespace PodosatStatistics
             pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Value", Telerik.Windows.Controls.Charting.DataPointMember.BubbleSize));
             pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("Text", Telerik.Windows.Controls.Charting.DataPointMember.XValue));
             pseudoStackedHorizontalBarMapping.ItemMappings.Add(new Telerik.Windows.Controls.Charting.ItemMapping("LabelText", Telerik.Windows.Controls.Charting.DataPointMember.LegendLabel));
-            rcPyramid.SeriesMappings.Add(pseudoStackedHorizontalBarMapping);
+            rcChart.SeriesMappings.Add(pseudoStackedHorizontalBarMapping);
 
             pseudoStackedHorizontalBarDefinition.ShowItemLabels = true;
             pseudoStackedHorizontalBarDefinition.ShowItemToolTips = true;
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
             // LegendDisplayMode is set on the previous default definition and then that definition
             // is replaced. The new one keeps its own setting.
-            rcPyramid.DefaultSeriesDefinition = pseudoStackedHorizontalBarDefinition;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Collapsed;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition = pseudoStackedHorizontalBarDefinition;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Collapsed;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             // An empty list stands for "all practitioners". It stays empty while the "all" box is
             // checked, even if individual boxes are checked too.
@@ -283,7 +283,7 @@ namespace PodosatStatistics
             // Either date may be null, when dates are deactivated or not picked yet. Start and end
             // are passed as selected, with no check that start precedes end.
             List<ChartObject> lstChart = PodosatDataProvider.ReturnConsultations(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, practitioners, appTypes);
-            rcPyramid.ItemsSource = lstChart;
+            rcChart.ItemsSource = lstChart;
         }
         #endregion
     }

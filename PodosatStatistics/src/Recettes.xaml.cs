@@ -233,10 +233,10 @@ namespace PodosatStatistics
         }
         private void FillPie()
         {
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Visible;
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Visible;
             // The mappings are rebuilt on every call because the bar and pie views reuse the same
             // chart with different mappings.
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.SeriesMappings.Clear();
 
             RadialLabelSettings lblSettings = new RadialLabelSettings();
             lblSettings.Distance = 15;
@@ -255,19 +255,19 @@ namespace PodosatStatistics
             PieSeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
 
             PieSeriesMapping.LegendLabel = "Motifs";
-            rcPyramid.SeriesMappings.Add(PieSeriesMapping);
+            rcChart.SeriesMappings.Add(PieSeriesMapping);
 
             seriesDefinition.ShowItemLabels = true;
             seriesDefinition.ShowItemToolTips = true;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // This sets LegendDisplayMode on the definition that is about to be replaced on the
             // next line, so the new pie definition does not get this setting.
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.SeriesLabel;
-            rcPyramid.DefaultSeriesDefinition = seriesDefinition;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
-            rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.SeriesLabel;
+            rcChart.DefaultSeriesDefinition = seriesDefinition;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             List<string> PracPicked = new List<string>();
             // An empty list sent to the provider stands for "all practitioners". The single boxes
@@ -291,13 +291,13 @@ namespace PodosatStatistics
                 }
             }
             List<ChartObject> res = PodosatDataProvider.ReturnRecetteStat(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
-            rcPyramid.ItemsSource = res;
+            rcChart.ItemsSource = res;
         }
         private void FillBars()
         {
             // The bar view hides the legend; FillPie shows it again.
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            rcChart.SeriesMappings.Clear();
 
             HorizontalBarSeriesDefinition seriesDefinition = new HorizontalBarSeriesDefinition();
 
@@ -307,18 +307,18 @@ namespace PodosatStatistics
             BarSeriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.BubbleSize));
             BarSeriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XValue));
             BarSeriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
-            rcPyramid.SeriesMappings.Add(BarSeriesMapping);
+            rcChart.SeriesMappings.Add(BarSeriesMapping);
 
             seriesDefinition.ShowItemLabels = true;
             seriesDefinition.ShowItemToolTips = true;
 
             // As in FillPie, this setting goes onto the definition that is replaced right after
             // it.
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.SeriesLabel;
-            rcPyramid.DefaultSeriesDefinition = seriesDefinition;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Collapsed;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.SeriesLabel;
+            rcChart.DefaultSeriesDefinition = seriesDefinition;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Collapsed;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             List<string> PracPicked = new List<string>();
             if (!chkAllPractitioners.Checked)
             {
@@ -338,7 +338,7 @@ namespace PodosatStatistics
                 }
             }
             List<ChartObject> res = PodosatDataProvider.ReturnRecetteStat(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
-            rcPyramid.ItemsSource = res;
+            rcChart.ItemsSource = res;
         }
         /// <summary>
         /// The list uses a separate provider call, ReturnRecetteList, with the same filters as the

@@ -32,10 +32,10 @@ namespace PodosatStatistics.Patients
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            this.rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            this.rcChart.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
             // The legend swatches reuse the chart's own palette brushes so that each legend row
             // matches the colour of its slice or bar by position.
-            SolidBrushes = this.rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            SolidBrushes = this.rcChart.DefaultView.ChartArea.PaletteBrushes.ToList();
 
             FillPie();
         }
@@ -65,10 +65,10 @@ namespace PodosatStatistics.Patients
 
         private void FillBars()
         {
-            this.rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
+            this.rcChart.DefaultView.ChartLegend.Visibility = Visibility.Collapsed;
             // Mappings are cleared first because both views add their own mapping to the same
             // chart; switching views would otherwise stack a second series.
-            this.rcPyramid.SeriesMappings.Clear();
+            this.rcChart.SeriesMappings.Clear();
 
             BarSeriesDefinition barSeriesDefinition1 = new BarSeriesDefinition();
             SeriesMapping seriesMapping1 = new SeriesMapping();
@@ -78,26 +78,26 @@ namespace PodosatStatistics.Patients
             seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XValue));
             seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
             seriesMapping1.LegendLabel = "Motifs";
-            this.rcPyramid.SeriesMappings.Add(seriesMapping1);
+            this.rcChart.SeriesMappings.Add(seriesMapping1);
             barSeriesDefinition1.ShowItemLabels = true;
             barSeriesDefinition1.ShowItemToolTips = true;
 
 
-            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             // This sets the display mode on the current default definition, which is replaced on
             // the next line, so it applies to the outgoing definition.
-            this.rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
+            this.rcChart.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
 
-            this.rcPyramid.DefaultSeriesDefinition = barSeriesDefinition1;
+            this.rcChart.DefaultSeriesDefinition = barSeriesDefinition1;
 
-            this.rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            this.rcChart.DefaultView.ChartArea.EnableAnimations = true;
 
-            this.rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            this.rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             List<ChartObject> Collection = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
-            this.rcPyramid.ItemsSource = Collection;
+            this.rcChart.ItemsSource = Collection;
 
             spLegend.Children.Clear();
 
@@ -115,7 +115,7 @@ namespace PodosatStatistics.Patients
         private void FillPie()
         {
 
-            this.rcPyramid.SeriesMappings.Clear();
+            this.rcChart.SeriesMappings.Clear();
 
             Telerik.Windows.Controls.Charting.RadialLabelSettings LabelSettings = new Telerik.Windows.Controls.Charting.RadialLabelSettings();
             LabelSettings.SpiderModeEnabled = true;
@@ -133,25 +133,25 @@ namespace PodosatStatistics.Patients
             seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
             seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
             seriesMapping1.LegendLabel = "Motifs";
-            this.rcPyramid.SeriesMappings.Add(seriesMapping1);
+            this.rcChart.SeriesMappings.Add(seriesMapping1);
 
             PieSeriesDefinition.ShowItemLabels = true;
             PieSeriesDefinition.ShowItemToolTips = true;
 
 
-            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
-            this.rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
+            this.rcChart.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
 
-            this.rcPyramid.DefaultSeriesDefinition = PieSeriesDefinition;
+            this.rcChart.DefaultSeriesDefinition = PieSeriesDefinition;
 
-            this.rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            this.rcChart.DefaultView.ChartArea.EnableAnimations = true;
 
-            this.rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
-            this.rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            this.rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            this.rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            this.rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             List<ChartObject> Collection = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
-            this.rcPyramid.ItemsSource = Collection;
+            this.rcChart.ItemsSource = Collection;
 
             spLegend.Children.Clear();
             foreach (var v in Collection)

@@ -32,11 +32,11 @@ namespace PodosatStatistics.Patients
         {
             // The chart's own legend stays hidden; the side panel spLegend replaces it in both pie
             // and bar modes.
-            rcPyramid.DefaultView.ChartLegend.Visibility
+            rcChart.DefaultView.ChartLegend.Visibility
                     = System.Windows.Visibility.Hidden;
             // Must run before FillPie, which indexes this list; FillPie or FillBars called before
             // Loaded would hit a null list.
-            SolidBrushes = rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            SolidBrushes = rcChart.DefaultView.ChartArea.PaletteBrushes.ToList();
             this.FillPie();
         }
 
@@ -59,8 +59,8 @@ namespace PodosatStatistics.Patients
 
         private void FillBars()
         {
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
+            rcChart.SeriesMappings.Clear();
             BarSeriesDefinition sd = new BarSeriesDefinition();
             SeriesMapping sm = new SeriesMapping();
             // Bars show the numeric value as the item label and use Text for the category axis,
@@ -72,22 +72,22 @@ namespace PodosatStatistics.Patients
             sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
             sm.LegendLabel = "Motifs"; 
 
-            rcPyramid.SeriesMappings.Add(sm);
+            rcChart.SeriesMappings.Add(sm);
             sd.ShowItemLabels = true;
             sd.ShowItemToolTips = true;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // This sets the display mode on the definition that is about to be replaced on the
             // next line, so it affects the previous definition, not sd.
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
-            rcPyramid.DefaultSeriesDefinition = sd;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcChart.DefaultSeriesDefinition = sd;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // The list is fetched again on every switch, so the chart reflects current data each
             // time a button is clicked.
             List<ChartObject> l = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
 
-            rcPyramid.ItemsSource = l;
+            rcChart.ItemsSource = l;
             spLegend.Children.Clear();
             // The brush is picked by the item's index in l, round the palette. IndexOf returns the
             // first match, so equal items share a colour.
@@ -97,7 +97,7 @@ namespace PodosatStatistics.Patients
 
         private void FillPie()
         {
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.SeriesMappings.Clear();
             var rlSettings = new RadialLabelSettings()
             {
                 SpiderModeEnabled = true,
@@ -120,21 +120,21 @@ namespace PodosatStatistics.Patients
             sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
             sm.LegendLabel = "Motifs";
 
-            rcPyramid.SeriesMappings.Add(sm);
+            rcChart.SeriesMappings.Add(sm);
             sd.ShowItemLabels = true;
             sd.ShowItemToolTips = true;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
-            rcPyramid.DefaultSeriesDefinition = sd;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcChart.DefaultSeriesDefinition = sd;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
             // "#LABEL" makes axis labels show the mapped XLabel, which here is LabelText.
-            rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             List<ChartObject> l = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
 
-            rcPyramid.ItemsSource = l;
+            rcChart.ItemsSource = l;
             spLegend.Children.Clear();
             foreach (var t in l)
                 spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));

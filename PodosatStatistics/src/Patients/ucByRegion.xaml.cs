@@ -31,10 +31,10 @@ namespace PodosatStatistics.Patients
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
             // The chart's built-in legend is hidden; spLegend is the only legend shown.
-            rcPyramid.DefaultView.ChartLegend.Visibility
+            rcChart.DefaultView.ChartLegend.Visibility
                     = System.Windows.Visibility.Hidden;
             // Must be set before FillPie runs, since the legend loop indexes this list.
-            SolidBrushes = rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            SolidBrushes = rcChart.DefaultView.ChartArea.PaletteBrushes.ToList();
             this.FillPie();
         }
 
@@ -57,8 +57,8 @@ namespace PodosatStatistics.Patients
 
         private void FillBars()
         {
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
+            rcChart.SeriesMappings.Clear();
             BarSeriesDefinition sd = new BarSeriesDefinition();
             SeriesMapping sm = new SeriesMapping();
             // In bar mode the item label is the numeric Value; the category axis uses Text.
@@ -69,21 +69,21 @@ namespace PodosatStatistics.Patients
             sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
             sm.LegendLabel = "Secteurs géographiques"; 
 
-            rcPyramid.SeriesMappings.Add(sm);
+            rcChart.SeriesMappings.Add(sm);
             sd.ShowItemLabels = true;
             sd.ShowItemToolTips = true;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // Applies to the outgoing default definition, which is replaced by sd on the next
             // line.
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
-            rcPyramid.DefaultSeriesDefinition = sd;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcChart.DefaultSeriesDefinition = sd;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // Data is reloaded on each switch rather than cached.
             List<ChartObject> l = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
 
-            rcPyramid.ItemsSource = l;
+            rcChart.ItemsSource = l;
             spLegend.Children.Clear();
             // The colour comes from the item's position round the palette, and IndexOf returns the
             // first equal item.
@@ -93,7 +93,7 @@ namespace PodosatStatistics.Patients
 
         private void FillPie()
         {
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.SeriesMappings.Clear();
             var rlSettings = new RadialLabelSettings()
             {
                 SpiderModeEnabled = true,
@@ -116,21 +116,21 @@ namespace PodosatStatistics.Patients
             // géographiques"; the built-in legend is hidden in both modes.
             sm.LegendLabel = "Motifs"; 
 
-            rcPyramid.SeriesMappings.Add(sm);
+            rcChart.SeriesMappings.Add(sm);
             sd.ShowItemLabels = true;
             sd.ShowItemToolTips = true;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
-            rcPyramid.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
-            rcPyramid.DefaultSeriesDefinition = sd;
-            rcPyramid.DefaultView.ChartArea.EnableAnimations = true;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultSeriesDefinition.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
+            rcChart.DefaultSeriesDefinition = sd;
+            rcChart.DefaultView.ChartArea.EnableAnimations = true;
             // "#LABEL" shows the mapped XLabel, here LabelText, on the axis.
-            rcPyramid.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             List<ChartObject> l = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
 
-            rcPyramid.ItemsSource = l;
+            rcChart.ItemsSource = l;
             spLegend.Children.Clear();
             foreach (var t in l)
                 spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));

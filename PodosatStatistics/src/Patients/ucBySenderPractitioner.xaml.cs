@@ -30,8 +30,8 @@ namespace PodosatStatistics.Patients
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            rcPyramid.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
-            SolidBrushes = rcPyramid.DefaultView.ChartArea.PaletteBrushes.ToList();
+            rcChart.DefaultView.ChartLegend.Visibility = Visibility.Hidden;
+            SolidBrushes = rcChart.DefaultView.ChartArea.PaletteBrushes.ToList();
             Fill(true);
         }
 
@@ -55,14 +55,14 @@ namespace PodosatStatistics.Patients
         /// </summary>
         private void Fill(bool pie)
         {
-            rcPyramid.SeriesMappings.Clear();
+            rcChart.SeriesMappings.Clear();
             SeriesMapping sm = new SeriesMapping();
             sm.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
             sm.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
             sm.ItemMappings.Add(new ItemMapping(pie ? "LabelText" : "Value", DataPointMember.LabelText));
             sm.ItemMappings.Add(new ItemMapping(pie ? "LabelText" : "Text", DataPointMember.XLabel));
             sm.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.ToolTip));
-            rcPyramid.SeriesMappings.Add(sm);
+            rcChart.SeriesMappings.Add(sm);
 
             SeriesDefinition sd = pie
                 ? new PieSeriesDefinition { LabelSettings = new RadialLabelSettings { SpiderModeEnabled = true, ShowConnectors = true, Distance = 15 } }
@@ -70,12 +70,12 @@ namespace PodosatStatistics.Patients
             sd.ShowItemLabels = true;
             sd.ShowItemToolTips = true;
             sd.LegendDisplayMode = LegendDisplayMode.DataPointLabel;
-            rcPyramid.DefaultSeriesDefinition = sd;
-            rcPyramid.DefaultView.ChartArea.SmartLabelsEnabled = true;
-            rcPyramid.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
+            rcChart.DefaultSeriesDefinition = sd;
+            rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
+            rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
 
             List<ChartObject> l = PodosatDataProvider.ReturnBySender(Tools.CurrentLanguage);
-            rcPyramid.ItemsSource = l;
+            rcChart.ItemsSource = l;
             spLegend.Children.Clear();
             for (int i = 0; i < l.Count; i++)
                 spLegend.Children.Add(new LegendPresenter(SolidBrushes[i % SolidBrushes.Count] as SolidColorBrush, l[i].LabelText));
