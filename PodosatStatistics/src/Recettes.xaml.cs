@@ -162,11 +162,11 @@ namespace PodosatStatistics
         /// </summary>
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
-            List<CustomItem> res = PodosatDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
+            List<CustomItem> practitioners = PodosatDataProvider.GetPractitioners(Tools.CurrentPrat.Prac_AgencyID, Tools.CurrentLanguage);
             // The first practitioner entry is dropped before the boxes are built. This assumes the
-            // list has at least one item; an empty list would throw on res[0].
-            res.Remove(res[0]);
-            foreach (var item in res)
+            // list has at least one item; an empty list would throw on practitioners[0].
+            practitioners.Remove(practitioners[0]);
+            foreach (var item in practitioners)
             {
                 PodosatCheckBox chk = new PodosatCheckBox()
                 {
@@ -290,8 +290,8 @@ namespace PodosatStatistics
                         PayModesPicked.Add(chk.Tag.ToString());
                 }
             }
-            List<ChartObject> res = PodosatDataProvider.ReturnRecetteStat(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
-            rcChart.ItemsSource = res;
+            List<ChartObject> receipts = PodosatDataProvider.ReturnRecetteStat(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
+            rcChart.ItemsSource = receipts;
         }
         private void FillBars()
         {
@@ -337,8 +337,8 @@ namespace PodosatStatistics
                         PayModesPicked.Add(chk.Tag.ToString());
                 }
             }
-            List<ChartObject> res = PodosatDataProvider.ReturnRecetteStat(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
-            rcChart.ItemsSource = res;
+            List<ChartObject> receipts = PodosatDataProvider.ReturnRecetteStat(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
+            rcChart.ItemsSource = receipts;
         }
         /// <summary>
         /// The list uses a separate provider call, ReturnRecetteList, with the same filters as the
@@ -364,8 +364,8 @@ namespace PodosatStatistics
                         PayModesPicked.Add(chk.Tag.ToString());
                 }
             }
-            var res = PodosatDataProvider.ReturnRecetteList(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
-            grdRecettes.ItemsSource = res;
+            var receipts = PodosatDataProvider.ReturnRecetteList(Tools.CurrentLanguage, dtStart.SelectedDate, dtEnd.SelectedDate, PracPicked, PayModesPicked);
+            grdRecettes.ItemsSource = receipts;
 
         }
         #endregion

@@ -70,17 +70,17 @@ namespace PodosatStatistics.Patients
             // chart; switching views would otherwise stack a second series.
             this.rcChart.SeriesMappings.Clear();
 
-            BarSeriesDefinition barSeriesDefinition1 = new BarSeriesDefinition();
-            SeriesMapping seriesMapping1 = new SeriesMapping();
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.BubbleSize));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XValue));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
-            seriesMapping1.LegendLabel = "Motifs";
-            this.rcChart.SeriesMappings.Add(seriesMapping1);
-            barSeriesDefinition1.ShowItemLabels = true;
-            barSeriesDefinition1.ShowItemToolTips = true;
+            BarSeriesDefinition barSeriesDefinition = new BarSeriesDefinition();
+            SeriesMapping seriesMapping = new SeriesMapping();
+            seriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            seriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            seriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.BubbleSize));
+            seriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XValue));
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
+            seriesMapping.LegendLabel = "Motifs";
+            this.rcChart.SeriesMappings.Add(seriesMapping);
+            barSeriesDefinition.ShowItemLabels = true;
+            barSeriesDefinition.ShowItemToolTips = true;
 
 
             this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
@@ -89,24 +89,24 @@ namespace PodosatStatistics.Patients
             // the next line, so it applies to the outgoing definition.
             this.rcChart.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
 
-            this.rcChart.DefaultSeriesDefinition = barSeriesDefinition1;
+            this.rcChart.DefaultSeriesDefinition = barSeriesDefinition;
 
             this.rcChart.DefaultView.ChartArea.EnableAnimations = true;
 
             this.rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
             this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
-            List<ChartObject> Collection = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
-            this.rcChart.ItemsSource = Collection;
+            List<ChartObject> motifs = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
+            this.rcChart.ItemsSource = motifs;
 
             spLegend.Children.Clear();
 
             // The legend is rebuilt from the same collection given to the chart, so entry order
             // follows data-point order. The palette index is the item position round the palette
             // (ChartObject keeps reference equality, so IndexOf finds each item's own position).
-            foreach (var v in Collection)
+            foreach (var motif in motifs)
             {
-                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v) % SolidBrushes.Count] as SolidColorBrush, v.LabelText);
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[motifs.IndexOf(motif) % SolidBrushes.Count] as SolidColorBrush, motif.LabelText);
                 spLegend.Children.Add(lp);
             }
 
@@ -117,46 +117,46 @@ namespace PodosatStatistics.Patients
 
             this.rcChart.SeriesMappings.Clear();
 
-            Telerik.Windows.Controls.Charting.RadialLabelSettings LabelSettings = new Telerik.Windows.Controls.Charting.RadialLabelSettings();
-            LabelSettings.SpiderModeEnabled = true;
-            LabelSettings.ShowConnectors = true;
-            LabelSettings.Distance = 15;
+            Telerik.Windows.Controls.Charting.RadialLabelSettings labelSettings = new Telerik.Windows.Controls.Charting.RadialLabelSettings();
+            labelSettings.SpiderModeEnabled = true;
+            labelSettings.ShowConnectors = true;
+            labelSettings.Distance = 15;
 
-            Telerik.Windows.Controls.Charting.PieSeriesDefinition PieSeriesDefinition = new Telerik.Windows.Controls.Charting.PieSeriesDefinition();
-            PieSeriesDefinition.LabelSettings = LabelSettings;
-            SeriesMapping seriesMapping1 = new SeriesMapping();
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            Telerik.Windows.Controls.Charting.PieSeriesDefinition pieSeriesDefinition = new Telerik.Windows.Controls.Charting.PieSeriesDefinition();
+            pieSeriesDefinition.LabelSettings = labelSettings;
+            SeriesMapping seriesMapping = new SeriesMapping();
+            seriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            seriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
             // In the pie view LabelText feeds the label-related members, whereas the bar view maps
             // Text and Value to them instead.
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
-            seriesMapping1.LegendLabel = "Motifs";
-            this.rcChart.SeriesMappings.Add(seriesMapping1);
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
+            seriesMapping.LegendLabel = "Motifs";
+            this.rcChart.SeriesMappings.Add(seriesMapping);
 
-            PieSeriesDefinition.ShowItemLabels = true;
-            PieSeriesDefinition.ShowItemToolTips = true;
+            pieSeriesDefinition.ShowItemLabels = true;
+            pieSeriesDefinition.ShowItemToolTips = true;
 
 
             this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
             this.rcChart.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
 
-            this.rcChart.DefaultSeriesDefinition = PieSeriesDefinition;
+            this.rcChart.DefaultSeriesDefinition = pieSeriesDefinition;
 
             this.rcChart.DefaultView.ChartArea.EnableAnimations = true;
 
             this.rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
             this.rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
             this.rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
-            List<ChartObject> Collection = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
-            this.rcChart.ItemsSource = Collection;
+            List<ChartObject> motifs = P7DataCenter.PodosatDataProvider.ReturnByMotif(Tools.CurrentLanguage);
+            this.rcChart.ItemsSource = motifs;
 
             spLegend.Children.Clear();
-            foreach (var v in Collection)
+            foreach (var motif in motifs)
             {
-                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v) % SolidBrushes.Count] as SolidColorBrush, v.LabelText);
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[motifs.IndexOf(motif) % SolidBrushes.Count] as SolidColorBrush, motif.LabelText);
                 spLegend.Children.Add(lp);
             }
         }

@@ -35,51 +35,51 @@ namespace PodosatStatistics.Patients
             FillPie(true);
         }
 
-        private void FillPie(bool Percents)
+        private void FillPie(bool percents)
         {
             // Cleared so that repeated fills replace the series rather than adding another.
             this.rcChart.SeriesMappings.Clear();
 
-            Telerik.Windows.Controls.Charting.RadialLabelSettings LabelSettings = new Telerik.Windows.Controls.Charting.RadialLabelSettings();
-            LabelSettings.Distance = 15;
+            Telerik.Windows.Controls.Charting.RadialLabelSettings labelSettings = new Telerik.Windows.Controls.Charting.RadialLabelSettings();
+            labelSettings.Distance = 15;
             // LabelOffset and Distance set how far the percentage labels sit from the slices.
-            LabelSettings.LabelOffset = 0.5;
+            labelSettings.LabelOffset = 0.5;
 
-            Telerik.Windows.Controls.Charting.PieSeriesDefinition PieSeriesDefinition = new Telerik.Windows.Controls.Charting.PieSeriesDefinition();
-            PieSeriesDefinition.LabelSettings = LabelSettings;
-            SeriesMapping seriesMapping1 = new SeriesMapping();
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
-            seriesMapping1.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
-            seriesMapping1.LegendLabel = "Sexe";
-            this.rcChart.SeriesMappings.Add(seriesMapping1);
+            Telerik.Windows.Controls.Charting.PieSeriesDefinition pieSeriesDefinition = new Telerik.Windows.Controls.Charting.PieSeriesDefinition();
+            pieSeriesDefinition.LabelSettings = labelSettings;
+            SeriesMapping seriesMapping = new SeriesMapping();
+            seriesMapping.ItemMappings.Add(new ItemMapping("Text", DataPointMember.XCategory));
+            seriesMapping.ItemMappings.Add(new ItemMapping("Value", DataPointMember.YValue));
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.BubbleSize));
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.XValue));
+            seriesMapping.ItemMappings.Add(new ItemMapping("LabelText", DataPointMember.LegendLabel));
+            seriesMapping.LegendLabel = "Sexe";
+            this.rcChart.SeriesMappings.Add(seriesMapping);
 
-            PieSeriesDefinition.ShowItemLabels = true;
-            PieSeriesDefinition.ShowItemToolTips = true;
+            pieSeriesDefinition.ShowItemLabels = true;
+            pieSeriesDefinition.ShowItemToolTips = true;
 
             // Applied to the definition being replaced just below, not to the new pie definition.
             this.rcChart.DefaultSeriesDefinition.LegendDisplayMode = Telerik.Windows.Controls.Charting.LegendDisplayMode.SeriesLabel;
 
 
 
-            this.rcChart.DefaultSeriesDefinition = PieSeriesDefinition;
+            this.rcChart.DefaultSeriesDefinition = pieSeriesDefinition;
 
             this.rcChart.DefaultView.ChartArea.EnableAnimations = true;
 
             this.rcChart.DefaultView.ChartArea.AxisX.DefaultLabelFormat = "#LABEL";
-            List<ChartObject> Collection = null;
-            if (Percents) Collection = P7DataCenter.PodosatDataProvider.ReturnGendersAsPercent(Tools.CurrentLanguage);
-            else Collection = P7DataCenter.PodosatDataProvider.ReturnGendersAsAmount(Tools.CurrentLanguage);
-            this.rcChart.ItemsSource = Collection;
+            List<ChartObject> genders = null;
+            if (percents) genders = P7DataCenter.PodosatDataProvider.ReturnGendersAsPercent(Tools.CurrentLanguage);
+            else genders = P7DataCenter.PodosatDataProvider.ReturnGendersAsAmount(Tools.CurrentLanguage);
+            this.rcChart.ItemsSource = genders;
 
             spLegend.Children.Clear();
             // Legend rows use Text, not LabelText, with colours taken by item position from the
             // chart palette so they match the slices; more items than brushes throws.
-            foreach (var v in Collection)
+            foreach (var gender in genders)
             {
-                LegendPresenter lp = new LegendPresenter(SolidBrushes[Collection.IndexOf(v)] as SolidColorBrush, v.Text);
+                LegendPresenter lp = new LegendPresenter(SolidBrushes[genders.IndexOf(gender)] as SolidColorBrush, gender.Text);
                 spLegend.Children.Add(lp);
             }
         }

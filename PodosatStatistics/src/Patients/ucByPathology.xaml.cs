@@ -85,14 +85,14 @@ namespace PodosatStatistics.Patients
             rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // The list is fetched again on every switch, so the chart reflects current data each
             // time a button is clicked.
-            List<ChartObject> l = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
+            List<ChartObject> pathologies = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
 
-            rcChart.ItemsSource = l;
+            rcChart.ItemsSource = pathologies;
             spLegend.Children.Clear();
-            // The brush is picked by the item's index in l, round the palette. IndexOf returns the
-            // first match, so equal items share a colour.
-            foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
+            // The brush is picked by the item's index in pathologies, round the palette. IndexOf
+            // returns the first match, so equal items share a colour.
+            foreach (var pathology in pathologies)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[pathologies.IndexOf(pathology) % SolidBrushes.Count] as SolidColorBrush, pathology.LabelText));
         }
 
         private void FillPie()
@@ -132,12 +132,12 @@ namespace PodosatStatistics.Patients
             rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
             rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
-            List<ChartObject> l = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
+            List<ChartObject> pathologies = PodosatDataProvider.ReturnByPathology(Tools.CurrentLanguage);
 
-            rcChart.ItemsSource = l;
+            rcChart.ItemsSource = pathologies;
             spLegend.Children.Clear();
-            foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
+            foreach (var pathology in pathologies)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[pathologies.IndexOf(pathology) % SolidBrushes.Count] as SolidColorBrush, pathology.LabelText));
         }
     }
 }

@@ -81,14 +81,14 @@ namespace PodosatStatistics.Patients
             rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
             rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             // Data is reloaded on each switch rather than cached.
-            List<ChartObject> l = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
+            List<ChartObject> regions = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
 
-            rcChart.ItemsSource = l;
+            rcChart.ItemsSource = regions;
             spLegend.Children.Clear();
             // The colour comes from the item's position round the palette, and IndexOf returns the
             // first equal item.
-            foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
+            foreach (var region in regions)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[regions.IndexOf(region) % SolidBrushes.Count] as SolidColorBrush, region.LabelText));
         }
 
         private void FillPie()
@@ -128,12 +128,12 @@ namespace PodosatStatistics.Patients
             rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
             rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
 
-            List<ChartObject> l = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
+            List<ChartObject> regions = PodosatDataProvider.ReturnByRegion(Tools.CurrentLanguage);
 
-            rcChart.ItemsSource = l;
+            rcChart.ItemsSource = regions;
             spLegend.Children.Clear();
-            foreach (var t in l)
-                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[l.IndexOf(t) % SolidBrushes.Count] as SolidColorBrush, t.LabelText));
+            foreach (var region in regions)
+                spLegend.Children.Add(new AlleVo.SecondaryControls.Statistics.LegendPresenter(SolidBrushes[regions.IndexOf(region) % SolidBrushes.Count] as SolidColorBrush, region.LabelText));
         }
     }
 }

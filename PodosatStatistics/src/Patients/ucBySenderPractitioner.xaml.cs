@@ -74,11 +74,11 @@ namespace PodosatStatistics.Patients
             rcChart.DefaultView.ChartArea.SmartLabelsEnabled = true;
             rcChart.DefaultView.ChartArea.AxisY.MajorGridLinesVisibility = Visibility.Visible;
 
-            List<ChartObject> l = PodosatDataProvider.ReturnBySender(Tools.CurrentLanguage);
-            rcChart.ItemsSource = l;
+            List<ChartObject> senders = PodosatDataProvider.ReturnBySender(Tools.CurrentLanguage);
+            rcChart.ItemsSource = senders;
             spLegend.Children.Clear();
-            for (int i = 0; i < l.Count; i++)
-                spLegend.Children.Add(new LegendPresenter(SolidBrushes[i % SolidBrushes.Count] as SolidColorBrush, l[i].LabelText));
+            for (int i = 0; i < senders.Count; i++)
+                spLegend.Children.Add(new LegendPresenter(SolidBrushes[i % SolidBrushes.Count] as SolidColorBrush, senders[i].LabelText));
         }
     }
 }
