@@ -47,7 +47,7 @@ namespace PodosatHome
                     // Reminders, notes and the day counts keep their values from Loaded.
                     try
                     {
-                        InitAvalability();
+                        InitAvailability();
                         InitAppointments();
                     }
                     catch (Exception ex)
@@ -67,7 +67,7 @@ namespace PodosatHome
 
                 InitReminders();
                 InitNotes();
-                InitAvalability();
+                InitAvailability();
                 InitAppointments();
                 InitAppointmentCount();
                 InitPatientCount();
@@ -119,8 +119,8 @@ namespace PodosatHome
         private void InitAppointments()
         {
             spFollowingAppointments.Children.Clear();
-            List<ConsultationVM> ftappointments = PodosatDataProvider.GetConsultationsToFollow(Tools.CurrentPrat.Prac_ID);
-            foreach (ConsultationVM cons in ftappointments)
+            List<ConsultationVM> appointmentsToFollow = PodosatDataProvider.GetConsultationsToFollow(Tools.CurrentPrat.Prac_ID);
+            foreach (ConsultationVM cons in appointmentsToFollow)
             {
                 FollowingAppointments fa = new FollowingAppointments(cons);
 
@@ -128,15 +128,15 @@ namespace PodosatHome
             }
         }
 
-        private void InitAvalability()
+        private void InitAvailability()
         {
             spAvailability.Children.Clear();
             List<TeamStatusVM> teamStatusItems = PodosatDataProvider.GetTeamAvailability(Tools.CurrentPrat.Prac_ID, Tools.CurrentLanguage);
-            foreach (TeamStatusVM s in teamStatusItems)
+            foreach (TeamStatusVM teamStatus in teamStatusItems)
             {
-                Availability a = new Availability(s);
+                Availability availability = new Availability(teamStatus);
                 
-                spAvailability.Children.Add(a);
+                spAvailability.Children.Add(availability);
 
             }
         }
@@ -159,7 +159,7 @@ namespace PodosatHome
             grdPopup.Visibility = Visibility.Visible;
 
             HomeReminderEdit homeReminder = new HomeReminderEdit(null);
-            homeReminder.RefreshNeeded += RemEdit_RefreshNeeded;
+            homeReminder.RefreshNeeded += HomeReminderEdit_RefreshNeeded;
 
             brdPopup.Child = homeReminder;
         }
@@ -185,12 +185,12 @@ namespace PodosatHome
             // The sender is expected to be a ReminderView; any other sender gives a
             // NullReferenceException here.
             HomeReminderEdit homeReminder = new HomeReminderEdit((sender as ReminderView).CurrentReminder.Remi_ID);
-            homeReminder.RefreshNeeded += RemEdit_RefreshNeeded;
+            homeReminder.RefreshNeeded += HomeReminderEdit_RefreshNeeded;
 
             brdPopup.Child = homeReminder;
         }
 
-        private void RemEdit_RefreshNeeded(object sender)
+        private void HomeReminderEdit_RefreshNeeded(object sender)
         {
             InitReminders();
         }
