@@ -126,42 +126,42 @@ namespace PodosatAgenda.Model
                 this.IndicatorImagePath = appointment.IndicatorImagePath;
             }
         }
-        public static List<MeetingAppointment> AppointmentListToMeetingAppointmentList(List<VAppointment> list, List<string> motifs)
+        public static List<MeetingAppointment> AppointmentListToMeetingAppointmentList(List<VAppointment> list, List<string> motifIDs)
         {
-            List<MeetingAppointment> listMa = new List<MeetingAppointment>();
-            MeetingAppointment ma;
+            List<MeetingAppointment> meetingAppointments = new List<MeetingAppointment>();
+            MeetingAppointment meetingAppointment;
             // One pair of brushes is shared by all appointments built in this call.
             SolidColorBrush slotBrush = new SolidColorBrush(Color.FromArgb(255, 111, 93, 245));
             SolidColorBrush appointmentBrush = new SolidColorBrush(Color.FromArgb(255, 245, 245, 245));
             foreach (VAppointment item in list)
             {
-                ma = new MeetingAppointment();
-                ma.AppoID = item.Appo_ID;
-                ma.Body = item.Appo_Motif + "\n" + item.Pati_FullName;
+                meetingAppointment = new MeetingAppointment();
+                meetingAppointment.AppoID = item.Appo_ID;
+                meetingAppointment.Body = item.Appo_Motif + "\n" + item.Pati_FullName;
                 // For example "Soin - Dupont\nSalle 1\n06/05/2024 09:30\n" followed by the
                 // subject, which is empty for proposed slots.
-                ma.Subject = item.Appo_Motif + " - " + item.Pati_FullName + "\n" + item.Appo_Room + "\n" + string.Format("{0:dd/MM/yyyy HH:mm}", item.Appo_StartDate) + "\n" + item.Appo_Subject;
+                meetingAppointment.Subject = item.Appo_Motif + " - " + item.Pati_FullName + "\n" + item.Appo_Room + "\n" + string.Format("{0:dd/MM/yyyy HH:mm}", item.Appo_StartDate) + "\n" + item.Appo_Subject;
                 // Throws if the start date or the duration is null. An end of 09:30 plus 45
                 // minutes gives 10:15.
-                ma.Start = item.Appo_StartDate.Value;
-                ma.End = item.Appo_StartDate.Value.AddMinutes(item.Appo_Duration.Value);
-                ma.Status = item.Appo_Status;
-                ma.Type = item.Appo_Motif;
+                meetingAppointment.Start = item.Appo_StartDate.Value;
+                meetingAppointment.End = item.Appo_StartDate.Value.AddMinutes(item.Appo_Duration.Value);
+                meetingAppointment.Status = item.Appo_Status;
+                meetingAppointment.Type = item.Appo_Motif;
                 // The colour is looked up by the position of Appo_TypeID in the full motif id
                 // list; a type not in that list (deleted motif) gets none. It is written to the
                 // field, so no MeetingRoom change notification is raised.
-                if (!string.IsNullOrEmpty(item.Appo_Motif) && motifs.Contains(item.Appo_TypeID))
-                ma.meetingRoom = Tools.StaticColors[motifs.IndexOf(item.Appo_TypeID) % Tools.StaticColors.Count];
+                if (!string.IsNullOrEmpty(item.Appo_Motif) && motifIDs.Contains(item.Appo_TypeID))
+                meetingAppointment.meetingRoom = Tools.StaticColors[motifIDs.IndexOf(item.Appo_TypeID) % Tools.StaticColors.Count];
                 // Proposed free slots ("-1") are drawn in the purple brush and real appointments
                 // in light grey.
-                if (ma.AppoID == "-1")
-                    ma.BgColor = slotBrush;
+                if (meetingAppointment.AppoID == "-1")
+                    meetingAppointment.BgColor = slotBrush;
                 else
-                    ma.BgColor = appointmentBrush;
+                    meetingAppointment.BgColor = appointmentBrush;
 
-                listMa.Add(ma);
+                meetingAppointments.Add(meetingAppointment);
             }
-            return listMa;
+            return meetingAppointments;
         }
     }
 }
