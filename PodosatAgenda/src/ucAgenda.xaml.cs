@@ -304,7 +304,7 @@ namespace PodosatAgenda
             e.Cancel = true;
         }
 
-        private void imgPrint_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void imgExport_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             try
             {
